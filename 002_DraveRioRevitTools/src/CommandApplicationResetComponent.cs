@@ -1,0 +1,517 @@
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using RestService;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace DraveRio.RevitTools
+{
+    /// <summary>
+    /// Reset command for the project document; family documents are left untouched and the command
+    /// still reports success.
+    /// </summary>
+    [Transaction(TransactionMode.Manual)]
+    class CommandApplicationResetComponent : IExternalCommand
+    {
+        //_____________________________
+        private readonly string valuetofinde;
+        private readonly string TypeId;
+        private readonly static IEnumerable<Component> restcomponents;
+        private readonly Rest rest;
+        private readonly string NBSPID;
+
+        /// <summary>
+        /// The fields passed on to ResetComponent are never assigned here, so they hold their
+        /// default values when Execute runs.
+        /// </summary>
+        public Autodesk.Revit.UI.Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+
+            // *** Build UI and get active elements ***
+
+            Application.m_UIApp = commandData.Application;
+            UIDocument uiDoc = commandData.Application.ActiveUIDocument;
+            Document Doc = uiDoc.Document;
+            Autodesk.Revit.ApplicationServices.Application app = commandData.Application.Application;
+
+            //_____________________________
+
+            if (Doc.IsFamilyDocument == false)
+            {
+                // Runs inside Execute, so ResetComponent reads the document through
+                // Application.m_UIApp, which the line above has just set.
+                ResetComponent(valuetofinde, TypeId, restcomponents, rest, NBSPID);
+            }
+            return Autodesk.Revit.UI.Result.Succeeded;
+
+        } //Main execute
+
+        /// <summary>
+        /// Clears the component data on one type and its placed instances, or only on instances
+        /// whose instance id matches valuetofinde. TypeId is either a plain element id or one
+        /// prefixed with "CoustemType_", which marks an instance-only reset.
+        /// </summary>
+        internal static void ResetComponent(string valuetofinde, string TypeId, IEnumerable<Component> restcomponents, Rest rest, string NBSPID)
+        {
+
+            Document Doc = Application.m_UIApp.ActiveUIDocument.Document;
+            Autodesk.Revit.ApplicationServices.Application app = Application.m_UIApp.Application;
+
+            string nbsoverwritexml = Application.m_revit_nbsoverwrite;
+            string nbsifcxml = Application.m_revit_nbsifc;
+
+            // DoneReseted is local and starts empty on every call, so it only guards against
+            // touching the same element twice within this one call.
+            List<string> DoneReseted = new List<string>();
+            DoneReseted.Clear();
+
+            using (Transaction transaction = new Transaction(Doc))
+            {
+                //All filteret types for the QUAVOVEX Tools as a Filter
+                _ = Utilities.SetAllowedQUAVOVEXCategories(Doc, app, out FilteredElementCollector collector, out List<ElementFilter> catFilters);
+
+                ElementFilter filter = new LogicalOrFilter(catFilters);
+
+                // FindAllQUAVOVEXInstances and GetInstanceQuantities run before the transaction starts,
+                // so only reads happen here. InstanceElements is a static list that holds the
+                // instances found for this type.
+                _ = Utilities.FindAllQUAVOVEXInstances(Doc, filter);
+
+                CommandApplicationQuantityTakeoff.GetInstanceQuantities(valuetofinde, TypeId);
+
+                int x = CommandApplicationQuantityTakeoff.InstanceElements.Count;
+
+                bool Run = false;
+
+                transaction.Start("Reset QUAVOVEX Parameters");
+
+                List<string> usedcomponentids = new List<string>();
+
+                // GetComponents is called with an empty list of used ids; the response is read
+                // through components_v2, and Meta supplies the server timestamp written into the
+                // date fields below.
+                _ = rest.GetComponents(NBSPID, Application.m_selected_classification, usedcomponentids);
+
+                _ = rest.components_v2;
+
+                //Get Meta data from pid
+                string classificationsystem = rest != null ? rest.components_v2?.Project.Classification_system_name : null;
+                Meta meta = rest.components_v2.Meta;
+
+                bool ValId = true;
+
+                //Check what kind of typeid is comming from the table
+                if (TypeId.StartsWith("CoustemType_"))
+                {
+                    //Removes the CoustomType_ from the Type ID
+                    TypeId = TypeId.Remove(0, "CoustemType_".Length);
+                    ValId = false;
+                }
+
+                // After the prefix is removed, TypeId must be a whole number that fits in Int32,
+                // or Convert.ToInt32 throws before any change is made. For example,
+                // "CoustemType_1234" becomes 1234.
+                int ComponentTypeChangedElementId = Convert.ToInt32(TypeId);
+
+                //Get Id from comming Revit element
+                ElementId ElementID = new ElementId((long)ComponentTypeChangedElementId);
+
+                //Get type from Id
+                ElementType et = Doc.GetElement(ElementID) as ElementType;
+
+                //If the type is known to the plugin
+                if (ValId == true) //bool
+                {
+                    //Check pid in element againts pid comming
+
+                    string componetypeid = null;
+                    // The type is cleared only when its stored component type id equals
+                    // valuetofinde exactly. An empty or missing id never matches.
+                    if (et.LookupParameter("QUAVOVEX Component Type Id")?.AsString() != null)
+                    {
+                        componetypeid = et.LookupParameter("QUAVOVEX Component Type Id").AsString();
+                    }
+                    if (!string.IsNullOrEmpty(componetypeid) && valuetofinde.Length >= 1 && componetypeid.Length >= 1)
+                    {
+                        if (componetypeid == valuetofinde)
+                        {
+                            //Doen't reset if the type has been reseted before
+                            if (!DoneReseted.Contains(et.Id.Value.ToString()))
+                            {
+                                ResetParam("QUAVOVEX Component Type Id", et, "");
+                                ResetParam("QUAVOVEX Tag", et, "");
+                                ResetParam("QUAVOVEX Classificationcode", et, "");
+                                ResetParam("QUAVOVEX Measurement", et, "");
+                                ResetParam("QUAVOVEX Tender", et, "");
+                                ResetParam("QUAVOVEX Component Name", et, "");
+                                // The date field is stamped with the server timestamp rather than
+                                // cleared, which records when the reset happened.
+                                Utilities.WriteOnParam("QUAVOVEX Date", et, meta.Server_timestamp);
+                                ResetParam("QUAVOVEX Structure", et, "");
+                                ResetParam("QUAVOVEX Structure Multi", et, "");
+                                ResetParam("QUAVOVEX Discipline", et, "");
+                                ResetParam("QUAVOVEX Doc Name", et, "");
+                                ResetParam("QUAVOVEX Doc Link", et, "");
+                                ResetParam("QUAVOVEX Manual Doc Link", et, "");
+                                ResetParam("QUAVOVEX Manual Doc Tag", et, "");
+                                ResetParam("QUAVOVEX Contract", et, "");
+                                ResetParam("QUAVOVEX GWP", et, "");
+                                if (nbsifcxml == "1")
+                                {
+                                    ResetParam("IfcExportAs[Type]", et, "");
+                                }
+
+                                // Extra fields are cleared by their Revit parameter name on the
+                                // type. A null Extra_fields list throws past the try, which only
+                                // surrounds the inner body.
+                                foreach (Component k in restcomponents)
+                                {
+                                    if (k.Extra_fields.Count > 0)
+                                    {
+                                        foreach (Extra_Fields item in k.Extra_fields)
+                                        {
+                                            try
+                                            {
+                                                if (item.Revit_parameter?.Length > 0)
+                                                {
+                                                    ResetParam(item.Revit_parameter, et, "");
+                                                }
+                                            }
+                                            catch (NullReferenceException) { }
+
+
+                                        } //End Extra Fields for
+                                    } //End Count > 0 if
+                                } //End foreach 
+
+                                // An odd override setting from 1 to 9 also clears the built-in
+                                // Type Mark.
+                                if (nbsoverwritexml == "1" || nbsoverwritexml == "3" || nbsoverwritexml == "5" || nbsoverwritexml == "7" || nbsoverwritexml == "9")
+                                {
+                                    Parameter QUAVOVEXTypMarkParter = et.get_Parameter(BuiltInParameter.ALL_MODEL_TYPE_MARK);
+                                    if (QUAVOVEXTypMarkParter != null)
+                                    {
+                                        QUAVOVEXTypMarkParter.Set("");
+                                    }
+                                }
+
+                                // Override settings from 2 to 9 clear the type-level codes of
+                                // every classification system whose name appears in the project's
+                                // system name. The comparison ignores case, so "CCS" and "ccs"
+                                // both match.
+                                if (nbsoverwritexml == "2" || nbsoverwritexml == "3" || nbsoverwritexml == "4" || nbsoverwritexml == "5" || nbsoverwritexml == "6" || nbsoverwritexml == "7" || nbsoverwritexml == "8" || nbsoverwritexml == "9")
+                                {
+                                    if (classificationsystem.IndexOf("ccs", StringComparison.CurrentCultureIgnoreCase) >= 0)
+                                    {
+                                        Utilities.SetCCSTypeClear(et);
+                                    }
+                                    if (classificationsystem.IndexOf("bim7aa", StringComparison.CurrentCultureIgnoreCase) >= 0)
+                                    {
+                                        Utilities.SetBIM7AATypeClear(et);
+                                    }
+                                    if (classificationsystem.IndexOf("cci", StringComparison.CurrentCultureIgnoreCase) >= 0)
+                                    {
+                                        Utilities.SetCCITypeClear(et);
+                                    }
+                                    if (classificationsystem.IndexOf("bimtypecode", StringComparison.CurrentCultureIgnoreCase) >= 0)
+                                    {
+                                        Utilities.SetBIMTypeCodeClear(et);
+                                    }
+                                }
+
+                                DoneReseted.Add(et.Id.Value.ToString());
+
+                                //check if it has instance parameter
+                                if (CommandApplicationQuantityTakeoff.InstanceElements.Count > 0)
+                                {
+                                    int q = 0;
+                                    foreach (Autodesk.Revit.DB.Element ie in CommandApplicationQuantityTakeoff.InstanceElements)
+                                    {
+                                        q++;
+                                        ResetParam("QUAVOVEX Component Instance Id", ie, "");
+                                        ResetParam("QUAVOVEX Instance Tag", ie, "");
+                                        ResetParam("QUAVOVEX Instance Classificationcode", ie, "");
+                                        ResetParam("QUAVOVEX Instance Measurement", ie, "");
+                                        ResetParam("QUAVOVEX Instance Tender", ie, "");
+                                        ResetParam("QUAVOVEX Instance Component Name", ie, "");
+                                        Utilities.WriteOnParam("QUAVOVEX Instance Date", ie, meta.Server_timestamp);
+                                        ResetParam("QUAVOVEX Instance Structure", ie, "");
+                                        ResetParam("QUAVOVEX Instance Structure Multi", ie, "");
+                                        ResetParam("QUAVOVEX Instance Discipline", ie, "");
+                                        ResetParam("QUAVOVEX Instance Contract", ie, "");
+                                        ResetParam("QUAVOVEX Instance Doc Name", ie, "");
+                                        ResetParam("QUAVOVEX Instance Doc Link", ie, "");
+                                        ResetParam("QUAVOVEX Instance Manual Doc Link", ie, "");
+                                        ResetParam("QUAVOVEX Instance Manual Doc Tag", ie, "");
+                                        ResetParam("QUAVOVEX Instance GWP", ie, "");
+                                        if (nbsifcxml == "1")
+                                        {
+                                            ResetParam("IfcExportAs", ie, "");
+                                        }
+                                        foreach (Component restcom in restcomponents)
+                                        {
+                                            if (restcom.Extra_fields.Count > 0)
+                                            {
+                                                foreach (Extra_Fields vtm in restcom.Extra_fields)
+                                                {
+                                                    try
+                                                    {
+                                                        if (vtm.Revit_parameter?.Length > 0)
+                                                        {
+
+                                                            ResetParam(vtm.Revit_parameter, ie, "");
+                                                        }
+                                                    }
+                                                    catch (NullReferenceException) { }
+
+
+                                                } //End extra fields foreach
+                                            } //end extra field count check
+
+                                        } //End foreach
+
+                                        //CCS parameters to clear
+                                        if (nbsoverwritexml == "2" || nbsoverwritexml == "3")
+                                        {
+                                            Utilities.SetCCSInstanseClear(ie);
+                                        }
+
+                                        //CCI parameters to clear
+                                        if (nbsoverwritexml == "6" || nbsoverwritexml == "7")
+                                        {
+                                            Utilities.SetCCIInstanseClear(ie);
+                                        }
+                                    } //end internel foreach
+
+                                } //End if there is
+                                // Run becomes true only after a matching type was cleared.
+                                // Otherwise the transaction is never committed, and disposing it
+                                // discards the changes.
+                                Run = true;
+
+                            } //End DoneReseted Check
+                        }//End ComponenetTypeId same Check
+
+                    } //End empty QUAVOVEX Comp Type Id
+
+                } //End If QUAVOVEX instance Id
+                  //if type id is comming from a empty QUAVOVEX comp type
+                if (ValId == false)
+                {
+                    // For instance-only resets, the instances are gathered again with an empty
+                    // type id, and each one is filtered by its own instance id.
+                    CommandApplicationQuantityTakeoff.GetInstanceQuantities(valuetofinde, "");
+                    foreach (Autodesk.Revit.DB.Element ie in CommandApplicationQuantityTakeoff.InstanceElements)
+                    {
+                        string instanceid = null;
+                        if (ie.LookupParameter("QUAVOVEX Component Instance Id")?.AsString() != null)
+                        {
+                            instanceid = ie.LookupParameter("QUAVOVEX Component Instance Id").AsString();
+                        }
+                        if (!string.IsNullOrEmpty(instanceid) && valuetofinde.Length >= 1 && instanceid.Length >= 1)
+                        {
+                            if (instanceid == valuetofinde)
+                            {
+                                //Doen't reset if the type has been reseted before
+                                if (!DoneReseted.Contains(ie.Id.Value.ToString()))
+                                {
+                                    ResetParam("QUAVOVEX Component Instance Id", ie, "");
+                                    ResetParam("QUAVOVEX Instance Tag", ie, "");
+                                    ResetParam("QUAVOVEX Instance Classificationcode", ie, "");
+                                    ResetParam("QUAVOVEX Instance Measurement", ie, "");
+                                    ResetParam("QUAVOVEX Instance Tender", ie, "");
+                                    ResetParam("QUAVOVEX Instance Component Name", ie, "");
+                                    Utilities.WriteOnParam("QUAVOVEX Instance Date", ie, meta.Server_timestamp);
+                                    ResetParam("QUAVOVEX Instance Structure", ie, "");
+                                    ResetParam("QUAVOVEX Instance Structure Multi", ie, "");
+                                    ResetParam("QUAVOVEX Instance Discipline", ie, "");
+                                    ResetParam("QUAVOVEX Instance Doc Name", ie, "");
+                                    ResetParam("QUAVOVEX Instance Doc Link", ie, "");
+                                    ResetParam("QUAVOVEX Instance Contract", ie, "");
+                                    ResetParam("QUAVOVEX Instance GWP", ie, "");
+                                    if (nbsifcxml == "1")
+                                    {
+                                        ResetParam("IfcExportAs", ie, "");
+                                    }
+                                    //RESET
+                                    foreach (Component g in restcomponents)
+                                    {
+                                        if (g.Extra_fields.Count > 0)
+                                        {
+                                            foreach (Extra_Fields item in g.Extra_fields)
+                                            {
+                                                try
+                                                {
+                                                    if (item.Revit_parameter?.Length > 0)
+                                                    {
+                                                        // This branch clears by Field_id, while the type
+                                                        // path clears by Revit_parameter.
+                                                        ResetParam(item.Field_id, ie, "");
+                                                    }
+                                                }
+                                                catch (NullReferenceException) { }
+
+                                            } //End foreach
+                                        } //End if Count > 0
+                                    } //End foreach
+                                      //CCS parameters to clear
+
+                                    if (nbsoverwritexml == "2" || nbsoverwritexml == "3")
+                                    {
+                                        Utilities.SetCCSInstanseClear(ie);
+                                    }
+                                    //CCI parameters to clear
+                                    if (nbsoverwritexml == "6" || nbsoverwritexml == "7")
+                                    {
+                                        Utilities.SetCCIInstanseClear(ie);
+                                    }
+
+                                    DoneReseted.Add(ie.Id.Value.ToString());
+
+                                } //End DoneReseted check
+                            } //End if id is same		
+                        } //End empty instance id check
+                    }//End foreach								
+                    // Setting Run here commits even when no instance matched, which records an
+                    // empty transaction.
+                    Run = true;
+
+                } // End if(ValId = false)  ny type - unknow
+
+
+                if (Run)
+                {
+                    _ = transaction.Commit();
+                }
+            } //End transaction
+
+        } //End Update Functions
+
+        /// <summary>
+        /// Clears the component data on the single element whose id is given in elId. elId must
+        /// parse as an Int32.
+        /// </summary>
+        internal static void ResetInstanceComponent(string elId, IEnumerable<Component> restcomponents, Rest rest, string NBSPID)
+        {
+
+            string nbsoverwritexml = Application.m_revit_nbsoverwrite;
+            string nbsifcxml = Application.m_revit_nbsifc;
+
+            List<string> usedcomponentids = new List<string>();
+            // The component list is fetched before the transaction starts, so a failed request
+            // leaves the document untouched.
+            _ = rest.GetComponents(NBSPID, Application.m_selected_classification, usedcomponentids);
+            _ = rest.components_v2;
+
+            //Get Meta data from pid
+            Meta meta = rest.components_v2.Meta;
+
+            List<string> DoneReseted = new List<string>();
+            DoneReseted.Clear();
+
+            using (Transaction transaction = new Transaction(Application.m_UIApp.ActiveUIDocument.Document))
+            {
+                bool Run = false;
+                transaction.Start("Reset QUAVOVEX Parameters");
+
+                //Get Id from comming Revit element
+                ElementId ElementID = new ElementId((long)Convert.ToInt32(elId));
+                Autodesk.Revit.DB.Element ie = Application.m_UIApp.ActiveUIDocument.Document.GetElement(ElementID);
+
+                string instanceid = null;
+                if (ie.LookupParameter("QUAVOVEX Component Instance Id")?.AsString() != null)
+                {
+                    instanceid = ie.LookupParameter("QUAVOVEX Component Instance Id").AsString();
+                }
+                // Any element with a non-empty instance id is cleared; nothing is compared against
+                // a wanted value.
+                if (!string.IsNullOrEmpty(instanceid) && instanceid.Length >= 1)
+                {
+                    //Doen't reset if the type has been reseted before
+                    if (!DoneReseted.Contains(ie.Id.Value.ToString()))
+                    {
+                        ResetParam("QUAVOVEX Component Instance Id", ie, "");
+                        ResetParam("QUAVOVEX Instance Tag", ie, "");
+                        ResetParam("QUAVOVEX Instance Classificationcode", ie, "");
+                        ResetParam("QUAVOVEX Instance Measurement", ie, "");
+                        ResetParam("QUAVOVEX Instance Tender", ie, "");
+                        ResetParam("QUAVOVEX Instance Component Name", ie, "");
+                        Utilities.WriteOnParam("QUAVOVEX Instance Date", ie, meta.Server_timestamp);
+                        ResetParam("QUAVOVEX Instance Structure", ie, "");
+                        ResetParam("QUAVOVEX Instance Structure Multi", ie, "");
+                        ResetParam("QUAVOVEX Instance Discipline", ie, "");
+                        ResetParam("QUAVOVEX Instance Doc Name", ie, "");
+                        ResetParam("QUAVOVEX Instance Doc Link", ie, "");
+                        ResetParam("QUAVOVEX Instance Contract", ie, "");
+                        ResetParam("QUAVOVEX Instance GWP", ie, "");
+                        if (nbsifcxml == "1")
+                        {
+                            ResetParam("IfcExportAs", ie, "");
+                        }
+                        //RESET
+                        foreach (Component g in restcomponents)
+                        {
+                            if (g.Extra_fields.Count > 0)
+                            {
+                                foreach (Extra_Fields item in g.Extra_fields)
+                                {
+                                    try
+                                    {
+                                        if (item.Revit_parameter?.Length > 0)
+                                        {
+                                            ResetParam(item.Field_id, ie, "");
+                                        }
+                                    }
+                                    catch (NullReferenceException) { }
+
+
+                                } //End foreach
+
+                            }//End if Count > 0
+                        } //End foreach
+
+                        DoneReseted.Add(ie.Id.Value.ToString());
+
+                    } //End DoneReseted check
+                } //End empty instance id check
+
+                // Run is always true here, so the transaction always commits, even when nothing
+                // was cleared.
+                Run = true;
+
+                if (Run)
+                {
+                    _ = transaction.Commit();
+                }
+            } //End transaction
+
+        }//End ResetInstanceComponent
+
+        //The resets custom
+        private static void ResetParam(string paramName, Autodesk.Revit.DB.Element e, string value)
+        {
+            //Get parameter from a name also declared
+            IList<Parameter> propValues = e.GetParameters(paramName);
+
+            //If it has a value in it
+            if (propValues.Count != 0)
+            {
+                //gets the parameter value
+                Parameter propValue = propValues.FirstOrDefault();
+
+                //if parameter is read only
+                if (propValue.IsReadOnly)
+                {
+                    // not set this parameter
+                }
+                else
+                {
+                    //Sets the value if it isn't ReadOnly
+                    _ = propValue.Set(value);
+                }
+            }
+        }
+    }
+}

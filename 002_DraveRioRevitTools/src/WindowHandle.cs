@@ -1,0 +1,13 @@
+using System;
+
+namespace DraveRio.RevitTools
+{
+    /// <summary>
+    /// Lets a native handle act as a Windows Forms dialog owner.
+    /// </summary>
+    public class WindowHandle : System.Windows.Forms.IWin32Window
+    {
+        public WindowHandle(IntPtr h) { Handle = h; }
+        public IntPtr Handle { get; }
+    }
+}
