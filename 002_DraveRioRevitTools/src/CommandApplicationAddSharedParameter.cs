@@ -83,7 +83,7 @@ namespace DraveRio.RevitTools {
             // put back only after the bindings are inserted.
             app.SharedParametersFilename = spf_location;
 
-            var _assembly = AssembliesTools.GetAssembly_FennoNo();
+            var _assembly = AssembliesTools.GetAssembly_DraveRioRevitTools();
             string text = String.Empty;
             string str_path = @"DraveRio.RevitTools.Resources." + _shared_parameters_filename;
             // The manifest resource name is the default namespace, then the Resources folder, then

@@ -8,8 +8,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Diagnostics;
-using Settings = RestService.Settings;
 using RestService;
+using Document = Autodesk.Revit.DB.Document;
 using Form = System.Windows.Forms.Form;
 using Control = System.Windows.Forms.Control;
 using DataGridView = System.Windows.Forms.DataGridView;
@@ -24,7 +24,7 @@ namespace DraveRio.RevitTools
 {
     [Transaction(TransactionMode.Manual)]
     [Regeneration(RegenerationOption.Manual)]
-    [Journaling(JournalingMode.UserCanceled)]
+    [Journaling(JournalingMode.UsingCommandData)]
     public class CommandApplicationLinkSelectedElement : IExternalCommand
     {
         public static List<Autodesk.Revit.DB.Element> selectedTypeElements = new List<Autodesk.Revit.DB.Element>();
@@ -597,7 +597,7 @@ namespace DraveRio.RevitTools
                                     // The new type name is generated from the type's parameters
                                     // after the values above are written, so it reflects the new
                                     // link.
-                                    typeNameparameters = CommandApplicationSyncNow.GenetarateFilnameParameters(ele, ele.Document);
+                                    typeNameparameters = CommandApplicationnUpdateElements.GenetarateFilnameParameters(ele, ele.Document);
                                     ElementType type = ele as ElementType;
                                     string currentTypeName = type.Name;
                                     string familyName = type.FamilyName;

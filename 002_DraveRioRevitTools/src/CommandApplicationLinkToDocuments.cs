@@ -4,6 +4,7 @@ using Autodesk.Revit.Exceptions;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using RestService;
+using Document = Autodesk.Revit.DB.Document;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +13,7 @@ namespace DraveRio.RevitTools
 {
     [Transaction(Autodesk.Revit.Attributes.TransactionMode.ReadOnly)]
     [Regeneration(RegenerationOption.Manual)]
-    [Journaling(JournalingMode.UserCommandOnly)]
+    [Journaling(JournalingMode.UsingCommandData)]
     public class CommandApplicationLinkToDocuments : IExternalCommand
     {
         private string apiKey = string.Empty;

@@ -2,6 +2,7 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using RestService;
+using Document = Autodesk.Revit.DB.Document;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,14 +71,14 @@ namespace DraveRio.RevitTools
             using (Transaction transaction = new Transaction(Doc))
             {
                 //All filteret types for the QUAVOVEX Tools as a Filter
-                _ = Utilities.SetAllowedQUAVOVEXCategories(Doc, app, out FilteredElementCollector collector, out List<ElementFilter> catFilters);
+                Utilities.SetAllowedQUAVOVEXCategories(Doc, app, out FilteredElementCollector collector, out List<ElementFilter> catFilters);
 
                 ElementFilter filter = new LogicalOrFilter(catFilters);
 
                 // FindAllQUAVOVEXInstances and GetInstanceQuantities run before the transaction starts,
                 // so only reads happen here. InstanceElements is a static list that holds the
                 // instances found for this type.
-                _ = Utilities.FindAllQUAVOVEXInstances(Doc, filter);
+                Utilities.FindAllQUAVOVEXInstances(Doc, filter);
 
                 CommandApplicationQuantityTakeoff.GetInstanceQuantities(valuetofinde, TypeId);
 
@@ -92,7 +93,7 @@ namespace DraveRio.RevitTools
                 // GetComponents is called with an empty list of used ids; the response is read
                 // through components_v2, and Meta supplies the server timestamp written into the
                 // date fields below.
-                _ = rest.GetComponents(NBSPID, Application.m_selected_classification, usedcomponentids);
+                rest.GetComponents(NBSPID, Application.m_selected_classification, usedcomponentids);
 
                 _ = rest.components_v2;
 
@@ -402,7 +403,7 @@ namespace DraveRio.RevitTools
             List<string> usedcomponentids = new List<string>();
             // The component list is fetched before the transaction starts, so a failed request
             // leaves the document untouched.
-            _ = rest.GetComponents(NBSPID, Application.m_selected_classification, usedcomponentids);
+            rest.GetComponents(NBSPID, Application.m_selected_classification, usedcomponentids);
             _ = rest.components_v2;
 
             //Get Meta data from pid

@@ -6,7 +6,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Events;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
-using ColorSplasher;
 using DraveRio.RevitTools.Objects;
 using RestService;
 using System;

@@ -13,6 +13,8 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using RestService;
+using Document = Autodesk.Revit.DB.Document;
+using Type = System.Type;
 using BorderStyle = System.Windows.Forms.BorderStyle;
 using Control = System.Windows.Forms.Control;
 using Size = System.Drawing.Size;

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using Document = Autodesk.Revit.DB.Document;
 
 namespace DraveRio.RevitTools
 {

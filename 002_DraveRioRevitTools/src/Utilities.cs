@@ -23,6 +23,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 using Binding = Autodesk.Revit.DB.Binding; // resolve conflict with System.Windows.Forms.Binding
+using Document = Autodesk.Revit.DB.Document;
 using File = System.IO.File;
 using Form = System.Windows.Forms.Form; // resolve conflict with Autodesk.Revit.DB.Form
 
@@ -330,9 +331,9 @@ namespace DraveRio.RevitTools
             SetCCSTopnote(el, Com, Application.m_ccstopnode);
             WriteOnParam(Application.m_ccsclasscode, el, Com.Classificationcode);
             SetCCSTypename(el, Com, Application.m_ccsclassname);
-            if (Application.m_revituniqmodelid?.Length > 0)
+            if (Application.m_revit_puniqueId?.Length > 0)
             {
-                var revituniqid = string.Format("{0}{1}", Application.m_revituniqmodelid, el.Id.Value.ToString());
+                var revituniqid = string.Format("{0}{1}", Application.m_revit_puniqueId, el.Id.Value.ToString());
                 WriteOnParam(Application.m_ccssinglelevelid, el, revituniqid);
             }
             else
@@ -352,9 +353,9 @@ namespace DraveRio.RevitTools
             WriteOnParam(Application.m_cciclasscode, el, Com.Classificationcode);
             SetCCITypename(el, Com, Application.m_cciclassname);
 
-            if (Application.m_revituniqmodelid?.Length > 0)
+            if (Application.m_revit_puniqueId?.Length > 0)
             {
-                var revituniqid = string.Format("{0}{1}", Application.m_revituniqmodelid, el.Id.Value.ToString());
+                var revituniqid = string.Format("{0}{1}", Application.m_revit_puniqueId, el.Id.Value.ToString());
                 WriteOnParam(Application.m_ccisinglelevelid, el, revituniqid);
             }
             else
@@ -976,7 +977,7 @@ namespace DraveRio.RevitTools
             {
                 SaveToLog("Check of installed version");
                 SaveToLog("Checking final build verion no");
-                var assembly = AssembliesTools.GetAssembly_FennoNo();
+                var assembly = AssembliesTools.GetAssembly_DraveRioRevitTools();
                 string _version = assembly.GetName().Version.ToString();
                 Version buildversion = assembly.GetName().Version;
                 SaveToLog(string.Format("final buildversion version; {0}", buildversion));
@@ -1163,7 +1164,7 @@ namespace DraveRio.RevitTools
             private static void FindCurrentRunninVersion(out string _version, out Version buildversion)
             {
                 SaveToLog("Checking build version no");
-                var assembly = AssembliesTools.GetAssembly_FennoNo();
+                var assembly = AssembliesTools.GetAssembly_DraveRioRevitTools();
                 _version = assembly.GetName().Version.ToString();
                 buildversion = assembly.GetName().Version;
 
@@ -1786,10 +1787,8 @@ namespace DraveRio.RevitTools
 
         internal static void ErrorMessageSaveToLog()
         {
-            using (SavetologForm form = new SavetologForm())
-            {
-                form.ShowDialog();
-            }
+            SavetologForm form = new SavetologForm();
+            form.ShowDialog();
         }
 
         #endregion Api key, dialog settings and log

@@ -61,7 +61,7 @@ namespace DraveRio.RevitTools.ExtranalRibbon
         /// <summary>
         /// Invoke the method in user-defined classes with the strCommandName variable passed in
         /// </summary>
-        internal static void Invoke(ExternalCommandData commandData,
+        internal static Result Invoke(ExternalCommandData commandData,
           ElementSet elements, string strCommandName)
         {
             var dllFile3 = System.Reflection.Assembly.GetExecutingAssembly();
@@ -94,9 +94,10 @@ namespace DraveRio.RevitTools.ExtranalRibbon
                 // The target Execute must take the command data, the add-in folder and the element
                 // set, in this order.
                 object[] args = {commandData, path2,elements };
-                commandType.InvokeMember("Execute",
+                return (Result)commandType.InvokeMember("Execute",
                   BindingFlags.InvokeMethod, null, revitObj, args);
             }
+            return Result.Failed;
         }
 
         internal static string GetAppDllPath()
@@ -187,7 +188,6 @@ namespace DraveRio.RevitTools.ExtranalRibbon
             // Shows a modal dialog, which blocks the calling Revit event until the user closes it.
             SavetologForm savetologForm = new SavetologForm();
             savetologForm.ShowDialog();
-            savetologForm.Dispose();
         }
 
 
