@@ -41,6 +41,27 @@ namespace DraveRioRevitTools.Tests
             return Host.OpenModel(path);
         }
 
+        /// <summary>The sample model with the QUAVOVEX parameters added, as the ribbon button adds them.</summary>
+        public static Document SampleWithParameters()
+        {
+            Document doc = OpenSample();
+            if (Run("ButtonNameAddSharedParameters").Result != Result.Succeeded)
+            {
+                throw new InvalidOperationException("Add Shared Parameters failed");
+            }
+            return doc;
+        }
+
+        public static void SetProjectId(Document doc, string id)
+        {
+            using (var transaction = new Transaction(doc, "test"))
+            {
+                transaction.Start();
+                doc.ProjectInformation.LookupParameter("QUAVOVEX Project Id").Set(id);
+                transaction.Commit();
+            }
+        }
+
         public static void Select(params long[] ids)
         {
             Host.UIApplication.ActiveUIDocument.Selection.SetElementIds(ids.Select(id => new ElementId(id)).ToList());
