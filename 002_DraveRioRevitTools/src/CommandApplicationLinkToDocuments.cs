@@ -11,7 +11,7 @@ using System.Linq;
 
 namespace DraveRio.RevitTools
 {
-    [Transaction(Autodesk.Revit.Attributes.TransactionMode.ReadOnly)]
+    [Transaction(Autodesk.Revit.Attributes.TransactionMode.Manual)]
     [Regeneration(RegenerationOption.Manual)]
     [Journaling(JournalingMode.UsingCommandData)]
     public class CommandApplicationLinkToDocuments : IExternalCommand
@@ -124,8 +124,8 @@ namespace DraveRio.RevitTools
 
             // Only the first selected element and its type are checked. If any of the four
             // parameters is missing there, the shared parameters for "manual" are added.
-            if (selectedTypeElements[0]?.LookupParameter("QUAVOVEX Manual Doc Link") == null ||
-                    selectedTypeElements[0]?.LookupParameter("QUAVOVEX Manual Tag") == null ||
+            if (selectedTypeElements.FirstOrDefault()?.LookupParameter("QUAVOVEX Manual Doc Link") == null ||
+                    selectedTypeElements.FirstOrDefault()?.LookupParameter("QUAVOVEX Manual Tag") == null ||
                     selectedElements[0]?.LookupParameter("QUAVOVEX Instance Manual Doc Link") == null ||
                     selectedElements[0]?.LookupParameter("QUAVOVEX Instance Manual Tag") == null)
             {

@@ -451,6 +451,7 @@ namespace DraveRio.RevitTools
             if (this.TB_Type_SelectedElements.Text == "No object selected")
             {
                 System.Windows.MessageBox.Show("No object selected. Please select an object.", "QUAVOVEX Nordic - Error", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                return;
             }
 
             string tabname = this.tabControl.SelectedTab.Name;
@@ -652,7 +653,7 @@ namespace DraveRio.RevitTools
                         }
                     }
                 }
-                this.lblResultAmmountById.Text = this.LB_Instance_paragraphs.SelectedItems.Count.ToString() + " items found";
+                this.label12.Text = this.LB_Instance_paragraphs.SelectedItems.Count.ToString() + " items found";
             }
         }
         private void BT_ById_Click(object sender, EventArgs e)
@@ -682,7 +683,7 @@ namespace DraveRio.RevitTools
                         this.LB_Instance_paragraphs.SetSelected(i, true);
                     }
                 }
-                this.lblResultAmmountById.Text = this.LB_Instance_paragraphs.SelectedItems.Count.ToString() + " items found";
+                this.label12.Text = this.LB_Instance_paragraphs.SelectedItems.Count.ToString() + " items found";
             }
         }
         private void TbxSearchId_Enter(object sender, EventArgs e)
@@ -742,8 +743,8 @@ namespace DraveRio.RevitTools
             // Clears the Instance lists' selections and both count labels on an inner tab click.
             this.LB_Instance_paragraphs.SelectedIndex = -1;
             this.LB_Instance_tags.SelectedIndex = -1;
-            this.lblResultAmmountById.Text = string.Empty;
-            this.lblResultAmmountByTag.Text = string.Empty;
+            this.label12.Text = string.Empty;
+            this.label14.Text = string.Empty;
         }
         private void BT_ByTag_Click(object sender, EventArgs e)
         {
@@ -772,7 +773,7 @@ namespace DraveRio.RevitTools
                         this.LB_Instance_tags.SetSelected(i, true);
                     }
                 }
-                this.lblResultAmmountByTag.Text = this.LB_Instance_tags.SelectedItems.Count.ToString() + " items found";
+                this.label14.Text = this.LB_Instance_tags.SelectedItems.Count.ToString() + " items found";
             }
         }
         private void TbxSearchTag_KeyDown(object sender, KeyEventArgs e)
@@ -808,7 +809,7 @@ namespace DraveRio.RevitTools
                         }
                     }
                 }
-                this.lblResultAmmountByTag.Text = this.LB_Instance_tags.SelectedItems.Count.ToString() + " items found";
+                this.label14.Text = this.LB_Instance_tags.SelectedItems.Count.ToString() + " items found";
             }
         }
         private void CancelButton_Click(object sender, EventArgs e)
@@ -1347,6 +1348,7 @@ namespace DraveRio.RevitTools
             this.BT_instance_ById.TabIndex = 4;
             this.BT_instance_ById.Text = "&Find";
             this.BT_instance_ById.UseVisualStyleBackColor = true;
+            this.BT_instance_ById.Click += new System.EventHandler(this.BT_ById_Click);
             // 
             // label12
             // 
@@ -1409,6 +1411,7 @@ namespace DraveRio.RevitTools
             this.BT_instance_ByTag.TabIndex = 7;
             this.BT_instance_ByTag.Text = "&Find";
             this.BT_instance_ByTag.UseVisualStyleBackColor = true;
+            this.BT_instance_ByTag.Click += new System.EventHandler(this.BT_ByTag_Click);
             // 
             // tbxSearchInstanceTag
             // 
