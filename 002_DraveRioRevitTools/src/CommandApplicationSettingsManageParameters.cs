@@ -69,6 +69,8 @@ namespace DraveRio.RevitTools {
 			_ = trans2.Start();
 
 			CommandApplicationAddParameter.GetNBSPID(Doc);
+			// The dialog writes every setting back with the sync date, so they are read first
+			CommandApplicationAddParameter.GetNBSO(Doc);
 			string pidstep1 = Application.m_revit_nbspid;
 
 			try {

@@ -134,8 +134,8 @@ namespace DraveRio.RevitTools
             this.dataGridView_Types.CellBorderStyle = DataGridViewCellBorderStyle.None;
             this.dataGridView_Types.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
         
-            // Columns are looked up by name without regard to case, so "id" and "found" here
-            // resolve to the table's "Id" and "Found".
+            // The grid's columns take the table's names; Mono looks columns up by name with
+            // regard to case, so the names here are spelled as in the table.
             this.dataGridView_Types.Columns["id"].Visible = false;
             this.dataGridView_Types.Columns["found"].Visible = false;
             dataGridView_Types.Columns["cid"].Visible = false;
@@ -143,12 +143,12 @@ namespace DraveRio.RevitTools
             this.dataGridView_Types.Columns["id"].ReadOnly = true;
             dataGridView_Types.Columns["cid"].ReadOnly = true;
             dataGridView_Types.Columns["newcid"].ReadOnly = true;
-            this.dataGridView_Types.Columns["name"].ReadOnly = true;
+            this.dataGridView_Types.Columns["Name"].ReadOnly = true;
             this.dataGridView_Types.Columns["found"].ReadOnly = true;
 
             // Sorting must come after the DataSource is set. The button columns are added after
             // the sort, so they do not take part in it.
-            this.dataGridView_Types.Sort(this.dataGridView_Types.Columns["name"], ListSortDirection.Ascending);
+            this.dataGridView_Types.Sort(this.dataGridView_Types.Columns["Name"], ListSortDirection.Ascending);
         
             int ButtonWidths = 0;
             QUAVOVEXDataGridView.DataGridViewDisableImageColumn buttonCell = new QUAVOVEXDataGridView.DataGridViewDisableImageColumn();
@@ -229,10 +229,10 @@ namespace DraveRio.RevitTools
             this.dataGridView_Instance.Columns["id"].ReadOnly = true;
             dataGridView_Instance.Columns["cid"].ReadOnly = true;
             dataGridView_Instance.Columns["newcid"].ReadOnly = true;
-            this.dataGridView_Instance.Columns["name"].ReadOnly = true;
+            this.dataGridView_Instance.Columns["Name"].ReadOnly = true;
             this.dataGridView_Instance.Columns["found"].ReadOnly = true;
 
-            this.dataGridView_Instance.Sort(this.dataGridView_Instance.Columns["name"], ListSortDirection.Ascending);
+            this.dataGridView_Instance.Sort(this.dataGridView_Instance.Columns["Name"], ListSortDirection.Ascending);
 
             //Creation of Add Button in GridView
             int ButtonWidths = 0;
@@ -358,12 +358,12 @@ namespace DraveRio.RevitTools
         private DataTable CreateDataTabelExtra()
         {
             DataTable dataTable = new DataTable();
-            dataTable.Columns.Add("Id", typeof(string));
+            dataTable.Columns.Add("id", typeof(string));
             dataTable.Columns.Add("cid", typeof(string));
             dataTable.Columns.Add("newcid", typeof(string));
             dataTable.Columns.Add("Field name", typeof(string));
             dataTable.Columns.Add("Revit parameter", typeof(string));
-            dataTable.Columns.Add("Found", typeof(string));
+            dataTable.Columns.Add("found", typeof(string));
             // Must run before extraparameters is rebuilt, because the loop below reads
             // rest.extrafields, which this call fills.
             rest.GetExtrafields(NBSPID);
@@ -475,11 +475,11 @@ namespace DraveRio.RevitTools
                 "QUAVOVEX Instance Classificationcode"
             };
             DataTable dataTable = new DataTable();
-            dataTable.Columns.Add("Id", typeof(string));
+            dataTable.Columns.Add("id", typeof(string));
             dataTable.Columns.Add("cid", typeof(string));
             dataTable.Columns.Add("newcid", typeof(string));
             dataTable.Columns.Add("Name", typeof(string));
-            dataTable.Columns.Add("Found", typeof(string));
+            dataTable.Columns.Add("found", typeof(string));
             dataTable.Clear();
 
             Document doc = Application.m_UIApp.ActiveUIDocument.Document;
@@ -559,11 +559,11 @@ namespace DraveRio.RevitTools
             };
             
             DataTable dataTable = new DataTable();
-            dataTable.Columns.Add("Id", typeof(string));
+            dataTable.Columns.Add("id", typeof(string));
             dataTable.Columns.Add("cid", typeof(string));
             dataTable.Columns.Add("newcid", typeof(string));
             dataTable.Columns.Add("Name", typeof(string));
-            dataTable.Columns.Add("Found", typeof(string));
+            dataTable.Columns.Add("found", typeof(string));
             dataTable.Clear();
             
             Document doc = Application.m_UIApp.ActiveUIDocument.Document;
@@ -857,7 +857,9 @@ namespace DraveRio.RevitTools
                 
                                     {
                                         var msg = rest.restCall.PutExtrafield(NBSPID, ParameterIDtext, "");
-                                        dataGrid.Rows.Remove(dataGrid.Rows[r]);
+                                        // The row is deleted from the bound table: under Mono, Rows.Remove on a
+                                        // bound grid takes off another row and leaves the table as it was.
+                                        ((DataRowView)dataGrid.Rows[r].DataBoundItem).Delete();
                                         dataGrid.Refresh();
                                     }
                                 } else if (result == MessageBoxResult.No)
