@@ -142,9 +142,9 @@ namespace DraveRio.RevitTools
             // run are not carried over.
             CommandApplicationLinkSelectedElement.selectedElements.Clear();
             // get selection
+            ElementSet sel = new ElementSet();
             try
             {
-                ElementSet sel = new ElementSet();
 
                 // The element set is built from the ids currently selected in the active document.
                 foreach (ElementId selectedId in uidoc.Selection.GetElementIds())
@@ -167,7 +167,8 @@ namespace DraveRio.RevitTools
                 message = e.Message;
                 return Autodesk.Revit.UI.Result.Failed;
             }
-            return Result.Succeeded;
+            // The selection is linked the way Link Selected Element links it
+            return new CommandApplicationLinkSelectedElement().Execute(commandData, ref message, sel);
         }
 
         /// <summary>
