@@ -17,15 +17,15 @@ namespace DraveRio.RevitTools
     class CommandApplicationResetComponent : IExternalCommand
     {
         //_____________________________
-        private readonly string valuetofinde;
-        private readonly string TypeId;
-        private readonly static IEnumerable<Component> restcomponents;
-        private readonly Rest rest;
-        private readonly string NBSPID;
+        private string valuetofinde;
+        private string TypeId;
+        private static IEnumerable<Component> restcomponents;
+        private Rest rest;
+        private string NBSPID;
 
         /// <summary>
-        /// The fields passed on to ResetComponent are never assigned here, so they hold their
-        /// default values when Execute runs.
+        /// The fields passed on to ResetComponent are filled for each selected element, with the
+        /// saved key and the model's project id.
         /// </summary>
         public Autodesk.Revit.UI.Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
@@ -41,9 +41,28 @@ namespace DraveRio.RevitTools
 
             if (Doc.IsFamilyDocument == false)
             {
-                // Runs inside Execute, so ResetComponent reads the document through
-                // Application.m_UIApp, which the line above has just set.
-                ResetComponent(valuetofinde, TypeId, restcomponents, rest, NBSPID);
+                CommandApplicationAddParameter.GetNBSPID(Doc);
+                CommandApplicationAddParameter.GetNBSO(Doc);
+                NBSPID = Application.m_revit_nbspid;
+                rest = new Rest(Utilities.GetSavedApiKey(), Application.BaseUrlDefult);
+                rest.GetComponents(NBSPID);
+                restcomponents = rest.components_v2.Components;
+                foreach (ElementId id in uiDoc.Selection.GetElementIds())
+                {
+                    // A linked type is reset with its instances; otherwise the element's own
+                    // instance id is reset, which the "CoustemType_" prefix asks for.
+                    Element el = Doc.GetElement(id);
+                    TypeId = el.GetTypeId().Value.ToString();
+                    valuetofinde = Doc.GetElement(el.GetTypeId())?.LookupParameter("QUAVOVEX Component Type Id")?.AsString();
+                    if (string.IsNullOrEmpty(valuetofinde))
+                    {
+                        TypeId = "CoustemType_" + TypeId;
+                        valuetofinde = el.LookupParameter("QUAVOVEX Component Instance Id")?.AsString() ?? "";
+                    }
+                    // Runs inside Execute, so ResetComponent reads the document through
+                    // Application.m_UIApp, which is set above.
+                    ResetComponent(valuetofinde, TypeId, restcomponents, rest, NBSPID);
+                }
             }
             return Autodesk.Revit.UI.Result.Succeeded;
 
@@ -156,7 +175,7 @@ namespace DraveRio.RevitTools
                                 ResetParam("QUAVOVEX Doc Name", et, "");
                                 ResetParam("QUAVOVEX Doc Link", et, "");
                                 ResetParam("QUAVOVEX Manual Doc Link", et, "");
-                                ResetParam("QUAVOVEX Manual Doc Tag", et, "");
+                                ResetParam("QUAVOVEX Manual Tag", et, "");
                                 ResetParam("QUAVOVEX Contract", et, "");
                                 ResetParam("QUAVOVEX GWP", et, "");
                                 if (nbsifcxml == "1")
@@ -245,7 +264,7 @@ namespace DraveRio.RevitTools
                                         ResetParam("QUAVOVEX Instance Doc Name", ie, "");
                                         ResetParam("QUAVOVEX Instance Doc Link", ie, "");
                                         ResetParam("QUAVOVEX Instance Manual Doc Link", ie, "");
-                                        ResetParam("QUAVOVEX Instance Manual Doc Tag", ie, "");
+                                        ResetParam("QUAVOVEX Instance Manual Tag", ie, "");
                                         ResetParam("QUAVOVEX Instance GWP", ie, "");
                                         if (nbsifcxml == "1")
                                         {
@@ -347,9 +366,7 @@ namespace DraveRio.RevitTools
                                                 {
                                                     if (item.Revit_parameter?.Length > 0)
                                                     {
-                                                        // This branch clears by Field_id, while the type
-                                                        // path clears by Revit_parameter.
-                                                        ResetParam(item.Field_id, ie, "");
+                                                        ResetParam(item.Revit_parameter, ie, "");
                                                     }
                                                 }
                                                 catch (NullReferenceException) { }
@@ -462,7 +479,7 @@ namespace DraveRio.RevitTools
                                     {
                                         if (item.Revit_parameter?.Length > 0)
                                         {
-                                            ResetParam(item.Field_id, ie, "");
+                                            ResetParam(item.Revit_parameter, ie, "");
                                         }
                                     }
                                     catch (NullReferenceException) { }
