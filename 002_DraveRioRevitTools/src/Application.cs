@@ -127,6 +127,12 @@ namespace DraveRio.RevitTools
             more.AddItem(Button("ButtonNameSupport", "Support", "CommandSupport", Properties.Resources.help32x32, Properties.Resources.help16x16, "Opens the support site"));
             more.AddItem(Button("ButtonNameAbout", "About", "CommandAbout", Properties.Resources.About32x32, Properties.Resources.About16x16, "About QUAVOVEX Nordic"));
 
+            // The update check, once per session; silent: it speaks only when the service has a newer version
+            if (Utilities.AutoUpdate.IsAutoUpdateEnabled())
+            {
+                Utilities.AutoUpdate.CheckUpdate(m_RevitVersion, true);
+            }
+
             return Result.Succeeded;
         }
 

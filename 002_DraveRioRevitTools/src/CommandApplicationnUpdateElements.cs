@@ -444,7 +444,7 @@ Default settings will be used.
             if (AllQUAVOVEXTypes.Count > 0)
             {
                 Element element = AllQUAVOVEXTypes[0];
-                if (element.LookupParameter("QUAVOVEX Component Id") == null && (QUAVOVEXLinkType == "" || QUAVOVEXLinkType == "0" || QUAVOVEXLinkType == "1"))
+                if (element.LookupParameter("QUAVOVEX Component Type Id") == null && (QUAVOVEXLinkType == "" || QUAVOVEXLinkType == "0" || QUAVOVEXLinkType == "1"))
                 {
                     AddInstDirty = true;
                 }
@@ -564,8 +564,7 @@ Default settings will be used.
 
                     FamFromIns.Clear();
 
-                    // QUAVOVEXOverwrite is passed into the setters as their QUAVOVEXLinkType argument. Each
-                    // setter reloads the overwrite mode itself.
+                    // The setters take the link type; each setter reloads the overwrite mode itself.
                     string QUAVOVEXOverwrite = "";
 
                     if (Application.m_revit_nbsoverwrite != null)
@@ -628,7 +627,7 @@ Default settings will be used.
 
                                         // Each element's failure is caught separately, so one bad
                                         // element does not stop the rest of the pass.
-                                        SetInstanceParameters(ref docomupdate, ref ins_bs_component_id, QUAVOVEXUrls, ref AllBSUrls, ref iins, ins2, components_v2, meta, Classification_system_name, nbsins, QUAVOVEXOverwrite);
+                                        SetInstanceParameters(ref docomupdate, ref ins_bs_component_id, QUAVOVEXUrls, ref AllBSUrls, ref iins, ins2, components_v2, meta, Classification_system_name, nbsins, QUAVOVEXLinkType);
                                     }
                                     catch (Exception e)
                                     {
@@ -698,7 +697,7 @@ Default settings will be used.
                                     {
                                         Component_foundupdated += 1;
 
-                                        SetTypeParameters(ref docomupdate, ref component_id_value, QUAVOVEXUrls, ref AllBSUrls, ref i, quavovexEl, components_v2, Classification_system_name, meta, quavovexElement, QUAVOVEXOverwrite);
+                                        SetTypeParameters(ref docomupdate, ref component_id_value, QUAVOVEXUrls, ref AllBSUrls, ref i, quavovexEl, components_v2, Classification_system_name, meta, quavovexElement, QUAVOVEXLinkType);
                                     }
                                     catch (Exception e)
                                     {
@@ -1281,13 +1280,11 @@ Default settings will be used.
 
                     if (!string.IsNullOrEmpty(instype) && instype != "0")
                     {
-                        // With a CCS system name the CCI instance values are cleared, not the CCS
-                        // ones.
                         if (instype == "2" || instype == "3" || instype == "4" || instype == "5" || instype == "6" || instype == "7" || instype == "8" || instype == "9")
                         {
                             if (Classification_system_name.IndexOf("ccs", StringComparison.CurrentCultureIgnoreCase) >= 0)
                             {
-                                Utilities.SetCCIInstanseClear(ins);
+                                Utilities.SetCCSInstanseClear(ins);
                             }
                             if (Classification_system_name.IndexOf("cci", StringComparison.CurrentCultureIgnoreCase) >= 0)
                             {
