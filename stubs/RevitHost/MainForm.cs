@@ -53,6 +53,8 @@ namespace RevitHost
             Controls.Add(statusStrip);
             host.UIApplication.ActiveUIDocument.Selection.Changed += (s, e) => ShowSelection();
             Load += (s, e) => { host.UIApplication.MainWindowHandle = Handle; Reload(); };
+            // A closed window owns no dialogs any more
+            Disposed += (s, e) => host.UIApplication.MainWindowHandle = IntPtr.Zero;
         }
 
         public string Status => status.Text;

@@ -70,15 +70,15 @@ namespace DraveRioRevitTools.Tests
         public static string Value(long id, string parameter) =>
             Host.Document.GetElement(new ElementId(id)).LookupParameter(parameter)?.AsString();
 
-        /// <summary>Starts the web-service stand-in on a free port and points the add-in at it.</summary>
-        public static QuavovexServer.Server StartServer()
+        /// <summary>Starts the web-service stand-in on a free port, on its data or the given file, and points the add-in at it.</summary>
+        public static QuavovexServer.Server StartServer(string dataFile = null)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             Environment.SetEnvironmentVariable("QUAVOVEX_BASE_URL", $"http://127.0.0.1:{port}/");
-            return QuavovexServer.Server.Start(port, Path.Combine(Folder, "data.json"));
+            return QuavovexServer.Server.Start(port, dataFile ?? Path.Combine(Folder, "data.json"));
         }
 
         /// <summary>Saves the API key the way the settings dialog does.</summary>
