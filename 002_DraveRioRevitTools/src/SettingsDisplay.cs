@@ -216,7 +216,7 @@ namespace DraveRio.RevitTools
             {
                 cB_LinkType.SelectedIndex = 0;
                 cB_SetLinkTypeInitialize = "0";
-                SetNBSIFC("0");
+                SetQUAVOVEXLinkType("0");
                 cB_LinkType.SelectedIndex = 0;
                 cB_SetLinkTypeInitialize = "0";
                 try
@@ -247,7 +247,7 @@ namespace DraveRio.RevitTools
                 // A stored value other than "0", "1" or "2" is shown as the first link type.
                 cB_LinkType.SelectedIndex = 0;
                 cB_SetLinkTypeInitialize = "0";
-                SetNBSIFC("0");
+                SetQUAVOVEXLinkType("0");
             }
         }
 
@@ -601,7 +601,7 @@ namespace DraveRio.RevitTools
             if (QUAVOVEXSyncSch == "0")
             {
                 cB_SyncSchedules.Checked = false;
-                cB_SyncRoomsInitialize = false;
+                cB_SyncSchedulesInitialize = false;
             }
             if (QUAVOVEXSyncSch == "1")
             {
@@ -1481,9 +1481,7 @@ namespace DraveRio.RevitTools
                     sb.AppendLine("Can't save QUAVOVEX Nordic PromtOnDuplicate settings.");
                     //ignore
                 }
-                // This info line depends on the schedule setting value, not on the duplicate
-                // prompt setting.
-                if (!string.IsNullOrEmpty(Application.m_revit_nbssyncschedules)) sb_info.AppendLine("Your QUAVOVEX Nordic PromtOnDuplicate settings were saved.");
+                if (!string.IsNullOrEmpty(Utilities.GetSavedDialogSettings("PromtOnDuplicate"))) sb_info.AppendLine("Your QUAVOVEX Nordic PromtOnDuplicate settings were saved.");
             }
 
 
