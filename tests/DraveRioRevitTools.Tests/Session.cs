@@ -91,7 +91,14 @@ namespace DraveRioRevitTools.Tests
         /// Runs a ribbon button. Each step waits for the next window whose name, caption or text
         /// contains its key and acts on it; a window nobody expects is closed and reported.
         /// </summary>
-        public static Run Run(string button, params Step[] steps)
+        public static Run Run(string button, params Step[] steps) => Watch(run =>
+        {
+            run.Result = Host.RunCommand(Host.FindButton(button), out string message);
+            run.Message = message;
+        }, steps);
+
+        /// <summary>Does something in the host (a click in its window, say) while the steps handle the windows it opens.</summary>
+        public static Run Watch(Action<Run> act, params Step[] steps)
         {
             var run = new Run();
             var pending = new Queue<Step>(steps);
@@ -128,8 +135,7 @@ namespace DraveRioRevitTools.Tests
             timer.Start();
             try
             {
-                run.Result = Host.RunCommand(Host.FindButton(button), out string message);
-                run.Message = message;
+                act(run);
             }
             finally
             {
