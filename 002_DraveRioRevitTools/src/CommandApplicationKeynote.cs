@@ -48,7 +48,8 @@ namespace DraveRio.RevitTools
             string folder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\DraveRio\\FennoNo\\Resources\\";
             string keynoteFile = folder + "QUAVOVEX Keynote " + Application.m_revit_nbspid + ".txt";
             if (!Directory.Exists(folder)) Directory.CreateDirectory(folder);
-            // The service answers with no keynote for a project it does not give this key
+            // With no project, or one this key may not see, the service sends no keynote: the
+            // null keynote throws here and the callers' catch takes it
             File.WriteAllText(keynoteFile, rest.keynote.Content, Encoding.Unicode);
 
             using (Transaction transaction = new Transaction(doc, "QUAVOVEX Nordic keynote"))
