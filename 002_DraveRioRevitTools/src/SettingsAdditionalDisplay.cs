@@ -11,9 +11,15 @@ namespace DraveRio.RevitTools
         private Button BT_OK;
         private Button BT_Cancel;
 
-        public SettingsAdditionalDisplay()
+        public SettingsAdditionalDisplay() : this("No additional settings.", "QUAVOVEX Nordic - Additional settings")
+        {
+        }
+
+        protected SettingsAdditionalDisplay(string text, string caption)
         {
             InitializeComponent();
+            LB_None.Text = text;
+            Text = caption;
         }
 
         private void InitializeComponent()
@@ -23,7 +29,6 @@ namespace DraveRio.RevitTools
             BT_Cancel = new Button();
             SuspendLayout();
 
-            LB_None.Text = "No additional settings.";
             LB_None.Location = new System.Drawing.Point(12, 12);
             LB_None.Size = new System.Drawing.Size(300, 20);
             LB_None.Name = "LB_None";
@@ -49,7 +54,6 @@ namespace DraveRio.RevitTools
             MinimizeBox = false;
             Name = "SettingsAdditionalDisplay";
             StartPosition = FormStartPosition.CenterParent;
-            Text = "QUAVOVEX Nordic - Additional settings";
             ResumeLayout(false);
         }
     }

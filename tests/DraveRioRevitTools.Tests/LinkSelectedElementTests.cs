@@ -15,9 +15,7 @@ namespace DraveRioRevitTools.Tests
         /// <summary>The model as Settings leaves it: the key saved, project 101 chosen, the override codes saved.</summary>
         private static Document Project(string linkType = "0", string projectId = "101")
         {
-            Document doc = Session.SampleWithParameters();
-            Session.SaveApiKey(Session.DemoKey);
-            Session.SetProjectId(doc, projectId);
+            Document doc = Session.Project(projectId);
             using (var transaction = new Transaction(doc, "test"))
             {
                 transaction.Start();

@@ -10,20 +10,12 @@ namespace DraveRioRevitTools.Tests
     {
         private const string WallSpecification = "https://portal.example/view/7f3a9c";
 
-        private static Document Project(string id)
-        {
-            Document doc = Session.SampleWithParameters();
-            Session.SaveApiKey(Session.DemoKey);
-            Session.SetProjectId(doc, id);
-            return doc;
-        }
-
         [Fact]
         public void TypeTabLinksTheSelectedTypesToChosenParagraphs()
         {
             using (Session.StartServer())
             {
-                Project("101");
+                Session.Project();
                 Session.Select(3000, 3002);
 
                 Run run = Session.Run("ButtonNameLinkToDocuments", new Step("LinkToDocumentDisplay", f =>
@@ -50,7 +42,7 @@ namespace DraveRioRevitTools.Tests
         {
             using (Session.StartServer())
             {
-                Project("101");
+                Session.Project();
                 Session.Select(3000, 3100);
                 string found = null;
 
@@ -79,7 +71,7 @@ namespace DraveRioRevitTools.Tests
         {
             using (Session.StartServer())
             {
-                Project("101");
+                Session.Project();
                 Session.Select(3000);
                 string found = null;
 
@@ -104,7 +96,7 @@ namespace DraveRioRevitTools.Tests
         {
             using (Session.StartServer())
             {
-                Document doc = Project("101");
+                Document doc = Session.Project();
                 Session.Select();
                 Run none = Session.Run("ButtonNameLinkToDocuments", Step.Answer("No object selected. Please select an object.", "OK"));
                 Assert.Equal(Result.Cancelled, none.Result);
@@ -123,19 +115,18 @@ namespace DraveRioRevitTools.Tests
         {
             using (Session.StartServer())
             {
-                Project("101");
+                Session.Project();
                 // A 3D view has no type
                 Session.Select(1100);
                 bool open = false;
 
                 Run run = Session.Run("ButtonNameLinkToDocuments",
-                    // Clicked outside the step, so the steps go on while its message box is up
-                    new Step("LinkToDocumentDisplay", f => f.BeginInvoke(new System.Action(() =>
+                    new Step("LinkToDocumentDisplay", f =>
                     {
                         Session.Click(f, "Add Link");
                         open = f.Visible && f.DialogResult == DialogResult.None;
                         Session.Click(f, "Cancel");
-                    }))),
+                    }),
                     Step.Answer("No object selected. Please select an object.", "OK"));
 
                 Assert.Equal(Result.Cancelled, run.Result);

@@ -17,15 +17,6 @@ namespace DraveRioRevitTools.Tests
         private const string Types = "dataGridView_Types", Instances = "dataGridView_Instance", Extra = "dataGridView_Extra";
         private const string Add = "QUAVOVEXButtonsBSAdd", Remove = "QUAVOVEXButtonsBSRemove", Unlink = "QUAVOVEXButtonsBSBSRemoveExtra";
 
-        /// <summary>The sample with its parameters, logged in and project 101 chosen, as Settings leaves it.</summary>
-        private static Document Open()
-        {
-            Document doc = Session.SampleWithParameters();
-            Session.SaveApiKey(Session.DemoKey);
-            Session.SetProjectId(doc, "101");
-            return doc;
-        }
-
         private static DataGridViewRow Row(Form form, string grid, string name) =>
             Session.Find<DataGridView>(form, grid).Rows.Cast<DataGridViewRow>().Single(r => r.Cells.Cast<DataGridViewCell>().Any(c => c.Value as string == name));
 
@@ -40,38 +31,13 @@ namespace DraveRioRevitTools.Tests
                 .Invoke(row.DataGridView, new object[] { new DataGridViewCellEventArgs(row.DataGridView.Columns[column].Index, row.Index) });
         }
 
-        /// <summary>Does what opens a modal window and handles that window meanwhile.</summary>
-        private static void Nested(Action open, string window, Action<Form> act)
-        {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                Form form = System.Windows.Forms.Application.OpenForms.Cast<Form>()
-                    .FirstOrDefault(f => f.Visible && (f.Name == window || (Session.MessageText(f)?.Contains(window) ?? false)));
-                if (form != null)
-                {
-                    timer.Stop();
-                    act(form);
-                }
-            };
-            timer.Start();
-            try
-            {
-                open();
-            }
-            finally
-            {
-                timer.Dispose();
-            }
-        }
-
         private static string Linked(string fieldId) =>
             new RestCall(Session.DemoKey, Environment.GetEnvironmentVariable("QUAVOVEX_BASE_URL")).GetExtrafields("101").Single(f => f.Id == fieldId).Revit_parameter;
 
         [Fact]
         public void AddingParametersBindsThemAndMarksTheSyncDateDirty()
         {
-            Document doc = Open();
+            Document doc = Session.Project();
             bool[] buttons = null;
             using (Session.StartServer())
             {
@@ -103,7 +69,7 @@ namespace DraveRioRevitTools.Tests
         [Fact]
         public void RemovingParametersDeletesThemAndKeepsTheProjectSettings()
         {
-            Document doc = Open();
+            Document doc = Session.Project();
             string message = null;
             DraveRio.RevitTools.CommandApplicationAddSharedParameter.AddSharedParameters(ref message, doc.Application, doc, "all");
             Assert.NotNull(doc.GetElement(new ElementId(WallType)).LookupParameter("QUAVOVEX Tender"));
@@ -140,9 +106,9 @@ namespace DraveRioRevitTools.Tests
         [Fact]
         public void LinkingExtraFieldsSendsThemToTheServiceAndUnlinkingClearsThem()
         {
-            Open();
+            Session.Project();
             bool okWithOne = true;
-            void Link(Form f, string field, string parameter) => Nested(() => Session.Find<Button>(f, "button1").PerformClick(), "AddParameterDisplay", add =>
+            void Link(Form f, string field, string parameter) => Session.Nested(() => Session.Find<Button>(f, "button1").PerformClick(), "AddParameterDisplay", add =>
             {
                 ComboBox fields = Session.Find<ComboBox>(add, "CB_extrafields"), parameters = Session.Find<ComboBox>(add, "CB_parameters");
                 fields.SelectedIndex = fields.FindStringExact(field);
@@ -165,9 +131,9 @@ namespace DraveRioRevitTools.Tests
                 string[] rows = null;
                 Run unlinking = Session.Run("ButtonNameSettingsManageParameters", new Step("ParameterDisplay", f =>
                 {
-                    Nested(() => Click(f, Extra, "Fire rating", Unlink), "remove Fire Rating?", m => Session.Click(m, "No"));
-                    Nested(() => Click(f, Extra, "Sound insulation", Unlink), "remove Description?", m => Session.Click(m, "Yes"));
-                    Nested(() => Click(f, Extra, "Surface", Unlink), "remove Keynote?", m => Session.Click(m, "Yes"));
+                    Session.Nested(() => Click(f, Extra, "Fire rating", Unlink), "remove Fire Rating?", m => Session.Click(m, "No"));
+                    Session.Nested(() => Click(f, Extra, "Sound insulation", Unlink), "remove Description?", m => Session.Click(m, "Yes"));
+                    Session.Nested(() => Click(f, Extra, "Surface", Unlink), "remove Keynote?", m => Session.Click(m, "Yes"));
                     rows = Session.Find<DataGridView>(f, Extra).Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["Field name"].Value).ToArray();
                     Session.Click(f, "Save");
                 }));
@@ -180,7 +146,7 @@ namespace DraveRioRevitTools.Tests
         [Fact]
         public void CancelRollsTheGroupBack()
         {
-            Document doc = Open();
+            Document doc = Session.Project();
             string before = Session.Value(ProjectInfo, "QUAVOVEX Override");
             bool shown = false;
             using (Session.StartServer())
@@ -190,7 +156,7 @@ namespace DraveRioRevitTools.Tests
                     Click(f, Types, "QUAVOVEX Tender", Add);
                     Click(f, Instances, "QUAVOVEX Instance Tag", Add);
                     PictureBox additional = Session.Find<PictureBox>(f, "pB_SettingsAdditional");
-                    Nested(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(additional, new object[] { EventArgs.Empty }),
+                    Session.Nested(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(additional, new object[] { EventArgs.Empty }),
                         "SettingsAdditionalDisplay", s => { shown = true; Session.Click(s, "OK"); });
                     Session.Click(f, "Cancel");
                 }));

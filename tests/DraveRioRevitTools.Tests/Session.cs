@@ -52,6 +52,15 @@ namespace DraveRioRevitTools.Tests
             return doc;
         }
 
+        /// <summary>The sample with its parameters, logged in and the project chosen, as Settings leaves it.</summary>
+        public static Document Project(string id = "101")
+        {
+            Document doc = SampleWithParameters();
+            SaveApiKey(DemoKey);
+            SetProjectId(doc, id);
+            return doc;
+        }
+
         public static void SetProjectId(Document doc, string id)
         {
             using (var transaction = new Transaction(doc, "test"))
@@ -117,7 +126,21 @@ namespace DraveRioRevitTools.Tests
                     if (pending.Count > 0 && Matches(form, text, pending.Peek().Window))
                     {
                         handled.Add(form);
-                        pending.Dequeue().Act(form);
+                        Step step = pending.Dequeue();
+                        // Acts after this tick, so the steps go on while the windows it opens are
+                        // up; a window left open by a failed step is closed
+                        form.BeginInvoke(new Action(() =>
+                        {
+                            try
+                            {
+                                step.Act(form);
+                            }
+                            catch (Exception ex)
+                            {
+                                run.Unexpected.Add(step.Window + " step failed: " + ex.Message);
+                                form.Close();
+                            }
+                        }));
                         return;
                     }
                     if (!seen.ContainsKey(form))
@@ -144,6 +167,31 @@ namespace DraveRioRevitTools.Tests
             }
             run.Missed = pending.Select(p => p.Window).ToList();
             return run;
+        }
+
+        /// <summary>Does what opens a modal window and handles that window meanwhile.</summary>
+        public static void Nested(Action open, string window, Action<Form> act)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form form = Application.OpenForms.Cast<Form>()
+                    .FirstOrDefault(f => f.Visible && (f.Name == window || (MessageText(f)?.Contains(window) ?? false)));
+                if (form != null)
+                {
+                    timer.Stop();
+                    act(form);
+                }
+            };
+            timer.Start();
+            try
+            {
+                open();
+            }
+            finally
+            {
+                timer.Dispose();
+            }
         }
 
         private static bool Matches(Form form, string text, string key) =>

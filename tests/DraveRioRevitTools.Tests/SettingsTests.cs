@@ -17,21 +17,7 @@ namespace DraveRioRevitTools.Tests
         private const long ProjectInfo = 1000, WallType = 2000, Wall = 3000;
         private const string WrongKey = "wrong-key-0000000000000000000009";
 
-        // Acts after the step returns, so the steps go on while the windows it opens are up; a
-        // window left open by a failure is closed
-        private static Step Later(string window, Action<Form> act) => new Step(window, f => f.BeginInvoke(new Action(() =>
-        {
-            try
-            {
-                act(f);
-            }
-            finally
-            {
-                if (f.DialogResult == DialogResult.None) f.Close();
-            }
-        })));
-
-        private static Step Dialog(Action<Form> act) => Later("SettingsDisplay", act);
+        private static Step Dialog(Action<Form> act) => new Step("SettingsDisplay", act);
 
         // The items are the command's own copy of Utilities.ComboBoxItem: chosen by their text
         private static void Choose(ComboBox box, string text) =>
@@ -213,12 +199,12 @@ namespace DraveRioRevitTools.Tests
             {
                 Session.SaveApiKey("");
                 string server = new Uri(Environment.GetEnvironmentVariable("QUAVOVEX_BASE_URL")).Authority;
-                Step Password(string password, string window = "SettingsHiddenPasswordDisplay") => Later(window, f =>
+                Step Password(string password, string window = "SettingsHiddenPasswordDisplay") => new Step(window, f =>
                 {
                     Session.Find<TextBox>(f, "TB_Password").Text = password;
                     Session.Click(f, "OK");
                 });
-                Step Server(string name) => Later("SettingsHiddenDisplay", f =>
+                Step Server(string name) => new Step("SettingsHiddenDisplay", f =>
                 {
                     Choose(Session.Find<ComboBox>(f, "comboBox1"), name);
                     Session.Click(f, "OK");
