@@ -206,15 +206,11 @@ namespace DraveRio.RevitTools
                                     } //End Count > 0 if
                                 } //End foreach 
 
-                                // An odd override setting from 1 to 9 also clears the built-in
-                                // Type Mark.
+                                // An odd override setting from 1 to 9 also clears the Keynote
+                                // that linking wrote.
                                 if (nbsoverwritexml == "1" || nbsoverwritexml == "3" || nbsoverwritexml == "5" || nbsoverwritexml == "7" || nbsoverwritexml == "9")
                                 {
-                                    Parameter QUAVOVEXTypMarkParter = et.get_Parameter(BuiltInParameter.ALL_MODEL_TYPE_MARK);
-                                    if (QUAVOVEXTypMarkParter != null)
-                                    {
-                                        QUAVOVEXTypMarkParter.Set("");
-                                    }
+                                    Utilities.WriteOnParam("Keynote", et, "");
                                 }
 
                                 // Override settings from 2 to 9 clear the type-level codes of

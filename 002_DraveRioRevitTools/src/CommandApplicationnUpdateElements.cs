@@ -217,9 +217,9 @@ namespace DraveRio.RevitTools
                                     return Result.Failed;
                                 }
                             }
-                            // An empty project list for this key is read as the id not belonging
-                            // to the user of that key.
-                            if (rest?.projects?.Count == 0)
+                            // No project for this id under this key: the id does not belong to
+                            // the user of that key.
+                            if (rest.project == null)
                             {
                                 System.Windows.MessageBox.Show("The current project id do not match the ones available for the current user.\n" +
                                     "Check for right API-key (see settings)",
@@ -1270,6 +1270,7 @@ Default settings will be used.
                     Utilities.WriteOnParam("QUAVOVEX Instance Structure", ins, "");
                     Utilities.WriteOnParam("QUAVOVEX Instance Structure Multi", ins, "");
                     Utilities.WriteOnParam("QUAVOVEX Instance Discipline", ins, "");
+                    Utilities.WriteOnParam("QUAVOVEX Instance Contract", ins, "");
                     Utilities.WriteOnParam("QUAVOVEX Instance Doc Link", ins, "");
                     Utilities.WriteOnParam("QUAVOVEX Instance Doc Name", ins, "");
                     Utilities.WriteOnParam("QUAVOVEX Instance GWP", ins, "");

@@ -1514,7 +1514,7 @@ namespace DraveRio.RevitTools
 
                                 if (((Binding)binding).GetType() != typeof(InstanceBinding))
                                 {
-                                    bind = doc.Application.Create.NewTypeBinding(allowedQUAVOVEXCategories);
+                                    bind = doc.Application.Create.NewInstanceBinding(allowedQUAVOVEXCategories);
 
                                     performReinst = true;
                                 }

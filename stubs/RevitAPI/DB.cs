@@ -33,18 +33,11 @@ namespace Autodesk.Revit.DB
         OST_Sheets = -2003100,
     }
 
-    public enum BuiltInParameter : long
-    {
-        INVALID = -1,
-        ALL_MODEL_TYPE_MARK = -1002003,
-    }
-
     public class ElementId : IComparable<ElementId>
     {
         public static readonly ElementId InvalidElementId = new ElementId(-1L);
         public ElementId(long id) { Value = id; }
         public ElementId(BuiltInCategory id) { Value = (long)id; }
-        public ElementId(BuiltInParameter id) { Value = (long)id; }
         public long Value { get; }
         public int CompareTo(ElementId other) => Value.CompareTo(other.Value);
         public override bool Equals(object obj) => obj is ElementId o && o.Value == Value;
@@ -338,9 +331,6 @@ namespace Autodesk.Revit.DB
         public IList<Parameter> GetParameters(string name) => AllParameters().Where(p => p.Definition.Name == name).ToList();
         public IList<Parameter> GetOrderedParameters() => AllParameters();
         public ParameterSet Parameters => new ParameterSet(AllParameters());
-        public Parameter get_Parameter(Definition d) => LookupParameter(d.Name);
-        public Parameter get_Parameter(Guid guid) => AllParameters().FirstOrDefault(p => p.GUID == guid);
-        public Parameter get_Parameter(BuiltInParameter p) => LookupParameter(Document.BuiltInParameterName(p));
 
         public ExtensibleStorage.Entity GetEntity(ExtensibleStorage.Schema schema) =>
             schema != null && entities.TryGetValue(schema.GUID, out var e) ? e : new ExtensibleStorage.Entity();

@@ -84,8 +84,6 @@ namespace Autodesk.Revit.DB
 
         internal bool IsSharedName(string name) => elements.Values.OfType<SharedParameterElement>().Any(s => s.Name == name);
 
-        internal static string BuiltInParameterName(BuiltInParameter p) => p == BuiltInParameter.ALL_MODEL_TYPE_MARK ? "Type Mark" : p.ToString();
-
         /// <summary>The document's own definition for a shared definition: its SharedParameterElement, made on first use.</summary>
         internal InternalDefinition InternalDefinitionFor(Definition d, ForgeTypeId group)
         {
