@@ -13,13 +13,13 @@ namespace DraveRioRevitTools.Tests
         private const string InstanceId = "QUAVOVEX Component Instance Id", TypeId = "QUAVOVEX Component Type Id";
 
         /// <summary>The model as Settings leaves it: the key saved, project 101 chosen, the override codes saved.</summary>
-        private static Document Project(string linkType = "0", string projectId = "101")
+        private static Document Project(string linkType = "0", string projectId = "101", string overwrite = "0")
         {
             Document doc = Session.Project(projectId);
             using (var transaction = new Transaction(doc, "test"))
             {
                 transaction.Start();
-                doc.ProjectInformation.LookupParameter("QUAVOVEX Override").Set("{\"nbsoverwrite\":\"0\",\"nbsrename\":\"0\",\"nbslinktype\":\"" + linkType + "\"}");
+                doc.ProjectInformation.LookupParameter("QUAVOVEX Override").Set("{\"nbsoverwrite\":\"" + overwrite + "\",\"nbsrename\":\"0\",\"nbslinktype\":\"" + linkType + "\"}");
                 transaction.Commit();
             }
             return doc;
@@ -156,10 +156,12 @@ namespace DraveRioRevitTools.Tests
         {
             using (Session.StartServer())
             {
-                Project();
+                // Override 1: linking writes the classification code into the type's Keynote
+                Project(overwrite: "1");
                 Link("ButtonNameLinkSelectedElement", "Concrete exterior", "Instance", "Link", Wall);
                 Link("ButtonNameLinkSelectedElement", "Plasterboard", "Type", "Link", OtherWall);
                 Link("ButtonNameLinkSelectedElement", "Timber exterior", "Instance", "Link", Door);
+                Assert.NotEmpty(Session.Value(OtherWallType, "Keynote"));
 
                 Session.Select(Wall, OtherWall);
                 Assert.Equal(Result.Succeeded, Session.Run("ButtonNameResetComponent").Result);
@@ -167,6 +169,7 @@ namespace DraveRioRevitTools.Tests
                 Assert.Equal(new[] { "", "", "", "1002" },
                     new[] { Session.Value(Wall, InstanceId), Session.Value(OtherWallType, TypeId), Session.Value(OtherWall, InstanceId), Session.Value(Door, InstanceId) });
                 Assert.Equal("", Session.Value(Wall, "QUAVOVEX Instance Classificationcode"));
+                Assert.Equal(new[] { "", "W2" }, new[] { Session.Value(OtherWallType, "Keynote"), Session.Value(OtherWallType, "Type Mark") });
             }
         }
     }

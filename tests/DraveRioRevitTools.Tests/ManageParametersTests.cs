@@ -144,6 +144,30 @@ namespace DraveRioRevitTools.Tests
         }
 
         [Fact]
+        public void AnInstanceParameterBoundToTypesIsBoundToInstancesAgainWhenTheParametersAreAddedAnew()
+        {
+            Document doc = Session.Project();
+            const string instanceId = "QUAVOVEX Component Instance Id";
+            DefinitionBindingMapIterator iterator = doc.ParameterBindings.ForwardIterator();
+            while (iterator.MoveNext() && iterator.Key.Name != instanceId) { }
+            DraveRio.RevitTools.CommandApplicationAddParameter.RemoveParameterByName(doc, "QUAVOVEX Project Id");
+            using (var transaction = new Transaction(doc, "bound to types"))
+            {
+                transaction.Start();
+                doc.ParameterBindings.ReInsert(iterator.Key, doc.Application.Create.NewTypeBinding(((ElementBinding)iterator.Current).Categories));
+                transaction.Commit();
+            }
+            Assert.NotNull(doc.GetElement(new ElementId(WallType)).LookupParameter(instanceId));
+
+            using (Session.StartServer())
+            {
+                Assert.Equal(Result.Succeeded, Session.Run("ButtonNameSettingsManageParameters", new Step("ParameterDisplay", f => Session.Click(f, "Save"))).Result);
+            }
+            Assert.Null(doc.GetElement(new ElementId(WallType)).LookupParameter(instanceId));
+            Assert.NotNull(doc.GetElement(new ElementId(Wall)).LookupParameter(instanceId));
+        }
+
+        [Fact]
         public void CancelRollsTheGroupBack()
         {
             Document doc = Session.Project();

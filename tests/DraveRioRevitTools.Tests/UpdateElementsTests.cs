@@ -49,8 +49,10 @@ namespace DraveRioRevitTools.Tests
             string path = Path.Combine(Path.GetTempPath(), "model-" + Guid.NewGuid() + ".json");
             File.WriteAllText(path, model.ToString());
             Document doc = Session.Host.OpenModel(path);
-            Assert.Equal(Result.Succeeded, Session.Run("ButtonNameAddSharedParameters").Result);
-            Link(doc, "101", "{\"nbsoverwrite\":\"3\"}", (OtherWallType, "QUAVOVEX Component Type Id", "9999"), (Wall, "QUAVOVEX Component Instance Id", "9999"));
+            // Every QUAVOVEX parameter, as Manage Parameters adds them
+            string message = null;
+            DraveRio.RevitTools.CommandApplicationAddSharedParameter.AddSharedParameters(ref message, doc.Application, doc, "all");
+            Link(doc, "101", "{\"nbsoverwrite\":\"3\"}", (OtherWallType, "QUAVOVEX Component Type Id", "9999"), (Wall, "QUAVOVEX Component Instance Id", "9999"), (Wall, "QUAVOVEX Instance Contract", "Old contract"));
 
             using (Serve(data => { }))
             {
@@ -59,22 +61,25 @@ namespace DraveRioRevitTools.Tests
             Assert.Equal("", Session.Value(OtherWallType, "QUAVOVEX Component Type Id"));
             Assert.Equal("", Session.Value(Wall, "QUAVOVEX Component Instance Id"));
             Assert.Equal("", Session.Value(Wall, "CCSTypeID"));
+            Assert.Equal("", Session.Value(Wall, "QUAVOVEX Instance Contract"));
             Assert.Equal(SyncDate(doc), Session.Value(Wall, "QUAVOVEX Instance Date"));
         }
 
-        [Fact]
-        public void AnInactiveProjectStopsWithItsMessage()
+        [Theory]
+        [InlineData("103", "The following project is inactive:\nOld Warehouse")]
+        [InlineData("201", "The current project id do not match")]
+        public void AnInactiveProjectOrOneNotOfTheKeyStopsWithItsMessage(string project, string message)
         {
             Document doc = Session.SampleWithParameters();
-            Link(doc, "103", "", (Wall, "QUAVOVEX Component Instance Id", "1201"));
+            Link(doc, project, "", (Wall, "QUAVOVEX Component Instance Id", "1201"));
 
             Run run;
             using (Serve(data => { }))
             {
-                run = Session.Run("ButtonNameUpdateElements", Step.Answer("The following project is inactive", "OK"));
+                run = Session.Run("ButtonNameUpdateElements", Step.Answer(message, "OK"));
             }
             Assert.Equal(Result.Failed, run.Result);
-            Assert.Contains("Old Warehouse", run.Messages.Single());
+            Assert.Contains(message, run.Messages.Single());
             Assert.Null(Session.Value(Wall, "QUAVOVEX Instance Date"));
         }
 
