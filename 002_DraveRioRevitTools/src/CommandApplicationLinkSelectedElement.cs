@@ -162,7 +162,7 @@ namespace DraveRio.RevitTools
                 rest.GetComponents(quavovexId);
                 try
                 {
-                    if (rest.components_v2.Project != null)
+                    if (rest.components_v2?.Project != null)
                     {
                         // Only the exact text "1" (case-insensitive) counts as active. Any other
                         // value, including an empty one, stops the command.
@@ -175,7 +175,7 @@ namespace DraveRio.RevitTools
                     }
                     // A missing project in the response is treated as the id not belonging to this
                     // key's user.
-                    if (rest?.components_v2.Project == null)
+                    if (rest?.components_v2?.Project == null)
                     {
                         MessageBox.Show("The current project id do not match the ones available for the current user.\nCheck for right API-key (see settings)", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                         progForm.Close();

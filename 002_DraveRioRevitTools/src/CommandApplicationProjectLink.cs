@@ -40,7 +40,7 @@ public class CommandApplicationProjectLink : IExternalCommand
       FileName = Application.BaseUrlDefult + "project/" + idString,
       UseShellExecute = true
     };
-    Process.Start(psi);
+    Process.Start(psi)?.Dispose();
 
     return Result.Succeeded;
   }

@@ -120,7 +120,7 @@ namespace DraveRio.RevitTools
                             Application.m_revit_nbsifc = "0";
 
                             //add the default settings
-                            CommandApplicationAddParameter.AddOverride(Application.m_UIApp.ActiveUIDocument.Document);
+                            CommandApplicationAddParameter.AddOverride(Doc);
                         }
                     }
                     catch (NullReferenceException) { }
@@ -138,6 +138,7 @@ namespace DraveRio.RevitTools
 
             var s = new SettingsDisplay();
             s.ShowDialog();
+            s.Dispose();
 
             if (s.DialogResult != DialogResult.OK)
             {

@@ -103,7 +103,7 @@ namespace DraveRio.RevitTools {
 							Application.m_revit_nbsifc = "0";
 
 							//add the default settings
-							CommandApplicationAddParameter.AddOverride(Application.m_UIApp.ActiveUIDocument.Document);
+							CommandApplicationAddParameter.AddOverride(Doc);
 						}
 					} catch (NullReferenceException) { }
 				}
@@ -116,6 +116,7 @@ namespace DraveRio.RevitTools {
 
 			var s = new ParameterDisplay();
 			s.ShowDialog();
+			s.Dispose();
 
 			if (s.DialogResult != DialogResult.OK) {
 				if (trans2.HasStarted()) {

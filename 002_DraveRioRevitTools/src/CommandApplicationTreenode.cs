@@ -148,6 +148,7 @@ namespace DraveRio.RevitTools
                 StackTrace st = new StackTrace(ex, true);
                 StackFrame frame = st.GetFrame(0);
                 int line = frame.GetFileLineNumber();
+                Utilities.SaveToLog(ex.Message + "Line: " + line.ToString());
             }
         }
 

@@ -721,10 +721,17 @@ Default settings will be used.
                 }
                 catch (Exception e)
                 {
+                    // An error outside the per-element catches (no components reply, say) rolls
+                    // the whole update back, so no sync date is stored for it.
+                    Utilities.SaveToLog(e.Message);
+                    t.RollBack();
                 }
                 // Errors inside the loops are caught, so the transaction is still committed with
                 // whatever was written.
-                t.Commit();
+                if (t.GetStatus() == TransactionStatus.Started)
+                {
+                    t.Commit();
+                }
                 if (t.GetStatus().ToString() == "Committed")
                 {
                     dirty = false;
@@ -1087,9 +1094,8 @@ Default settings will be used.
         {
             string instype = null;
             string NBSIFC = null;
-            // The overwrite settings are reloaded from the active document for each element. That
-            // can be a different document from the one being updated in automatic mode.
-            CommandApplicationAddParameter.GetNBSO(Application.m_UIApp.ActiveUIDocument.Document);
+            // The overwrite settings are reloaded from the element's document for each element.
+            CommandApplicationAddParameter.GetNBSO(ins.Document);
 
             if (Application.m_revit_nbsoverwrite != null)
             {
@@ -1322,7 +1328,7 @@ Default settings will be used.
         {
             string instype = null;
             string NBSIFC = null;
-            CommandApplicationAddParameter.GetNBSO(Application.m_UIApp.ActiveUIDocument.Document);
+            CommandApplicationAddParameter.GetNBSO(el.Document);
             if (Application.m_revit_nbsoverwrite != null)
             {
                 instype = Application.m_revit_nbsoverwrite;
@@ -1612,9 +1618,8 @@ Default settings will be used.
         }
 
         /// <summary>
-        /// Returns the element's type looked up in the active document, or null when the element is
-        /// invalid or has no type. An element from another document is therefore looked up by its
-        /// type id in the active document.
+        /// Returns the element's type looked up in the element's own document, or null when the
+        /// element is invalid or has no type.
         /// </summary>
         public static ElementType GetType(Element el)
         {
@@ -1624,9 +1629,9 @@ Default settings will be used.
             {
                 return TypeId;
             }
-            if (Application.m_UIApp.ActiveUIDocument.Document.GetElement(el.GetTypeId()) is ElementType)
+            if (el.Document.GetElement(el.GetTypeId()) is ElementType)
             {
-                TypeId = Application.m_UIApp.ActiveUIDocument.Document.GetElement(el.GetTypeId()) as ElementType;
+                TypeId = el.Document.GetElement(el.GetTypeId()) as ElementType;
             }
 
             return TypeId;

@@ -113,7 +113,7 @@ namespace DraveRio.RevitTools
             }
 
             //Show error if no project could be fetched
-            if (rest?.project?.Id.Length == 0)
+            if (string.IsNullOrEmpty(rest?.project?.Id))
             {
                 rest = null;
                 System.Windows.MessageBox.Show("Could not get data. Check API-key (see settings) or internet connection", "QUAVOVEX Nordic - Error", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
@@ -447,8 +447,9 @@ namespace DraveRio.RevitTools
         }
         private void B_AddLinc_Click(object sender, EventArgs e)
         {
-            // This literal must match the placeholder set in LinkToDocumentDisplay_Load.
-            if (this.TB_Type_SelectedElements.Text == "No object selected")
+            // This literal must match the placeholder set in LinkToDocumentDisplay_Load; the chosen
+            // tab's selection is checked.
+            if ((this.tabControl.SelectedTab.Name == "tabInstance" ? this.TB_Instance_SelectedElements : this.TB_Type_SelectedElements).Text == "No object selected")
             {
                 System.Windows.MessageBox.Show("No object selected. Please select an object.", "QUAVOVEX Nordic - Error", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
                 return;
@@ -822,6 +823,11 @@ namespace DraveRio.RevitTools
             // Switching the outer tab always refetches that tab's documents from the service and
             // reselects the first one.
             string nbsid = Application.m_revit_nbspid;
+            // No project could be fetched at load, so there are no documents to show
+            if (rest == null)
+            {
+                return;
+            }
             string tabName = this.tabControl.SelectedTab.Name;
             //Check which tab is active
             if (tabName == "tabType")

@@ -368,9 +368,11 @@ namespace DraveRio.RevitTools
             // rest.extrafields, which this call fills.
             rest.GetExtrafields(NBSPID);
             dataTable.Clear();
-            // extraparameters is static and shared by every instance of the dialog, so it is
-            // cleared before refilling. Add throws if two fields share an Id.
+            // extraparameters and QUAVOVEXExtraParametersAll are static and shared by every
+            // instance of the dialog, so they are cleared before refilling. Add throws if two
+            // fields share an Id.
             extraparameters.Clear();
+            QUAVOVEXExtraParametersAll.Clear();
             
             // A null list and an empty list both skip the whole block, so the table comes back
             // with columns but no rows.
@@ -401,10 +403,6 @@ namespace DraveRio.RevitTools
                             && type == SpecTypeId.String.Text 
                             && definition.Visible)
                         {
-                            // QUAVOVEXExtraParametersAll is static and never cleared here, so
-                            // opening the dialog again appends the same elements a second time.
-                            // The name checks below and in BtAddExtra_Click prevent duplicate rows
-                            // from this.
                             QUAVOVEXExtraParametersAll.Add(doc.GetElement(definition.Id));
                         }
                     }
@@ -739,12 +737,16 @@ namespace DraveRio.RevitTools
 
         /// <summary>
         /// Shared click handler for all three grids. The column name decides the action. Clicks on
-        /// the header row give RowIndex -1, which these cell lookups cannot use.
+        /// the header row give RowIndex -1 and are left alone.
         /// </summary>
         private void DataGridView_CellClick(object? sender, DataGridViewCellEventArgs e)
         {
             DataGridView dataGrid = (sender as DataGridView);
             int r = e.RowIndex;
+            if (r < 0)
+            {
+                return;
+            }
             int c = e.ColumnIndex;
             Type columnType = dataGrid.Columns[c].GetType();
             string columnName = dataGrid.Columns[c].Name;
@@ -919,7 +921,7 @@ namespace DraveRio.RevitTools
             List<string> existingParameters = new List<string>();
 
             // Only parameters not yet linked in the grid are offered, and each name appears once,
-            // even though the static list can hold repeats.
+            // even if two parameters share a name.
             foreach (Element p in QUAVOVEXExtraParametersAll.OrderBy(p => p.Name))
             {
                 if (!existingParameters.Contains(p.Name) && !existingParametersQUAVOVEX.Contains(p.Name))
@@ -984,8 +986,7 @@ namespace DraveRio.RevitTools
 
             if (parameterDisplay.DialogResult == DialogResult.OK)
             {
-                // Choosing "None" still sends a request and adds a row with id "0", because the
-                // selection is not checked against it.
+                // OK is on only when both a field and a parameter other than "None" are chosen.
                 Utilities.ComboBoxItem f = (Utilities.ComboBoxItem)ExtraFields?.SelectedItem;
                 var newField = f?.text;
                 var id = f?.tag;
@@ -993,6 +994,8 @@ namespace DraveRio.RevitTools
                 var newParameter = p?.text;
                 var pid = p?.tag;
                 var msg = rest.restCall.PutExtrafield(NBSPID, id, newParameter); 
+                // The field is linked now, so the next Add does not offer it again
+                extraparameters[id].Revit_parameter = newParameter;
                 DataTable dt = (DataTable)dataGridView_Extra.DataSource;
                 // The row is added to the bound table with found = true. No Remove button state is
                 // set here.
@@ -1000,6 +1003,7 @@ namespace DraveRio.RevitTools
                 dataGridView_Extra.Refresh();
                 
             }
+            parameterDisplay.Dispose();
         }
         
 

@@ -68,7 +68,8 @@ namespace DraveRio.RevitTools
 
             int fRow = data.FirstRowNumber, fColumn = data.FirstColumnNumber;
             bool showHeaders = vs.Definition.ShowHeaders;
-            for (int i = fRow; i < nRows; i++)
+            // Shown column headings take the first body row, which is not a record
+            for (int i = showHeaders ? fRow + 1 : fRow; i < nRows; i++)
             {
                 string itemNumber = vs.GetCellText(SectionType.Body, i, fColumn);
                 // A blank first cell falls back to the row index, so that row still gets a key.

@@ -1456,7 +1456,7 @@ namespace DraveRio.RevitTools
             }
             catch (Exception)
             {
-                //ignore
+                sb_message.AppendLine("The keynote could not be loaded from QUAVOVEX Nordic.");
             }
 
 

@@ -38,7 +38,7 @@ namespace DraveRio.RevitTools
         private const string ApiKeyPassPhrase = "<api-key-passphrase>";
 
         /// <summary>
-        /// Access a named .NET object stored in an ExtensibleStorage datastorage object.
+        /// Access the Guid stored under a name in an ExtensibleStorage datastorage object.
         /// </summary>
         /// <param name="doc"></param>
         /// <param name="name"></param>
@@ -70,7 +70,7 @@ namespace DraveRio.RevitTools
 
                         Schema schema = QUAVOVEXNamedStorageSchema.GetSchema();
                         var entity = new Entity(schema);
-                        entity.Set("Object", @object = new object());
+                        entity.Set("Guid", (Guid)(@object = Guid.NewGuid()));
                         storage.SetEntity(entity);
                         tx.Commit();
                         success = true;
@@ -82,7 +82,7 @@ namespace DraveRio.RevitTools
                 var entity = storage.GetEntity(QUAVOVEXNamedStorageSchema.GetSchema(false));
                 if (entity.IsValid())
                 {
-                    @object = entity.Get<object>("Object");
+                    @object = entity.Get<Guid>("Guid");
                     success = true;
                 }
             }
@@ -924,7 +924,7 @@ namespace DraveRio.RevitTools
                     {
                         fileuri = new UriBuilder(tempfile);
 
-                        if (File.Exists(fileuri.Path))
+                        if (File.Exists(Uri.UnescapeDataString(fileuri.Path)))
                         {
                             pf.label1.Text = "Auto update: Install latest version";
                             InnoInstall(logfolder, fileuri, m_RevitVersion, onlinearguments);
@@ -938,6 +938,7 @@ namespace DraveRio.RevitTools
                 catch (System.ComponentModel.Win32Exception e)
                 {
                     CloseAnyHangingForms();
+                    Application.hasranupdate = false;
 
                     SaveToLog(e.Message);
                     Console.WriteLine(e.Message);
@@ -945,6 +946,7 @@ namespace DraveRio.RevitTools
                 catch (Exception e)                                                                                            // If auto update did not work
                 {
                     CloseAnyHangingForms();
+                    Application.hasranupdate = false;
 
                     SaveToLog(e.Message);
                     Console.WriteLine(e.Message);
@@ -965,7 +967,7 @@ namespace DraveRio.RevitTools
                         Form frm = fc[i];
                         string formname = frm?.Name;
                         nint formhandle2 = frm.Handle;
-                        if (frm.ProductName == Caption && formname == nameof(ProgressForm) && frm.Handle == formhandle2)
+                        if (frm.ProductName == Caption && formname == nameof(ProgressForm) && frm.Handle == formhandle)
                         {
                             frm.Close();
                         }
@@ -1014,7 +1016,7 @@ namespace DraveRio.RevitTools
 
             private static void InnoUninstall(string logfolder, UriBuilder fileuri)
             {
-                string filename = fileuri.Path;
+                string filename = Uri.UnescapeDataString(fileuri.Path);
 
                 SaveToLog(filename);
                 if (filename.Length > 0)
@@ -1056,7 +1058,7 @@ namespace DraveRio.RevitTools
 
             private static void InnoInstall(string logfolder, UriBuilder fileuri, string m_RevitVersion, string onlinearguments)
             {
-                string filename = fileuri.Path;
+                string filename = Uri.UnescapeDataString(fileuri.Path);
 
                 SaveToLog(filename);
                 string dllPath = Utilities.GetAppDllPath();        // Address where the dll file is located
@@ -1689,8 +1691,11 @@ namespace DraveRio.RevitTools
             string appFolder = Path.GetDirectoryName(appPath) + "\\Resources\\";
             string fileName = username + "DialogSettings.quavovex";
 
-            string autoclose = false.ToString();
-            string promtonduplicate = true.ToString();
+            // The other setting keeps its saved value; one never saved has its default
+            string autoclose = GetSavedDialogSettings("SyncNowDialogAutoclose");
+            string promtonduplicate = GetSavedDialogSettings("PromtOnDuplicate");
+            if (autoclose.Length == 0) autoclose = false.ToString();
+            if (promtonduplicate.Length == 0) promtonduplicate = true.ToString();
 
             if (setting == "SyncNowDialogAutoclose")
             {
@@ -2015,7 +2020,7 @@ namespace DraveRio.RevitTools
                 ProjectInfo pinfo = doc.ProjectInformation;
 
                 ElementType elementType = el_temp as ElementType;
-                var idli = elementType.Id.Value.ToString();
+                var idli = el_temp.Id.Value.ToString();
                 var Com = RootObject.Components[0];
 
                 FilteredElementCollector collector;
@@ -2354,7 +2359,7 @@ namespace DraveRio.RevitTools
                     SchemaBuilder sb = new SchemaBuilder(SchemaGuid);
                     sb.SetSchemaName("QUAVOVEXNamedStorage");
 
-                    sb.AddSimpleField("Guid", typeof(object));
+                    sb.AddSimpleField("Guid", typeof(Guid));
 
                     schema = sb.Finish();
                 }

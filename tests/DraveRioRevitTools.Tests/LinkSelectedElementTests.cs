@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -141,6 +143,21 @@ namespace DraveRioRevitTools.Tests
         }
 
         [Fact]
+        public void AClassificationTreeTheServiceCannotGiveIsLogged()
+        {
+            using (UpdateElementsTests.Serve(data => data["projects"][0]["classifications"][0] = 5))
+            {
+                Project();
+                string log = Path.Combine(Session.Folder, "Resources", Environment.UserName + ".log");
+                int before = File.ReadAllLines(log).Length;
+                Session.Select(Wall);
+                Run cancelled = Session.Run("ButtonNameLinkSelectedElement", new Step("LinkSelectedElementDisplayV3", f => Session.Click(f, "Cancel")));
+                Assert.Equal(Result.Cancelled, cancelled.Result);
+                Assert.Contains("Line: ", string.Join("\n", File.ReadAllLines(log).Skip(before)));
+            }
+        }
+
+        [Fact]
         public void LinkDetailItemsLinksTheSelectionThroughTheSameDialog()
         {
             using (Session.StartServer())
@@ -154,7 +171,8 @@ namespace DraveRioRevitTools.Tests
         [Fact]
         public void ResetComponentResetsTheLinksOfTheSelection()
         {
-            using (Session.StartServer())
+            // The fire rating extra field is linked to the elements' Comments
+            using (UpdateElementsTests.Serve(data => data["projects"][0]["components"][0]["Extra_fields"][0]["Revit_parameter"] = "Comments"))
             {
                 // Override 1: linking writes the classification code into the type's Keynote
                 Project(overwrite: "1");
@@ -162,6 +180,7 @@ namespace DraveRioRevitTools.Tests
                 Link("ButtonNameLinkSelectedElement", "Plasterboard", "Type", "Link", OtherWall);
                 Link("ButtonNameLinkSelectedElement", "Timber exterior", "Instance", "Link", Door);
                 Assert.NotEmpty(Session.Value(OtherWallType, "Keynote"));
+                Assert.Equal("REI 120", Session.Value(Wall, "Comments"));
 
                 Session.Select(Wall, OtherWall);
                 Assert.Equal(Result.Succeeded, Session.Run("ButtonNameResetComponent").Result);
@@ -169,6 +188,7 @@ namespace DraveRioRevitTools.Tests
                 Assert.Equal(new[] { "", "", "", "1002" },
                     new[] { Session.Value(Wall, InstanceId), Session.Value(OtherWallType, TypeId), Session.Value(OtherWall, InstanceId), Session.Value(Door, InstanceId) });
                 Assert.Equal("", Session.Value(Wall, "QUAVOVEX Instance Classificationcode"));
+                Assert.Equal("", Session.Value(Wall, "Comments"));
                 Assert.Equal(new[] { "", "W2" }, new[] { Session.Value(OtherWallType, "Keynote"), Session.Value(OtherWallType, "Type Mark") });
             }
         }

@@ -111,7 +111,7 @@ namespace DraveRioRevitTools.Tests
         }
 
         [Fact]
-        public void AddLinkWithNoTypeSelectedSaysSoAndKeepsTheDialogOpen()
+        public void AddLinkWithNoTypeSelectedSaysSoOnTheTypeTabAndLinksOnTheInstanceTab()
         {
             using (Session.StartServer())
             {
@@ -125,12 +125,18 @@ namespace DraveRioRevitTools.Tests
                     {
                         Session.Click(f, "Add Link");
                         open = f.Visible && f.DialogResult == DialogResult.None;
-                        Session.Click(f, "Cancel");
+                        Session.Find<TabControl>(f, "tabControl").SelectedIndex = 1;
+                        Session.Click(f, "Add Link");
+                        if (f.Visible)
+                        {
+                            Session.Click(f, "Cancel");
+                        }
                     }),
                     Step.Answer("No object selected. Please select an object.", "OK"));
 
-                Assert.Equal(Result.Cancelled, run.Result);
+                Assert.Equal(Result.Succeeded, run.Result);
                 Assert.Empty(run.Missed);
+                Assert.Single(run.Messages);
                 Assert.True(open);
             }
         }

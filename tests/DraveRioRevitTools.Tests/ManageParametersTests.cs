@@ -31,6 +31,14 @@ namespace DraveRioRevitTools.Tests
                 .Invoke(row.DataGridView, new object[] { new DataGridViewCellEventArgs(row.DataGridView.Columns[column].Index, row.Index) });
         }
 
+        /// <summary>Clicks a column's header: CellClick with row -1, as the grid raises it on Windows (Mono's grid raises none).</summary>
+        private static void ClickHeader(Form form, string grid, string column)
+        {
+            DataGridView view = Session.Find<DataGridView>(form, grid);
+            form.GetType().GetMethod("DataGridView_CellClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(form, new object[] { view, new DataGridViewCellEventArgs(view.Columns[column].Index, -1) });
+        }
+
         private static string Linked(string fieldId) =>
             new RestCall(Session.DemoKey, Environment.GetEnvironmentVariable("QUAVOVEX_BASE_URL")).GetExtrafields("101").Single(f => f.Id == fieldId).Revit_parameter;
 
@@ -46,6 +54,7 @@ namespace DraveRioRevitTools.Tests
                     Click(f, Types, "QUAVOVEX Tender", Add);
                     Click(f, Types, "QUAVOVEX GWP", Add);
                     Click(f, Instances, "QUAVOVEX Instance Tag", Add);
+                    ClickHeader(f, Types, Remove);
                     DataGridViewRow tender = Row(f, Types, "QUAVOVEX Tender"), tag = Row(f, Types, "QUAVOVEX Tag");
                     buttons = new[] { Enabled(tender, Add), Enabled(tender, Remove), Enabled(tag, Add), Enabled(tag, Remove) };
                     Session.Click(f, "Save");

@@ -263,7 +263,10 @@ namespace DraveRioRevitTools.Tests
             using (var window = new RevitHost.MainForm(Session.Host))
             {
                 window.Show();
+                // Saving one dialog setting keeps the other
+                promptOnDuplicate.Invoke(null, new object[] { "SyncNowDialogAutoclose", "True" });
                 promptOnDuplicate.Invoke(null, new object[] { "PromtOnDuplicate", "True" });
+                Assert.Equal("True", typeof(Utilities).GetMethod("GetSavedDialogSettings", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { "SyncNowDialogAutoclose" }));
                 Run declined = Session.Watch(r => Session.Find<Button>(window, "copy").PerformClick(), Step.Answer("Do you want to clear its QUAVOVEX ids?", "No"));
                 copies[0] = doc.AllElements.Max(e => e.Id.Value);
                 promptOnDuplicate.Invoke(null, new object[] { "PromtOnDuplicate", "False" });

@@ -84,6 +84,20 @@ namespace DraveRioRevitTools.Tests
         }
 
         [Fact]
+        public void AComponentsReplyThatCannotBeReadRollsTheUpdateBackAndMarksTheSyncDirty()
+        {
+            Document doc = Session.SampleWithParameters();
+            Link(doc, "101", "{}", (Wall, "QUAVOVEX Component Instance Id", "1003"));
+
+            using (Serve(data => data["projects"][0]["components"][0]["Extra_fields"] = "unreadable"))
+            {
+                Session.Run("ButtonNameUpdateElements");
+            }
+            Assert.Equal("dirty", SyncDate(doc));
+            Assert.Null(Session.Value(Wall, "QUAVOVEX Instance Date"));
+        }
+
+        [Fact]
         public void TheUpdateCheckAtStartAsksTheServiceAndFindsNoNewerVersion()
         {
             Session.OpenSample();
@@ -130,7 +144,7 @@ namespace DraveRioRevitTools.Tests
         }
 
         /// <summary>The web-service stand-in on a changed copy of its data.</summary>
-        private static QuavovexServer.Server Serve(Action<JObject> change)
+        internal static QuavovexServer.Server Serve(Action<JObject> change)
         {
             JObject data = JObject.Parse(File.ReadAllText(Path.Combine(Session.Folder, "data.json")));
             change(data);

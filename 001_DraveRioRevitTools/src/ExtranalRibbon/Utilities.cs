@@ -85,9 +85,8 @@ namespace DraveRio.RevitTools.ExtranalRibbon
             // It looks like the Class Name
             var commandType = availableTypes.FirstOrDefault(x => x.Name == strCommandName);
 
-            // FirstOrDefault gives null when no type matches, so an unknown command name throws
-            // here.
-            if (commandType.IsClass && string.Equals(commandType.Name, strCommandName, StringComparison.OrdinalIgnoreCase))
+            // FirstOrDefault gives null when no type matches, and an unknown command name fails.
+            if (commandType != null && commandType.IsClass && string.Equals(commandType.Name, strCommandName, StringComparison.OrdinalIgnoreCase))
             {
 
                 Object revitObj = Activator.CreateInstance(commandType);
@@ -140,7 +139,7 @@ namespace DraveRio.RevitTools.ExtranalRibbon
             // It looks like the Class Name
             var commandType = availableTypes.FirstOrDefault(x => x.FullName == strCommandFullName);
 
-            if (commandType.IsClass && string.Equals(commandType.FullName, strCommandFullName, StringComparison.OrdinalIgnoreCase))
+            if (commandType != null && commandType.IsClass && string.Equals(commandType.FullName, strCommandFullName, StringComparison.OrdinalIgnoreCase))
             {
 
                 Object revitObj = Activator.CreateInstance(commandType);

@@ -139,7 +139,7 @@ namespace DraveRio.RevitTools
 
                 if (resourceName != null)
                 {
-                    var compressedAssembly = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName);
+                    var compressedAssembly = currentclass.GetType().Assembly.GetManifestResourceStream(resourceName);
 
                     using (compressedAssembly)
                     {
