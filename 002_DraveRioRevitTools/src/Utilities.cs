@@ -967,7 +967,7 @@ namespace DraveRio.RevitTools
                         Form frm = fc[i];
                         string formname = frm?.Name;
                         nint formhandle2 = frm.Handle;
-                        if (frm.ProductName == Caption && formname == nameof(ProgressForm) && frm.Handle == formhandle)
+                        if (frm.ProductName == Caption && formname == nameof(ProgressForm) && formhandle2 == formhandle)
                         {
                             frm.Close();
                         }
