@@ -426,7 +426,8 @@ namespace DraveRio.RevitTools
                 foreach (var node in Components.ToList())
                 {
                     Childnodes.Clear();
-                    Childnodes = Components[count1].Childs;
+                    // A copy, so the Clear above leaves the service's result whole
+                    Childnodes = Components[count1].Childs.ToList();
                     string parentcode__ = Components[count1].Classificationcode;
                     // CreateSubnodesForRoot adds each classification before its own children, so
                     // in this list a parent always comes before its child. The loop below relies

@@ -699,7 +699,8 @@ namespace DraveRio.RevitTools
                     string tag = dataGrid.Columns[c].Tag.ToString();
                     e.PaintBackground(e.ClipBounds, true);
                     e.PaintContent(e.ClipBounds);
-                    e.Graphics.DrawString(tag, new System.Drawing.Font(dataGrid.Font, FontStyle.Regular), Brushes.Black, cellBoundsX, cellBoundsY);
+                    using var font = new System.Drawing.Font(dataGrid.Font, FontStyle.Regular);
+                    e.Graphics.DrawString(tag, font, Brushes.Black, cellBoundsX, cellBoundsY);
                     e.Handled = true;
                     // A disabled cell is painted a second time with the same layout, now with
                     // light gray text, so it reads as unavailable. The black pass above is drawn
@@ -712,7 +713,7 @@ namespace DraveRio.RevitTools
                                 e.PaintBackground(e.ClipBounds, true);
                                 e.PaintContent(e.ClipBounds);
                                 e.Graphics.DrawString(tag,
-                                    new System.Drawing.Font(dataGrid.Font, FontStyle.Regular), Brushes.LightGray,
+                                    font, Brushes.LightGray,
                                     cellBoundsX, cellBoundsY);
                                 e.Handled = true;
                             }
