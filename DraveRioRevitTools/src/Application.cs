@@ -22,7 +22,7 @@ namespace DraveRio.RevitTools
         public static string AppPath = Utilities.GetAppPath();
 
         // The web service; the machine's QUAVOVEX_BASE_URL setting points it elsewhere
-        public static string BaseUrlDefult = Environment.GetEnvironmentVariable("QUAVOVEX_BASE_URL") ?? "https://portal.example/";
+        public static string BaseUrlDefault = Environment.GetEnvironmentVariable("QUAVOVEX_BASE_URL") ?? "https://portal.example/";
 
         public static bool? hasranupdate;
         public static bool IsDebugMode = false;

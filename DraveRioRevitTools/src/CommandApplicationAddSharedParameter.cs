@@ -46,8 +46,8 @@ namespace DraveRio.RevitTools {
         const string kSharedParamsDefComponentInstanceId = "QUAVOVEX Component Instance Id";
         const string kSharedParamsDefInstanceContract = "QUAVOVEX Instance Contract";
         const string kSharedParamsDefInstanceGWP = "QUAVOVEX Instance GWP";
-        const string kSharedParamsDefComponentCustomLength = "QUAVOVEX Instance Custom Length";
-        const string kSharedParamsDefComponentCustomArea = "QUAVOVEX Instance Custom Area";
+        const string kSharedParamsDefInstanceCustomLength = "QUAVOVEX Instance Custom Length";
+        const string kSharedParamsDefInstanceCustomArea = "QUAVOVEX Instance Custom Area";
         const string kSharedParamsDefInstanceCustomVolume = "QUAVOVEX Instance Custom Volume";
 
         const string _shared_parameters_filename = "DraveRioSharedParameters.txt";
@@ -324,12 +324,12 @@ namespace DraveRio.RevitTools {
                 }
 
                 //Custom Instance
-                Definition QUAVOVEX_Custom_Length_Instance = GetOrCreateSharedParamsDefinition2023(shared_param_group, SpecTypeId.Length, kSharedParamsDefComponentCustomLength, true);
+                Definition QUAVOVEX_Custom_Length_Instance = GetOrCreateSharedParamsDefinition2023(shared_param_group, SpecTypeId.Length, kSharedParamsDefInstanceCustomLength, true);
                 if(QUAVOVEX_Custom_Length_Instance == null) {
                     message = "Error in creating shared parameter \"QUAVOVEX Instance Custom Length\".";
                     return Result.Failed;
                 }
-                Definition QUAVOVEX_Custom_Area_Instance = GetOrCreateSharedParamsDefinition2023(shared_param_group, SpecTypeId.Area, kSharedParamsDefComponentCustomArea, true);
+                Definition QUAVOVEX_Custom_Area_Instance = GetOrCreateSharedParamsDefinition2023(shared_param_group, SpecTypeId.Area, kSharedParamsDefInstanceCustomArea, true);
                 if(QUAVOVEX_Custom_Area_Instance == null) {
                     message = "Error in creating shared parameter \"QUAVOVEX Instance Custom Area\".";
                     return Result.Failed;
@@ -483,7 +483,7 @@ namespace DraveRio.RevitTools {
                                         if (internalDef.VariesAcrossGroups == false) {
                                             // Custom Length is left fixed across groups, while
                                             // Custom Area and Custom Volume are allowed to vary.
-                                            if(definition.Name != kSharedParamsDefComponentCustomLength) {
+                                            if(definition.Name != kSharedParamsDefInstanceCustomLength) {
                                                 internalDef.SetAllowVaryBetweenGroups(doc, true);
                                             }
                                         }

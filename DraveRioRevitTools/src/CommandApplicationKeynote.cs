@@ -42,7 +42,7 @@ namespace DraveRio.RevitTools
         public static void SetKeynote(Document doc)
         {
             CommandApplicationAddParameter.GetNBSPID(doc);
-            Rest rest = new Rest(Utilities.GetSavedApiKey(), Application.BaseUrlDefult);
+            Rest rest = new Rest(Utilities.GetSavedApiKey(), Application.BaseUrlDefault);
             rest.GetKeynote(Application.m_revit_nbspid);
 
             string folder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\DraveRio\\FennoNo\\Resources\\";

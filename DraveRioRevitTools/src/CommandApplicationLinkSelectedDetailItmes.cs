@@ -64,7 +64,7 @@ namespace DraveRio.RevitTools
             }
             else
             {
-                rest = new RestService.Rest(apiKey, Application.BaseUrlDefult);
+                rest = new RestService.Rest(apiKey, Application.BaseUrlDefault);
             }
             // These calls fill the shared project id and overwrite values that are read on the
             // next two lines.

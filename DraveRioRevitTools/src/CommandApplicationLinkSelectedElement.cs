@@ -117,7 +117,7 @@ namespace DraveRio.RevitTools
             progForm.Increment();
             // The client is held statically so other parts of the add-in reach the same
             // authenticated instance.
-            rest = new RestService.Rest(apiKey, Application.BaseUrlDefult);
+            rest = new RestService.Rest(apiKey, Application.BaseUrlDefault);
             #endregion
             
             bool doclink = false;
@@ -343,7 +343,7 @@ namespace DraveRio.RevitTools
                                             // Each document id becomes a link under the base URL.
                                             // For example, ids 12 and 40 give
                                             // "…documents/12/primary, …documents/40/primary".
-                                            test2.Add($"{Application.BaseUrlDefult}{"documents/"}{doid.ToString()}{"/primary"}");
+                                            test2.Add($"{Application.BaseUrlDefault}{"documents/"}{doid.ToString()}{"/primary"}");
                                         }
                                         JoinedDocIds = String.Join(", ", test2.ToArray());
                                         Utilities.WriteOnParam("QUAVOVEX Instance Doc Link", el, JoinedDocIds);
@@ -390,13 +390,13 @@ namespace DraveRio.RevitTools
                                 // whole transaction.
                                 if (Convert.ToInt32(quavovexOverwrite) >= (CCSStarter) && Convert.ToInt32(quavovexOverwrite) <= (CCSStoper))
                                 {
-                                    Utilities.SetCCSInstanse(el, component);
+                                    Utilities.SetCCSInstance(el, component);
                                 }
                                 int CCIStarter = 6;
                                 int CCIStoper = 7;
                                 if (Convert.ToInt32(quavovexOverwrite) >= (CCIStarter) && Convert.ToInt32(quavovexOverwrite) <= (CCIStoper))
                                 {
-                                    Utilities.SetCCIInstanse(el, component);
+                                    Utilities.SetCCIInstance(el, component);
                                 }
                             }
                         }
@@ -508,7 +508,7 @@ namespace DraveRio.RevitTools
                                         test2.Clear();
                                         foreach (int doid in component.document_ids.ToArray())
                                         {
-                                            test2.Add($"{Application.BaseUrlDefult}{"documents/"}{doid.ToString()}{"/primary"}");
+                                            test2.Add($"{Application.BaseUrlDefault}{"documents/"}{doid.ToString()}{"/primary"}");
                                         }
                                         JoinedDocIds = String.Join(", ", test2.ToArray());
                                         Utilities.WriteOnParam("QUAVOVEX Doc Link", ele, JoinedDocIds);
@@ -597,15 +597,15 @@ namespace DraveRio.RevitTools
                                     // The new type name is generated from the type's parameters
                                     // after the values above are written, so it reflects the new
                                     // link.
-                                    typeNameparameters = CommandApplicationnUpdateElements.GenetarateFilnameParameters(ele, ele.Document);
+                                    typeNameparameters = CommandApplicationnUpdateElements.GenerateTypeName(ele, ele.Document);
                                     ElementType type = ele as ElementType;
                                     string currentTypeName = type.Name;
                                     string familyName = type.FamilyName;
-                                    string NewTypeName = Utilities.ReplaceIllegalCharactersFormName(typeNameparameters);
+                                    string NewTypeName = Utilities.ReplaceIllegalCharactersFromName(typeNameparameters);
                                     string uniquename = familyName + NewTypeName;
                                     // This builds the family name plus the cleaned type name to
                                     // compare types across the document.
-                                    IList<ElementType> sameTypesInOldFamily = new FilteredElementCollector(doc).OfClass(typeof(ElementType)).Cast<ElementType>().Where(el => (el.FamilyName + Utilities.ReplaceIllegalCharactersFormName(el.Name) == uniquename)).ToList();
+                                    IList<ElementType> sameTypesInOldFamily = new FilteredElementCollector(doc).OfClass(typeof(ElementType)).Cast<ElementType>().Where(el => (el.FamilyName + Utilities.ReplaceIllegalCharactersFromName(el.Name) == uniquename)).ToList();
 
                                     ICollection<Autodesk.Revit.DB.ElementId> validTypes = ele.GetValidTypes();
                                         // Renaming fails when another type in the family already
@@ -619,7 +619,7 @@ namespace DraveRio.RevitTools
                                             // type.
                                             if (typeNameparameters?.Length > 0 && typeNameparameters != type.Name)
                                             {
-                                                string nameNoIllegalChar = Utilities.ReplaceIllegalCharactersFormName(typeNameparameters);
+                                                string nameNoIllegalChar = Utilities.ReplaceIllegalCharactersFromName(typeNameparameters);
                                                 type.Name = nameNoIllegalChar;
                                             }
                                         }
@@ -717,7 +717,7 @@ namespace DraveRio.RevitTools
                                                         InsttestDocIds.Clear();
                                                         foreach (int doid in component.document_ids.ToArray())
                                                         {
-                                                            InsttestDocIds.Add($"{Application.BaseUrlDefult}{"documents/"}{doid.ToString()}{"/primary"}");
+                                                            InsttestDocIds.Add($"{Application.BaseUrlDefault}{"documents/"}{doid.ToString()}{"/primary"}");
                                                         }
                                                         InstJoinedDocIds = String.Join(", ", InsttestDocIds.ToArray());
                                                         Utilities.WriteOnParam("QUAVOVEX Instance Doc Link", elinstance, InstJoinedDocIds);
@@ -756,11 +756,11 @@ namespace DraveRio.RevitTools
                                                 // apply, with 2–3 for CCS and 6–7 for CCI.
                                                 if (Convert.ToInt32(quavovexOverwrite) >= (CCSStarter) && Convert.ToInt32(quavovexOverwrite) <= (CCSStop))
                                                 {
-                                                    Utilities.SetCCSInstanse(elinstance, component);
+                                                    Utilities.SetCCSInstance(elinstance, component);
                                                 }
                                                 if (Convert.ToInt32(quavovexOverwrite) >= CCIStarter && Convert.ToInt32(quavovexOverwrite) <= (CCIStoper))
                                                 {
-                                                    Utilities.SetCCIInstanse(elinstance, component);
+                                                    Utilities.SetCCIInstance(elinstance, component);
                                                 }
                                             }
                                             
@@ -864,14 +864,14 @@ namespace DraveRio.RevitTools
                                 {
                                     // The instance classification is cleared only under the same
                                     // code ranges that set it.
-                                    Utilities.SetCCSInstanseClear(el);
+                                    Utilities.SetCCSInstanceClear(el);
                                 }
 
                                 int CCIStarter = 6;
                                 int CCIStoper = 7;
                                 if (Convert.ToInt32(quavovexOverwrite) >= (CCIStarter) && Convert.ToInt32(quavovexOverwrite) <= (CCIStoper))
                                 {
-                                    Utilities.SetCCIInstanseClear(el);
+                                    Utilities.SetCCIInstanceClear(el);
                                 }
                             }
                         }
@@ -1049,11 +1049,11 @@ namespace DraveRio.RevitTools
                                                 // clear undoes exactly what the link wrote.
                                                 if (Convert.ToInt32(quavovexOverwrite) >= (CCSStarter) && Convert.ToInt32(quavovexOverwrite) <= (CCSStop))
                                                 {
-                                                    Utilities.SetCCSInstanseClear(elinstance);
+                                                    Utilities.SetCCSInstanceClear(elinstance);
                                                 }
                                                 if (Convert.ToInt32(quavovexOverwrite) >= CCIStarter && Convert.ToInt32(quavovexOverwrite) <= (CCIStoper))
                                                 {
-                                                    Utilities.SetCCIInstanseClear(elinstance);
+                                                    Utilities.SetCCIInstanceClear(elinstance);
                                                 }
                                             }
 

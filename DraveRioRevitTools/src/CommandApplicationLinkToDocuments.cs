@@ -43,7 +43,7 @@ namespace DraveRio.RevitTools
                 return Result.Failed;
             }
 
-            rest = new RestService.Rest(apiKey, Application.BaseUrlDefult);
+            rest = new RestService.Rest(apiKey, Application.BaseUrlDefault);
 
             CommandApplicationAddParameter.GetNBSPID(doc);
             string nbspid = Application.m_revit_nbspid;

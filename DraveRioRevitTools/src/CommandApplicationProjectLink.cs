@@ -37,7 +37,7 @@ public class CommandApplicationProjectLink : IExternalCommand
     // base address, then "project/", then the identifier, so the base must end with a slash.
     ProcessStartInfo psi = new ProcessStartInfo
     {
-      FileName = Application.BaseUrlDefult + "project/" + idString,
+      FileName = Application.BaseUrlDefault + "project/" + idString,
       UseShellExecute = true
     };
     Process.Start(psi)?.Dispose();

@@ -44,7 +44,7 @@ namespace DraveRio.RevitTools
                 CommandApplicationAddParameter.GetNBSPID(Doc);
                 CommandApplicationAddParameter.GetNBSO(Doc);
                 NBSPID = Application.m_revit_nbspid;
-                rest = new Rest(Utilities.GetSavedApiKey(), Application.BaseUrlDefult);
+                rest = new Rest(Utilities.GetSavedApiKey(), Application.BaseUrlDefault);
                 rest.GetComponents(NBSPID);
                 restcomponents = rest.components_v2.Components;
                 foreach (ElementId id in uiDoc.Selection.GetElementIds())
@@ -291,13 +291,13 @@ namespace DraveRio.RevitTools
                                         //CCS parameters to clear
                                         if (nbsoverwritexml == "2" || nbsoverwritexml == "3")
                                         {
-                                            Utilities.SetCCSInstanseClear(ie);
+                                            Utilities.SetCCSInstanceClear(ie);
                                         }
 
                                         //CCI parameters to clear
                                         if (nbsoverwritexml == "6" || nbsoverwritexml == "7")
                                         {
-                                            Utilities.SetCCIInstanseClear(ie);
+                                            Utilities.SetCCIInstanceClear(ie);
                                         }
                                     } //end internel foreach
 
@@ -374,12 +374,12 @@ namespace DraveRio.RevitTools
 
                                     if (nbsoverwritexml == "2" || nbsoverwritexml == "3")
                                     {
-                                        Utilities.SetCCSInstanseClear(ie);
+                                        Utilities.SetCCSInstanceClear(ie);
                                     }
                                     //CCI parameters to clear
                                     if (nbsoverwritexml == "6" || nbsoverwritexml == "7")
                                     {
-                                        Utilities.SetCCIInstanseClear(ie);
+                                        Utilities.SetCCIInstanceClear(ie);
                                     }
 
                                     DoneReseted.Add(ie.Id.Value.ToString());

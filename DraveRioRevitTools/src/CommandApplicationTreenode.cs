@@ -77,7 +77,7 @@ namespace DraveRio.RevitTools
                 string nbspid = Application.m_revit_nbspid;
 
                 apiKey = Utilities.GetSavedApiKey();
-                rest = new Rest(apiKey, Application.BaseUrlDefult);
+                rest = new Rest(apiKey, Application.BaseUrlDefault);
 
                 List<string> fields = new List<string>()
                 {
@@ -454,7 +454,7 @@ namespace DraveRio.RevitTools
                         if (node.Classificationcode != node.Parentclassificationcode)
                         {
                             //Recursive function, need to be called from here again
-                            CreatTreeNodesRecursive(ParentNode, tn, node.Parentclassificationcode);
+                            CreateTreeNodesRecursive(ParentNode, tn, node.Parentclassificationcode);
                         }
                         else
                         {
@@ -502,7 +502,7 @@ namespace DraveRio.RevitTools
 
                 if (!keylist_.Contains(tn.Tag as string))
                 {
-                    CreatTreeNodesRecursive(ParentNode, tn, node.Parentclassificationcode);
+                    CreateTreeNodesRecursive(ParentNode, tn, node.Parentclassificationcode);
                     keylist_.Add(tn.Tag.ToString());
                 }
             }
@@ -517,7 +517,7 @@ namespace DraveRio.RevitTools
         /// <param name="node"></param>
         /// <param name="nodeKey"></param>
         static void
-            CreatTreeNodesRecursive(TreeNode oParentNode, TreeNode node, string nodeKey)
+            CreateTreeNodesRecursive(TreeNode oParentNode, TreeNode node, string nodeKey)
         {
             // Attaches under every node at any depth whose Tag equals nodeKey. When no Tag
             // matches, the node is silently not added.
@@ -527,7 +527,7 @@ namespace DraveRio.RevitTools
                 {
                     tn.Nodes.Add(node);
                 }
-                CreatTreeNodesRecursive(tn, node, nodeKey);
+                CreateTreeNodesRecursive(tn, node, nodeKey);
             }
         }
 

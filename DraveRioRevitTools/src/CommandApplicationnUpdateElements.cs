@@ -123,7 +123,7 @@ namespace DraveRio.RevitTools
             }
             else
             {
-                rest = new Rest(apiKey, Application.BaseUrlDefult);
+                rest = new Rest(apiKey, Application.BaseUrlDefault);
                 // These calls load the project's settings into the static Application fields that
                 // are read just below, so they must come before those reads.
                 CommandApplicationAddParameter.GetNBSPID(doc);
@@ -873,7 +873,7 @@ Default settings will be used.
                 {
                     if (et.LookupParameter("QUAVOVEX Component Type Id")?.AsString()?.Length > 0)
                     {
-                        FilenameParameters = GenetarateFilnameParameters(et, et.Document);
+                        FilenameParameters = GenerateTypeName(et, et.Document);
 
                         ElementType etype = et as ElementType;
                         string strname = etype.Name;
@@ -883,7 +883,7 @@ Default settings will be used.
                         {
                             if ((FilenameParameters?.Length > 0) && FilenameParameters != etype.Name)
                             {
-                                etype.Name = Utilities.ReplaceIllegalCharactersFormName(FilenameParameters);
+                                etype.Name = Utilities.ReplaceIllegalCharactersFromName(FilenameParameters);
                                 z++;
 
                                 TimeSpan ts = StopwatchRenameTypes.Elapsed;
@@ -918,7 +918,7 @@ Default settings will be used.
         /// </summary>
         private static int NewRenameMethod(ProgressForm pf, IList<Element> famelementList, int z, int max_step, int total, Stopwatch StopwatchRenameTypes, string name, ElementType etype, string FamilyNameElement)
         {
-            string newtypename = Utilities.ReplaceIllegalCharactersFormName($"{name}");
+            string newtypename = Utilities.ReplaceIllegalCharactersFromName($"{name}");
             string etypenamenew = $"{FamilyNameElement}{newtypename}";
             string FamilyTypeName = etypenamenew;
             if (tempnames.Contains(FamilyTypeName))
@@ -962,7 +962,7 @@ Default settings will be used.
         /// value of Part 1. The template must not be empty, because its first character is read
         /// without a check.
         /// </summary>
-        public static string GenetarateFilnameParameters(Element etype, Document doc)
+        public static string GenerateTypeName(Element etype, Document doc)
         {
             // The split happens before every "[" and after every "]". That leaves an empty piece
             // at the start or end when the template begins or ends with a bracket, and those
@@ -1006,7 +1006,7 @@ Default settings will be used.
                     a = a.Remove(0, 1); //Removes "["
                     a = a.Remove(a.Length - 1, 1); //Removes "]"
 
-                    var defaultparams = Utilities.GetQUAVOVEXDefalutParameters();
+                    var defaultparams = Utilities.GetQUAVOVEXDefaultParameters();
                     // These two token names are matched exactly as written, including their
                     // spelling.
                     if (a == "ElementType.Catagory" || a == "ElementType.TypeId")
@@ -1176,7 +1176,7 @@ Default settings will be used.
                                     // Each document id becomes a link under the service base URL,
                                     // joined with ", ". For example ids 4 and 9 give
                                     // ".../documents/4/primary, .../documents/9/primary".
-                                    QUAVOVEXUrls2.Add(string.Format("{0}{1}{2}{3}", Application.BaseUrlDefult, "documents/", i.ToString(), "/primary"));
+                                    QUAVOVEXUrls2.Add(string.Format("{0}{1}{2}{3}", Application.BaseUrlDefault, "documents/", i.ToString(), "/primary"));
                                 }
                                 AllBSUrls2 = string.Join(", ", QUAVOVEXUrls2.ToArray());
                                 Utilities.WriteOnParam("QUAVOVEX Instance Doc Link", ins, AllBSUrls2);
@@ -1235,11 +1235,11 @@ Default settings will be used.
                         {
                             if (instype == "2" || instype == "3")
                             {
-                                Utilities.SetCCSInstanse(ins, bsins);
+                                Utilities.SetCCSInstance(ins, bsins);
                             }
                             if (instype == "6" || instype == "7")
                             {
-                                Utilities.SetCCIInstanse(ins, bsins);
+                                Utilities.SetCCIInstance(ins, bsins);
                             }
                         }
 
@@ -1291,11 +1291,11 @@ Default settings will be used.
                         {
                             if (Classification_system_name.IndexOf("ccs", StringComparison.CurrentCultureIgnoreCase) >= 0)
                             {
-                                Utilities.SetCCSInstanseClear(ins);
+                                Utilities.SetCCSInstanceClear(ins);
                             }
                             if (Classification_system_name.IndexOf("cci", StringComparison.CurrentCultureIgnoreCase) >= 0)
                             {
-                                Utilities.SetCCIInstanseClear(ins);
+                                Utilities.SetCCIInstanceClear(ins);
                             }
                         }
                     }
@@ -1399,7 +1399,7 @@ Default settings will be used.
                             QUAVOVEXUrls.Clear();
                             foreach (int i2 in bsel.document_ids.ToArray())
                             {
-                                QUAVOVEXUrls.Add(string.Format("{0}{1}{2}{3}", Application.BaseUrlDefult, "documents/", i2.ToString(), "/primary"));
+                                QUAVOVEXUrls.Add(string.Format("{0}{1}{2}{3}", Application.BaseUrlDefault, "documents/", i2.ToString(), "/primary"));
                             }
                             AllBSUrls = string.Join(", ", QUAVOVEXUrls.ToArray());
                             Utilities.WriteOnParam("QUAVOVEX Doc Link", el, AllBSUrls);
@@ -1491,7 +1491,7 @@ Default settings will be used.
                         {
                             if (el.LookupParameter("QUAVOVEX Component Type Id")?.AsString()?.Length > 0)
                             {
-                                FilenameParameters = GenetarateFilnameParameters(el, el.Document);
+                                FilenameParameters = GenerateTypeName(el, el.Document);
 
                                 ElementType etype = el as ElementType;
                                 string strname = etype.Name;
@@ -1501,7 +1501,7 @@ Default settings will be used.
                                 {
                                     if ((FilenameParameters?.Length > 0) && FilenameParameters != etype.Name)
                                     {
-                                        string newtypename = Utilities.ReplaceIllegalCharactersFormName($"{FilenameParameters}");
+                                        string newtypename = Utilities.ReplaceIllegalCharactersFromName($"{FilenameParameters}");
                                         string etypenamenew = $"{FamilyNameElement}{newtypename}";
                                         string FamilyTypeName = etypenamenew;
                                         etype.Name = newtypename;

@@ -96,7 +96,7 @@ namespace DraveRio.RevitTools
             string nbsid = Application.m_revit_nbspid;
 
             apiKey = Utilities.GetSavedApiKey();
-            rest = new Rest(apiKey, Application.BaseUrlDefult);
+            rest = new Rest(apiKey, Application.BaseUrlDefault);
 
             // Returning here leaves the search boxes, lists and Add Link disabled, as set in
             // InitializeComponent.
@@ -143,7 +143,7 @@ namespace DraveRio.RevitTools
                     this.TB_Type_SelectedElements.Text = this.TB_Type_SelectedElements.Text + "\"" + el.Name + ", ID:" + el.Id?.ToString() + "\", ";
 
                 // Empty text means the selection loop added nothing. The placeholder text is
-                // compared literally in B_AddLinc_Click, so both strings must stay identical.
+                // compared literally in B_AddLink_Click, so both strings must stay identical.
                 if (this.TB_Type_SelectedElements.Text.Length == 0)
                 {
                     this.TB_Type_SelectedElements.Text += "No object selected";
@@ -445,7 +445,7 @@ namespace DraveRio.RevitTools
         private void LB_Instance_tags_SelectedIndexChanged(object sender, EventArgs e)
         {
         }
-        private void B_AddLinc_Click(object sender, EventArgs e)
+        private void B_AddLink_Click(object sender, EventArgs e)
         {
             // This literal must match the placeholder set in LinkToDocumentDisplay_Load; the chosen
             // tab's selection is checked.
@@ -928,7 +928,7 @@ namespace DraveRio.RevitTools
             this.B_AddLink.TabIndex = 6;
             this.B_AddLink.Text = "&Add Link";
             this.B_AddLink.UseVisualStyleBackColor = true;
-            this.B_AddLink.Click += new System.EventHandler(this.B_AddLinc_Click);
+            this.B_AddLink.Click += new System.EventHandler(this.B_AddLink_Click);
             // 
             // cancelButton
             // 

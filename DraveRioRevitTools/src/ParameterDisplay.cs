@@ -68,7 +68,7 @@ namespace DraveRio.RevitTools
         private void ParameterDisplay_Load(object sender, EventArgs e)
         {
             apiKey = Utilities.GetSavedApiKey();
-            rest = new Rest(apiKey, Application.BaseUrlDefult);
+            rest = new Rest(apiKey, Application.BaseUrlDefault);
 
             // Activating the event for the GridView cells dirty check
             dataGridView_Types.CellValueChanged += DataGridViewTypes_CellValueChanged;
@@ -125,7 +125,7 @@ namespace DraveRio.RevitTools
         private void CreateDataGridViewTypesAndAddData()
         {
             // Fill the datagridview with data
-            dataGridView_Types.DataSource = CreateDataTabelTypes();
+            dataGridView_Types.DataSource = CreateDataTableTypes();
         
             // Some settings for the datagridview
             this.dataGridView_Types.RowHeadersVisible = false;
@@ -213,7 +213,7 @@ namespace DraveRio.RevitTools
         private void CreateDataGridViewInstanceAndAddData()
         {          
             // Fill the datagridview with data
-            dataGridView_Instance.DataSource = CreateDataTabelInstance();
+            dataGridView_Instance.DataSource = CreateDataTableInstance();
         
             // Some settings for the datagridview
             this.dataGridView_Instance.RowHeadersVisible = false;
@@ -295,7 +295,7 @@ namespace DraveRio.RevitTools
         private void CreateDataGridViewExtraAndAddData()
         {          
             // Fill the datagridview with data
-            dataGridView_Extra.DataSource = CreateDataTabelExtra();
+            dataGridView_Extra.DataSource = CreateDataTableExtra();
         
             // Some settings for the datagridview
             this.dataGridView_Extra.RowHeadersVisible = false;
@@ -355,7 +355,7 @@ namespace DraveRio.RevitTools
         /// QUAVOVEX parameters. Also fills the static extraparameters and
         /// QUAVOVEXExtraParametersAll collections that the Add dialog reads later.
         /// </summary>
-        private DataTable CreateDataTabelExtra()
+        private DataTable CreateDataTableExtra()
         {
             DataTable dataTable = new DataTable();
             dataTable.Columns.Add("id", typeof(string));
@@ -463,7 +463,7 @@ namespace DraveRio.RevitTools
         /// if a matching QUAVOVEX shared parameter exists in the model, otherwise "null" as the id
         /// and found = false.
         /// </summary>
-        private DataTable CreateDataTabelInstance()
+        private DataTable CreateDataTableInstance()
         {
             List<string> quavovexMandatoryParametersInstance = new List<string>
             {
@@ -543,10 +543,10 @@ namespace DraveRio.RevitTools
         }
 
         /// <summary>
-        /// Same construction as CreateDataTabelInstance, but for type parameters, with their own
+        /// Same construction as CreateDataTableInstance, but for type parameters, with their own
         /// mandatory list and source list.
         /// </summary>
-        private DataTable CreateDataTabelTypes()
+        private DataTable CreateDataTableTypes()
         {
             List<string> quavovexMandatoryParametersType = new List<string>
             {
@@ -624,7 +624,7 @@ namespace DraveRio.RevitTools
         /// or "null" when none does. This differs from the case-insensitive matching used when the
         /// tables are built.
         /// </summary>
-        string FindPramId( string parmname)
+        string FindParamId( string parmname)
         {
             Document doc = Application.m_UIApp.ActiveUIDocument.Document;
             
@@ -775,7 +775,7 @@ namespace DraveRio.RevitTools
                     
                     // The id is looked up again after the add, because the Remove path needs the
                     // new element id in this cell.
-                    dataGrid.Rows[r].Cells["id"].Value = FindPramId(newParameter);
+                    dataGrid.Rows[r].Cells["id"].Value = FindParamId(newParameter);
                     var cell1 = (QUAVOVEXDataGridView.DataGridViewDisableImageCell)dataGrid.Rows[r].Cells["QUAVOVEXButtonsBSRemove"];
                     if (cell1.Enabled == false)
                     {

@@ -423,7 +423,7 @@ namespace DraveRio.RevitTools
             this.cB_3dview.TabIndex = 21;
             this.cB_3dview.Text = "Use specific 3d view for Syncnow export";
             this.cB_3dview.UseVisualStyleBackColor = false;
-            this.cB_3dview.CheckedChanged += new System.EventHandler(this.checkBox1_CheckedChanged);
+            this.cB_3dview.CheckedChanged += new System.EventHandler(this.cB_3dview_CheckedChanged);
             // 
             // radioButton_Expander2
             // 

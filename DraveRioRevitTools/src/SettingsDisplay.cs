@@ -17,7 +17,7 @@ namespace DraveRio.RevitTools
     {
         private Rest rest;
         string apiKey = string.Empty;
-        int SelectedProejctID = 0;
+        int SelectedProjectIndex = 0;
         string ProjectID = string.Empty;
         string Classification_system_name = string.Empty;
         string NBSPID;
@@ -31,7 +31,7 @@ namespace DraveRio.RevitTools
         string NBSIFC = string.Empty;
         string QUAVOVEXLinkType = string.Empty;
 
-        bool? QUAVOVEXPromtOnDuplicate = null;
+        bool? QUAVOVEXPromptOnDuplicate = null;
 
         string CB_ProjectsInitialize = string.Empty;
         string CB_OverrideInitialize = string.Empty;
@@ -45,7 +45,7 @@ namespace DraveRio.RevitTools
         List<string> myextrafields;
         bool cB_SetIFCInitialize;
         string cB_SetLinkTypeInitialize;
-        string cB_PromtOnDuplicateInitialize;
+        string cB_PromptOnDuplicateInitialize;
 
 
         /// <summary>
@@ -128,7 +128,7 @@ namespace DraveRio.RevitTools
 
                     try
                     {
-                        this.rest = new Rest(apiKey, Application.BaseUrlDefult);
+                        this.rest = new Rest(apiKey, Application.BaseUrlDefault);
                         ShowProjects();
                     }
                     catch (Exception)
@@ -146,7 +146,7 @@ namespace DraveRio.RevitTools
             // its selection. CreateExtrafields, which is called from SetQUAVOVEXRename, reads that
             // selection.
             ShowOverride();
-            ShowRest();
+            ShowReset();
             SetQUAVOVEXSyncSch();
             SetQUAVOVEXSyncRooms();
             SetQUAVOVEXSyncAreas();
@@ -155,15 +155,15 @@ namespace DraveRio.RevitTools
             SetQUAVOVEX3DView();
             SetNBSIFC();
             SetQUAVOVEXLinkType();
-            SetQUAVOVEXPromtOnDuplicate();
+            SetQUAVOVEXPromptOnDuplicate();
         }
 
-        private void SetQUAVOVEXPromtOnDuplicate()
+        private void SetQUAVOVEXPromptOnDuplicate()
         {
             // The saved value is compared in lower case. Only "false" unchecks the box; anything
             // else, including an empty value, leaves it checked.
             string promt = Utilities.GetSavedDialogSettings("PromtOnDuplicate").ToLower();
-            cB_PromtOnDuplicateInitialize = promt;
+            cB_PromptOnDuplicateInitialize = promt;
 
             if (promt == false.ToString().ToLower())
             {
@@ -380,7 +380,7 @@ namespace DraveRio.RevitTools
                             CB_Projects.SelectedItem = item;
                             // i counts from 0 and includes the "None" item, so it matches the
                             // combo index of the found item.
-                            SelectedProejctID = i;
+                            SelectedProjectIndex = i;
                             break;
                         }
                         i++;
@@ -553,7 +553,7 @@ namespace DraveRio.RevitTools
             }
         }
 
-        private void ShowRest()
+        private void ShowReset()
         {
             try
             {
@@ -753,7 +753,7 @@ namespace DraveRio.RevitTools
             {
                 myextrafields.Add($"[{item}]");
             }
-            foreach (var item in Utilities.GetQUAVOVEXDefalutParameters())
+            foreach (var item in Utilities.GetQUAVOVEXDefaultParameters())
             {
                 myextrafields.Add($"[{item.Key}]");
             }
@@ -889,7 +889,7 @@ namespace DraveRio.RevitTools
         /// Only reads the updater flag. This method makes no call that removes the updater or its
         /// trigger.
         /// </summary>
-        private static void RemoveUodater()
+        private static void RemoveUpdater()
         {
             // dont remove the trigger if it is added to QUAVOVEX Nordic
             try
@@ -1461,20 +1461,20 @@ namespace DraveRio.RevitTools
 
 
             // SetPromtOnDuplicate
-            if (cB_PromtOnDuplicate.Checked.ToString().ToLower() != cB_PromtOnDuplicateInitialize)
+            if (cB_PromtOnDuplicate.Checked.ToString().ToLower() != cB_PromptOnDuplicateInitialize)
             {
                 if (cB_PromtOnDuplicate.Checked)
                 {
-                    QUAVOVEXPromtOnDuplicate = true;
+                    QUAVOVEXPromptOnDuplicate = true;
                 }
                 else
                 {
-                    QUAVOVEXPromtOnDuplicate = false;
+                    QUAVOVEXPromptOnDuplicate = false;
                 }
 
                 try
                 {
-                    Utilities.SaveDialogSettings("PromtOnDuplicate", QUAVOVEXPromtOnDuplicate.ToString());
+                    Utilities.SaveDialogSettings("PromtOnDuplicate", QUAVOVEXPromptOnDuplicate.ToString());
                 }
                 catch (NullReferenceException)
                 {
@@ -1533,7 +1533,7 @@ namespace DraveRio.RevitTools
                     var myextrafieldsClean = myextrafields;
                     // Any bracketed name that is not in myextrafields is listed to the user as not
                     // valid. Such a name does not stop the rename settings from being saved below.
-                    var foundInvalidExtrafieldfields = foundExtrafieldsClean.Except(myextrafieldsClean).ToList();
+                    var foundInvalidExtrafields = foundExtrafieldsClean.Except(myextrafieldsClean).ToList();
 
                     // Check for QUAVOVEX Fields
                     List<Element> parametersFound = new List<Element>();
@@ -1599,9 +1599,9 @@ namespace DraveRio.RevitTools
                         }
                     }
 
-                    if (foundInvalidExtrafieldfields.Count > 0)
+                    if (foundInvalidExtrafields.Count > 0)
                     {
-                        sb.AppendFormat("The following is not a vaid field:\n{0} ", string.Join(", ", foundInvalidExtrafieldfields)).AppendLine();
+                        sb.AppendFormat("The following is not a vaid field:\n{0} ", string.Join(", ", foundInvalidExtrafields)).AppendLine();
                     }
                 }
 
@@ -1684,7 +1684,7 @@ namespace DraveRio.RevitTools
 
                 try
                 {
-                    rest = new Rest(apiKey, Application.BaseUrlDefult);
+                    rest = new Rest(apiKey, Application.BaseUrlDefault);
                     bool loggedIn = false;
                     try
                     {
@@ -1837,7 +1837,7 @@ namespace DraveRio.RevitTools
             }
         }
 
-        private void checkBox1_CheckedChanged(object sender, EventArgs e)
+        private void cB_3dview_CheckedChanged(object sender, EventArgs e)
         {
             // The view list is filled again each time the box is checked, so views added since the
             // form opened also appear.
@@ -1932,10 +1932,10 @@ namespace DraveRio.RevitTools
 
         private void PictureBox4_Click(object sender, EventArgs e)
         {
-            ShowGroosAreaInfoMeassage();
+            ShowGrossAreaInfoMessage();
         }
 
-        private static void ShowGroosAreaInfoMeassage()
+        private static void ShowGrossAreaInfoMessage()
         {
             DialogResult res = System.Windows.Forms.MessageBox.Show("It is important that you are familiar with this function and its limitations. We recommend that you read the instructions on our support page.\nYou have to run Sync Now to see the gross area from the model.\nClick the help button to read more.", "Info", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1, 0, "https://support.example/article/92-overblik-over-settings#exportgrossareaandvolume", "");
         }
@@ -1944,7 +1944,7 @@ namespace DraveRio.RevitTools
         {
             if (cB_SyncAreas.Checked)
             {
-                ShowGroosAreaInfoMeassage();
+                ShowGrossAreaInfoMessage();
             }
         }
 
@@ -1962,7 +1962,7 @@ namespace DraveRio.RevitTools
 
                 if (shpd.DialogResult == DialogResult.OK)
                 {
-                    string baseUrlStart = Application.BaseUrlDefult; 
+                    string baseUrlStart = Application.BaseUrlDefault; 
                     SettingsHiddenDisplay shd = new SettingsHiddenDisplay();
                     shd.ShowDialog();
 
@@ -1977,7 +1977,7 @@ namespace DraveRio.RevitTools
                         // from the current one.
                         if (baseUrlStart != ((Utilities.ComboBoxItem)cb.SelectedItem).tag || Application.m_revit_nbspid != ((Utilities.ComboBoxItem)CB_Projects.SelectedItem)?.tag)
                         {
-                            Application.BaseUrlDefult = ((Utilities.ComboBoxItem)cb.SelectedItem).tag;
+                            Application.BaseUrlDefault = ((Utilities.ComboBoxItem)cb.SelectedItem).tag;
 
                             // Loading again runs the whole initialization with the new base URL:
                             // login with the saved key, project list and all settings.
@@ -1991,7 +1991,7 @@ namespace DraveRio.RevitTools
                             // The ribbon tab title carries the server text taken from the tab
                             // description after "Current server: ". The title is reset when the
                             // server is the default one or when no server text is present.
-                            if (Application.BaseUrlDefult != "https://portal.example/" && currentAddedDescription?.Length > "Current server: ".Length)
+                            if (Application.BaseUrlDefault != "https://portal.example/" && currentAddedDescription?.Length > "Current server: ".Length)
                             {                                
                                 string shortenedText = currentAddedDescription.Remove(0, "Current server: ".Length);
 
@@ -2025,7 +2025,7 @@ namespace DraveRio.RevitTools
 
                 if (shepbpd.DialogResult == DialogResult.OK)
                 {
-                    string baseUrlStart = Application.BaseUrlDefult;
+                    string baseUrlStart = Application.BaseUrlDefault;
                     SettingsHiddenExtraBetaHiddenDisplay sheh = new SettingsHiddenExtraBetaHiddenDisplay();
                     sheh.ShowDialog();
 

@@ -31,7 +31,7 @@ namespace DraveRio.RevitTools
             comboBox1.SelectedIndex = 0;
             foreach (Utilities.ComboBoxItem item in comboBox1.Items)
             {
-                if (item.tag == Application.BaseUrlDefult)
+                if (item.tag == Application.BaseUrlDefault)
                 {
                     comboBox1.SelectedItem = item;
                 }

@@ -164,12 +164,12 @@ namespace DraveRio.RevitTools
         {
             WriteOnParam(Application.m_ccstypeid_type, el, Com.Classificationcode + Com.Classificationcode_separator + Com.Classificationserial);
             WriteOnParam(Application.m_ccstypename_type, el, Com.Name);
-            SetCCSTopnote(el, Com, Application.m_ccstopnode_type);
+            SetCCSTopNode(el, Com, Application.m_ccstopnode_type);
             WriteOnParam(Application.m_ccsclasscode_type, el, Com.Classificationcode);
-            SetCCSTypename(el, Com, Application.m_ccsclassname_type);
+            SetCCSClassName(el, Com, Application.m_ccsclassname_type);
         }
 
-        private static void SetCCSTopnote(
+        private static void SetCCSTopNode(
             Element el,
             Component Com,
             string parmName)
@@ -208,7 +208,7 @@ namespace DraveRio.RevitTools
             }
         }
 
-        private static void SetCCSTypename(
+        private static void SetCCSClassName(
              Element el,
              Component Com,
              string parmName)
@@ -223,12 +223,12 @@ namespace DraveRio.RevitTools
         {
             WriteOnParam(Application.m_ccitypeid_type, el, Com.Classificationcode + Com.Classificationcode_separator + Com.Classificationserial);
             WriteOnParam(Application.m_ccitypename_type, el, Com.Name);
-            SetCCITopnote(el, Com, Application.m_ccitopnode_type);
+            SetCCITopNode(el, Com, Application.m_ccitopnode_type);
             WriteOnParam(Application.m_cciclasscode_type, el, Com.Classificationcode);
-            SetCCITypename(el, Com, Application.m_cciclassname_type);
+            SetCCIClassName(el, Com, Application.m_cciclassname_type);
         }
 
-        private static void SetCCITopnote(
+        private static void SetCCITopNode(
             Element el,
             Component Com,
             string parmName)
@@ -267,7 +267,7 @@ namespace DraveRio.RevitTools
             }
         }
 
-        private static void SetCCITypename(
+        private static void SetCCIClassName(
              Element el,
              Component Com,
              string parmName)
@@ -320,17 +320,17 @@ namespace DraveRio.RevitTools
 
         #endregion SetBIM7AATypes
 
-        #region SetCCSInstanse
+        #region SetCCSInstance
 
-        internal static void SetCCSInstanse(
+        internal static void SetCCSInstance(
             Element el,
             Component Com)
         {
             WriteOnParam(Application.m_ccstypeid, el, Com.Classificationcode + Com.Classificationcode_separator + Com.Classificationserial);
             WriteOnParam(Application.m_ccstypename, el, Com.Name);
-            SetCCSTopnote(el, Com, Application.m_ccstopnode);
+            SetCCSTopNode(el, Com, Application.m_ccstopnode);
             WriteOnParam(Application.m_ccsclasscode, el, Com.Classificationcode);
-            SetCCSTypename(el, Com, Application.m_ccsclassname);
+            SetCCSClassName(el, Com, Application.m_ccsclassname);
             if (Application.m_revit_puniqueId?.Length > 0)
             {
                 var revituniqid = string.Format("{0}{1}", Application.m_revit_puniqueId, el.Id.Value.ToString());
@@ -342,16 +342,16 @@ namespace DraveRio.RevitTools
             }
         }
 
-        internal static void SetCCIInstanse(
+        internal static void SetCCIInstance(
           Element el,
           Component Com)
         {
             WriteOnParam(Application.m_ccitypeid, el, Com.Classificationcode + Com.Classificationcode_separator + Com.Classificationserial);
             WriteOnParam(Application.m_ccitypename, el, Com.Name);
 
-            SetCCITopnote(el, Com, Application.m_ccitopnode);
+            SetCCITopNode(el, Com, Application.m_ccitopnode);
             WriteOnParam(Application.m_cciclasscode, el, Com.Classificationcode);
-            SetCCITypename(el, Com, Application.m_cciclassname);
+            SetCCIClassName(el, Com, Application.m_cciclassname);
 
             if (Application.m_revit_puniqueId?.Length > 0)
             {
@@ -364,7 +364,7 @@ namespace DraveRio.RevitTools
             }
         }
 
-        internal static void SetCCSInstanseClear(
+        internal static void SetCCSInstanceClear(
             Element ins)
         {
             WriteOnParam(Application.m_ccstypeid, ins, "");
@@ -375,7 +375,7 @@ namespace DraveRio.RevitTools
             WriteOnParam(Application.m_ccssinglelevelid, ins, "");
         }
 
-        internal static void SetCCIInstanseClear(
+        internal static void SetCCIInstanceClear(
             Element ins)
         {
             WriteOnParam(Application.m_ccitypeid, ins, "");
@@ -386,7 +386,7 @@ namespace DraveRio.RevitTools
             WriteOnParam(Application.m_ccisinglelevelid, ins, "");
         }
 
-        #endregion SetCCSInstanse
+        #endregion SetCCSInstance
 
         #region Find dll
 
@@ -650,7 +650,7 @@ namespace DraveRio.RevitTools
                     {
                         if (Application.hasranupdate != true)
                         {
-                            FindCurrentRunninVersion(out var _version, out var buildversion);
+                            FindCurrentRunningVersion(out var _version, out var buildversion);
 
                             FindCurrentOnlineVersion(_version, m_RevitVersion, out var w, out Version onlineversion, out var downloadurl, out var filename, out var revitvesions, out var onlinearguments); // Get the latest version and download url from online version info
 
@@ -853,7 +853,7 @@ namespace DraveRio.RevitTools
                 w = new WebClient();
                 w.Headers.Add("user-agent", "DraveRioRevitAddin " + _version + Environment.OSVersion?.ToString());
                 string apikey = String.Empty;
-                if (Application.BaseUrlDefult != "https://api.vendor.example/")
+                if (Application.BaseUrlDefault != "https://api.vendor.example/")
                 {
                     apikey = "<STAGING_API_KEY>";
                 }
@@ -871,7 +871,7 @@ namespace DraveRio.RevitTools
                 revitverisons = false;
                 onlinearguments = String.Empty;
 
-                RestService.Rest rest = new RestService.Rest(apikey, Application.BaseUrlDefult);
+                RestService.Rest rest = new RestService.Rest(apikey, Application.BaseUrlDefault);
                 rest.GetVersioninfo("Revit");
 
                 if (rest != null && rest.versioninfo?.versioninfo != null)
@@ -1163,7 +1163,7 @@ namespace DraveRio.RevitTools
                 SaveToLog($"Folder: {tempPath} File: {filename}");
             }
 
-            private static void FindCurrentRunninVersion(out string _version, out Version buildversion)
+            private static void FindCurrentRunningVersion(out string _version, out Version buildversion)
             {
                 SaveToLog("Checking build version no");
                 var assembly = AssembliesTools.GetAssembly_DraveRioRevitTools();
@@ -1248,7 +1248,7 @@ namespace DraveRio.RevitTools
 
         #region Remove illegal characters from datetime
 
-        internal static string ReplaceIllegalCharactersFormPath(string stringWithIllegalChar)
+        internal static string ReplaceIllegalCharactersFromPath(string stringWithIllegalChar)
         {
             char[] invalidChars = Path.GetInvalidFileNameChars();
             String result = stringWithIllegalChar;
@@ -1261,7 +1261,7 @@ namespace DraveRio.RevitTools
             return result;
         }
 
-        internal static string ReplaceIllegalCharactersFormName(string stringWithIllegalChar)
+        internal static string ReplaceIllegalCharactersFromName(string stringWithIllegalChar)
         {
             char[] invalidFileNameChars = new char[] { '"', ':', '{', '}', '[', ']', '|', ';', '<', '>', '?', '`', '~' };
             string invalidFileNameString = String.Concat(stringWithIllegalChar.Split(invalidFileNameChars, StringSplitOptions.RemoveEmptyEntries));
@@ -1341,7 +1341,7 @@ namespace DraveRio.RevitTools
             };
         }
 
-        public static Dictionary<string, object> GetQUAVOVEXDefalutParameters()
+        public static Dictionary<string, object> GetQUAVOVEXDefaultParameters()
         {
             return new Dictionary<string, object>
             {
@@ -1909,7 +1909,7 @@ namespace DraveRio.RevitTools
             }
         }
 
-        public static void SetNBSIDAndParametersForCoustemtypes(string elementid, Document doc, Components_v2 RootObject, Meta meta)
+        public static void SetNBSIDAndParametersForCustomTypes(string elementid, Document doc, Components_v2 RootObject, Meta meta)
         {
             if (elementid.StartsWith("CoustemType_"))
             {
@@ -1964,7 +1964,7 @@ namespace DraveRio.RevitTools
                                 urlstringlistinst.Clear();
                                 foreach (int ud in Com.document_ids.ToArray())
                                 {
-                                    urlstringlistinst.Add($"{Application.BaseUrlDefult}documents/{ud}/primary");
+                                    urlstringlistinst.Add($"{Application.BaseUrlDefault}documents/{ud}/primary");
                                 }
 
                                 urlstringinst = String.Join(", ", urlstringlistinst.ToArray());
@@ -2075,7 +2075,7 @@ namespace DraveRio.RevitTools
                                 urlstringlist.Clear();
                                 foreach (int ud in Com.document_ids.ToArray())
                                 {
-                                    urlstringlist.Add($"{Application.BaseUrlDefult}documents/{ud}/primary");
+                                    urlstringlist.Add($"{Application.BaseUrlDefault}documents/{ud}/primary");
                                 }
 
                                 urlstring = String.Join(", ", urlstringlist.ToArray());
@@ -2156,7 +2156,7 @@ namespace DraveRio.RevitTools
                                             urlstringlistinst.Clear();
                                             foreach (int ud in Com.document_ids.ToArray())
                                             {
-                                                urlstringlistinst.Add($"{Application.BaseUrlDefult}documents/{ud}/primary");
+                                                urlstringlistinst.Add($"{Application.BaseUrlDefault}documents/{ud}/primary");
                                             }
 
                                             urlstringinst = String.Join(", ", urlstringlistinst.ToArray());
