@@ -192,13 +192,12 @@ namespace DraveRio.RevitTools
 
             if (Com.Classificationcode.Length >= 3)
             {
-                string sslaer = $"{Com.Classificationcode[0]}{Com.Classificationcode[2]}";
-                if (sslaer == "[]")
+                string brackets = $"{Com.Classificationcode[0]}{Com.Classificationcode[2]}";
+                if (brackets == "[]")
                 {
                     foreach (KeyValuePair<string, string> ele in dic)
                     {
-                        string key = $"{ele.Key}";
-                        if (Com.Classificationcode.StartsWith(key))
+                        if (Com.Classificationcode.StartsWith(ele.Key))
                         {
                             WriteOnParam(parmName, el, ele.Value);
                             break;
@@ -213,8 +212,7 @@ namespace DraveRio.RevitTools
              Component Com,
              string parmName)
         {
-            string tcomment = Com.Classificationname;
-            WriteOnParam(parmName, el, tcomment);
+            WriteOnParam(parmName, el, Com.Classificationname);
         }
 
         internal static void SetCCIType(
@@ -251,13 +249,12 @@ namespace DraveRio.RevitTools
 
             if (Com.Classificationcode.Length >= 3)
             {
-                string sslaer = $"{Com.Classificationcode[0]}{Com.Classificationcode[2]}";
-                if (sslaer == "[]")
+                string brackets = $"{Com.Classificationcode[0]}{Com.Classificationcode[2]}";
+                if (brackets == "[]")
                 {
                     foreach (KeyValuePair<string, string> ele in dic)
                     {
-                        string key = $"{ele.Key}";
-                        if (Com.Classificationcode.StartsWith(key))
+                        if (Com.Classificationcode.StartsWith(ele.Key))
                         {
                             WriteOnParam(parmName, el, ele.Value);
                             break;
@@ -272,8 +269,7 @@ namespace DraveRio.RevitTools
              Component Com,
              string parmName)
         {
-            string tcomment = Com.Classificationname;
-            WriteOnParam(parmName, el, tcomment);
+            WriteOnParam(parmName, el, Com.Classificationname);
         }
 
         internal static void SetBIM7AATypeClear(
@@ -333,8 +329,7 @@ namespace DraveRio.RevitTools
             SetCCSClassName(el, Com, Application.m_ccsclassname);
             if (Application.m_revit_puniqueId?.Length > 0)
             {
-                var revituniqid = string.Format("{0}{1}", Application.m_revit_puniqueId, el.Id.Value.ToString());
-                WriteOnParam(Application.m_ccssinglelevelid, el, revituniqid);
+                WriteOnParam(Application.m_ccssinglelevelid, el, string.Format("{0}{1}", Application.m_revit_puniqueId, el.Id.Value.ToString()));
             }
             else
             {
@@ -355,8 +350,7 @@ namespace DraveRio.RevitTools
 
             if (Application.m_revit_puniqueId?.Length > 0)
             {
-                var revituniqid = string.Format("{0}{1}", Application.m_revit_puniqueId, el.Id.Value.ToString());
-                WriteOnParam(Application.m_ccisinglelevelid, el, revituniqid);
+                WriteOnParam(Application.m_ccisinglelevelid, el, string.Format("{0}{1}", Application.m_revit_puniqueId, el.Id.Value.ToString()));
             }
             else
             {
@@ -393,15 +387,12 @@ namespace DraveRio.RevitTools
         internal static void ResolveDll(
             object currentclass)
         {
-            AppDomain curDomain = AppDomain.CurrentDomain;
             AppDomain.CurrentDomain.AssemblyResolve += (_, args) =>
             {
-                var asm = AssembliesTools.GetAssemblyFromResource(
+                return AssembliesTools.GetAssemblyFromResource(
                         args.Name,
                         args?.RequestingAssembly?.GetName()?.Name,
                         currentclass);
-
-                return asm;
             };
         }
 
@@ -644,18 +635,18 @@ namespace DraveRio.RevitTools
             {
                 try
                 {
-                    var flag = NetworkInterface.GetIsNetworkAvailable();
+                    var isNetworkAvailable = NetworkInterface.GetIsNetworkAvailable();
 
-                    if (flag)
+                    if (isNetworkAvailable)
                     {
                         if (Application.hasranupdate != true)
                         {
                             FindCurrentRunningVersion(out var _version, out var buildversion);
 
-                            FindCurrentOnlineVersion(_version, m_RevitVersion, out var w, out Version onlineversion, out var downloadurl, out var filename, out var revitvesions, out var onlinearguments); // Get the latest version and download url from online version info
+                            FindCurrentOnlineVersion(_version, m_RevitVersion, out var w, out Version onlineversion, out var downloadurl, out var filename, out var revitVersionSupported, out var onlinearguments); // Get the latest version and download url from online version info
 
                             SaveToLog(string.Format("Onlineversion > buildversion; {0} > {1} ({2})", onlineversion, buildversion, onlineversion > buildversion));
-                            if (onlineversion > buildversion & revitvesions == true)
+                            if (onlineversion > buildversion & revitVersionSupported == true)
                             {
                                 string InstallLocation = String.Empty;
                                 string uninstall = String.Empty;
@@ -681,14 +672,12 @@ namespace DraveRio.RevitTools
 
                                     if (uninstall.Length == 0)
                                     {
-                                        RegistryKey localMachine = Registry.CurrentUser;
-                                        localMachine = localMachine.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Uninstall", RegistryKeyPermissionCheck.ReadSubTree, System.Security.AccessControl.RegistryRights.ExecuteKey);
-                                        string[] subkeyNames;
-                                        subkeyNames = localMachine.GetSubKeyNames();
+                                        RegistryKey uninstallKey = Registry.CurrentUser;
+                                        uninstallKey = uninstallKey.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Uninstall", RegistryKeyPermissionCheck.ReadSubTree, System.Security.AccessControl.RegistryRights.ExecuteKey);
 
-                                        foreach (string subkeyName in localMachine.GetSubKeyNames())
+                                        foreach (string subkeyName in uninstallKey.GetSubKeyNames())
                                         {
-                                            using (RegistryKey key = localMachine.OpenSubKey(subkeyName))
+                                            using (RegistryKey key = uninstallKey.OpenSubKey(subkeyName))
                                             {
                                                 if (key?.GetValue("DisplayName")?.ToString().Contains(Caption) == true)
                                                 {
@@ -705,10 +694,10 @@ namespace DraveRio.RevitTools
                                     var directory1 = (System.IO.Path.GetDirectoryName(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData)));
                                     var directory2 = (System.IO.Path.GetDirectoryName(Path.Combine(directory1, "file.txt")));
                                     var directory3 = (System.IO.Path.GetDirectoryName(Path.Combine(directory2, "file.txt")));
-                                    var directory4 = $@"{Path.GetFileName(directory3)}";
+                                    var appDataFolderName = $@"{Path.GetFileName(directory3)}";
 
                                     var desktop = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-                                    var admin = false;
+                                    var canWriteInstallLocation = false;
                                     try
                                     {
                                         IFileSystem fs = new FileSystem();
@@ -722,43 +711,43 @@ namespace DraveRio.RevitTools
                                             {
                                                 if (rule.AccessControlType == System.Security.AccessControl.AccessControlType.Allow)
                                                 {
-                                                    admin = true;
+                                                    canWriteInstallLocation = true;
                                                     break;
                                                 }
                                                 else
                                                 {
-                                                    admin = false;
+                                                    canWriteInstallLocation = false;
                                                 }
                                             }
                                         }
                                     }
                                     catch
                                     {
-                                        admin = false;
+                                        canWriteInstallLocation = false;
                                     }
 
-                                    var admin2 = $@"{Path.GetFileName(Path.GetDirectoryName($@"{Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)}\file.txt"))}";
+                                    var programDataFolderName = $@"{Path.GetFileName(Path.GetDirectoryName($@"{Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)}\file.txt"))}";
                                     #endregion test settings
 
                                     #region call run updater
 
                                     if (InstallLocation?.Length > 0)
                                     {
-                                        if ((InstallLocation.Contains(directory4) || InstallLocation.Contains(desktop)) & admin == true)
+                                        if ((InstallLocation.Contains(appDataFolderName) || InstallLocation.Contains(desktop)) & canWriteInstallLocation == true)
                                         {
                                             SaveToLog($"RunAutoUpdater(w:{w}, onlineversion:{onlineversion}, filename{filename}, InstallLocation{InstallLocation}, uninstall{uninstall}, m_RevitVersion{m_RevitVersion})");
                                             RunAutoUpdater(w, onlineversion, downloadurl, filename, InstallLocation, uninstall, m_RevitVersion, onlinearguments);
                                         }
-                                        else if (InstallLocation.Contains(admin2))
+                                        else if (InstallLocation.Contains(programDataFolderName))
                                         {
                                             Application.hasranupdate = true;
-                                            Form from = new Form
+                                            Form owner = new Form
                                             {
                                                 TopMost = true,
                                                 StartPosition = FormStartPosition.CenterScreen
                                             };
 
-                                            DialogResult result = System.Windows.Forms.MessageBox.Show(from, "There is a newer version of QUAVOVEX Nordic Revit Addin available. Would you like to upgrade?", "QUAVOVEX Nordic", System.Windows.Forms.MessageBoxButtons.YesNo);
+                                            DialogResult result = System.Windows.Forms.MessageBox.Show(owner, "There is a newer version of QUAVOVEX Nordic Revit Addin available. Would you like to upgrade?", "QUAVOVEX Nordic", System.Windows.Forms.MessageBoxButtons.YesNo);
                                             if (result == System.Windows.Forms.DialogResult.Yes)
                                             {
                                                 var psi = new ProcessStartInfo { FileName = "https://www.vendor.example/downloads/", UseShellExecute = true };
@@ -768,13 +757,13 @@ namespace DraveRio.RevitTools
                                         else
                                         {
                                             Application.hasranupdate = true;
-                                            Form from = new Form
+                                            Form owner = new Form
                                             {
                                                 TopMost = true,
                                                 StartPosition = FormStartPosition.CenterScreen
                                             };
 
-                                            DialogResult result = System.Windows.Forms.MessageBox.Show(from, "There is a newer version of QUAVOVEX Nordic Revit Addin available. Would you like to upgrade?", "QUAVOVEX Nordic", System.Windows.Forms.MessageBoxButtons.YesNo);
+                                            DialogResult result = System.Windows.Forms.MessageBox.Show(owner, "There is a newer version of QUAVOVEX Nordic Revit Addin available. Would you like to upgrade?", "QUAVOVEX Nordic", System.Windows.Forms.MessageBoxButtons.YesNo);
                                             if (result == System.Windows.Forms.DialogResult.Yes)
                                             {
                                                 var psi = new ProcessStartInfo { FileName = "https://www.vendor.example/downloads/", UseShellExecute = true };
@@ -793,13 +782,13 @@ namespace DraveRio.RevitTools
                                 // if auto fail...show url
                                 if (Application.hasranupdate == false)
                                 {
-                                    Form from = new Form
+                                    Form owner = new Form
                                     {
                                         TopMost = true,
                                         StartPosition = FormStartPosition.CenterScreen
                                     };
 
-                                    System.Windows.Forms.MessageBox.Show(from, "Automatic updated did not work.\nTry to download and install manually.", "QUAVOVEX Nordic - Warning",
+                                    System.Windows.Forms.MessageBox.Show(owner, "Automatic updated did not work.\nTry to download and install manually.", "QUAVOVEX Nordic - Warning",
                         System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning, System.Windows.Forms.MessageBoxDefaultButton.Button1,
                         0, "https://support.vendor.example/article/38-getting-started",
                         "installation");
@@ -809,12 +798,12 @@ namespace DraveRio.RevitTools
 
                             if (onlineversion != null && onlineversion <= buildversion && silent == false)                                                  // if no updates and user call updater
                             {
-                                Form from = new Form
+                                Form owner = new Form
                                 {
                                     TopMost = true,
                                     StartPosition = FormStartPosition.CenterScreen
                                 };
-                                System.Windows.Forms.MessageBox.Show(from, "You are running the latest version", "QUAVOVEX Nordic - Information", System.Windows.Forms.MessageBoxButtons.OK,
+                                System.Windows.Forms.MessageBox.Show(owner, "You are running the latest version", "QUAVOVEX Nordic - Information", System.Windows.Forms.MessageBoxButtons.OK,
                                     System.Windows.Forms.MessageBoxIcon.Information);
                             }
                         }
@@ -824,13 +813,13 @@ namespace DraveRio.RevitTools
                 {
                     SaveToLog(e.Message);
 
-                    Form from = new Form
+                    Form owner = new Form
                     {
                         TopMost = true,
                         StartPosition = FormStartPosition.CenterScreen
                     };
 
-                    System.Windows.Forms.MessageBox.Show(from, "Automatic updated did not work.\nTry to download and install manually.", "QUAVOVEX Nordic - Warning", System.Windows.Forms.MessageBoxButtons.OK,
+                    System.Windows.Forms.MessageBox.Show(owner, "Automatic updated did not work.\nTry to download and install manually.", "QUAVOVEX Nordic - Warning", System.Windows.Forms.MessageBoxButtons.OK,
                         System.Windows.Forms.MessageBoxIcon.Warning, System.Windows.Forms.MessageBoxDefaultButton.Button1, 0,
                         "https://support.vendor.example/knowledgebase/revit-integration/", "installation");
                 }
@@ -845,14 +834,14 @@ namespace DraveRio.RevitTools
             /// <param name="onlineversion"></param>
             /// <param name="downloadurl"></param>
             /// <param name="filename"></param>
-            /// <param name="revitverisons"></param>
+            /// <param name="revitVersionSupported"></param>
             /// <param name="onlinearguments"></param>
-            private static void FindCurrentOnlineVersion(String _version, String revitversion, out WebClient w, out Version onlineversion, out string downloadurl, out string filename, out bool revitverisons, out string onlinearguments)
+            private static void FindCurrentOnlineVersion(String _version, String revitversion, out WebClient w, out Version onlineversion, out string downloadurl, out string filename, out bool revitVersionSupported, out string onlinearguments)
             {
                 SaveToLog("Checking online verion no");
                 w = new WebClient();
                 w.Headers.Add("user-agent", "DraveRioRevitAddin " + _version + Environment.OSVersion?.ToString());
-                string apikey = String.Empty;
+                string apikey;
                 if (Application.BaseUrlDefault != "https://api.vendor.example/")
                 {
                     apikey = "<STAGING_API_KEY>";
@@ -868,7 +857,7 @@ namespace DraveRio.RevitTools
                 onlineversion = null;
                 downloadurl = String.Empty;
                 filename = String.Empty;
-                revitverisons = false;
+                revitVersionSupported = false;
                 onlinearguments = String.Empty;
 
                 RestService.Rest rest = new RestService.Rest(apikey, Application.BaseUrlDefault);
@@ -881,7 +870,7 @@ namespace DraveRio.RevitTools
                     filename = rest.versioninfo.versioninfo.Filename;
                     if (int.Parse(revitversion) >= int.Parse(rest.versioninfo.versioninfo.VersionMin))
                     {
-                        revitverisons = true;
+                        revitVersionSupported = true;
                     }
 
                     onlinearguments = rest.versioninfo.versioninfo.Arguments;
@@ -990,25 +979,25 @@ namespace DraveRio.RevitTools
                     SaveToLog($"Auto update worked");
                     Application.hasranupdate = true;
                     pf.Close();
-                    Form from = new Form
+                    Form owner = new Form
                     {
                         TopMost = true,
                         StartPosition = FormStartPosition.CenterScreen
                     };
-                    System.Windows.Forms.MessageBox.Show(from, $"You have updated to version {_version}.\nYou may have to restart your computer to use the new version.", "QUAVOVEX Nordic - Information", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
+                    System.Windows.Forms.MessageBox.Show(owner, $"You have updated to version {_version}.\nYou may have to restart your computer to use the new version.", "QUAVOVEX Nordic - Information", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
                 }
                 else
                 {
                     SaveToLog("Auto update failed");
                     Application.hasranupdate = false;
                     pf.Close();
-                    Form from = new Form
+                    Form owner = new Form
                     {
                         TopMost = true,
                         StartPosition = FormStartPosition.CenterScreen
                     };
 
-                    System.Windows.Forms.MessageBox.Show(from, "Something went wrong.\nTry to download and install manually.", "QUAVOVEX Nordic - Warning",
+                    System.Windows.Forms.MessageBox.Show(owner, "Something went wrong.\nTry to download and install manually.", "QUAVOVEX Nordic - Warning",
                         System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning, System.Windows.Forms.MessageBoxDefaultButton.Button1,
                         0, "https://support.vendor.example/knowledgebase/revit-integration/", "installation");
                 }
@@ -1029,16 +1018,16 @@ namespace DraveRio.RevitTools
 
                     if (File.Exists(filename))
                     {
-                        int rc = 0;
+                        int rc;
 
                         var psi = new ProcessStartInfo();
 
                         var uri = new Uri(logfolder + @"DraveRioSetup-Uninstall.log");
                         string logname = Uri.UnescapeDataString(uri.AbsolutePath);
 
-                        var installparamters = $@"/VERYSILENT /SUPPRESSMSGBOXES /NORESTART /LOG=""{logname}""";
-                        SaveToLog($@"[{DateTime.Now}] Uninstall arguments: {installparamters}");
-                        psi.Arguments = installparamters;
+                        var uninstallArguments = $@"/VERYSILENT /SUPPRESSMSGBOXES /NORESTART /LOG=""{logname}""";
+                        SaveToLog($@"[{DateTime.Now}] Uninstall arguments: {uninstallArguments}");
+                        psi.Arguments = uninstallArguments;
                         psi.FileName = filename;
                         SaveToLog($@"[{DateTime.Now}] FileName: {filename}");
                         psi.WindowStyle = ProcessWindowStyle.Hidden;
@@ -1064,7 +1053,6 @@ namespace DraveRio.RevitTools
                 string dllPath = Utilities.GetAppDllPath();        // Address where the dll file is located
                 string dirName = $@"/DraveRio/FennoNo/{m_RevitVersion}/FennoNoRibbon.dll";
                 SaveToLog($"[{System.DateTime.Now}] If {dllPath} Contains {dirName} Check: {dllPath.Contains(dirName)}");
-                var cancel = true;
                 var dir = Path.GetDirectoryName(dllPath);       // Removing the filename from the file address
                 var dir2 = Path.GetDirectoryName(dir);          // Removing the subfolder where the specific Revit version is installed
 
@@ -1080,7 +1068,7 @@ namespace DraveRio.RevitTools
 
                 if (File.Exists(filename))
                 {
-                    int rc = 0;
+                    int rc;
 
                     var psi = new ProcessStartInfo();
 
@@ -1088,10 +1076,10 @@ namespace DraveRio.RevitTools
                     string logname = Uri.UnescapeDataString(uri2.AbsolutePath);
 
                     // https://jrsoftware.org/ishelp/index.php?topic=dirconst
-                    string installparamters = $"{onlinearguments} /LOG=\"{logname}\" /DIR=\"{InstallLocation}\"";
+                    string installArguments = $"{onlinearguments} /LOG=\"{logname}\" /DIR=\"{InstallLocation}\"";
 
-                    SaveToLog($@"[{DateTime.Now}] Install Arguments: {installparamters}");
-                    psi.Arguments = installparamters;
+                    SaveToLog($@"[{DateTime.Now}] Install Arguments: {installArguments}");
+                    psi.Arguments = installArguments;
                     psi.FileName = filename;
                     SaveToLog($@"[{DateTime.Now}] FileName: {filename}");
                     psi.WindowStyle = ProcessWindowStyle.Hidden;
@@ -1108,12 +1096,12 @@ namespace DraveRio.RevitTools
 
                             // /e
                             // item is opened in Detail view mode with the tree visible.
-                            var parma = $"/e, /select, \"{Path.GetDirectoryName(filename)}\"";
+                            var explorerArguments = $"/e, /select, \"{Path.GetDirectoryName(filename)}\"";
                             var psi2 = new ProcessStartInfo
                             {
                                 FileName = "explorer",
                                 UseShellExecute = true,
-                                Arguments = parma
+                                Arguments = explorerArguments
                             };
                             Process.Start(psi2);
                         }
@@ -1150,13 +1138,11 @@ namespace DraveRio.RevitTools
 
                 uninstallfile = InstallLocation + "unins000.exe";
 
-                string url = downloadurl;
-
                 w.Headers.Add("user-agent", "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.2; .NET CLR 1.0.3705;)");
                 using (var wc = new WebClient())
                 {
                     wc.Headers.Add("user-agent", "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.2; .NET CLR 1.0.3705;)");
-                    wc.DownloadFile(url, tempfile);
+                    wc.DownloadFile(downloadurl, tempfile);
                 }
 
                 SaveToLog($"Was file downloaded - {File.Exists(tempfile)}");
@@ -1215,8 +1201,7 @@ namespace DraveRio.RevitTools
 
         internal static void ChangeSelection(Autodesk.Revit.UI.UIDocument uiDoc, ICollection<ElementId> currentSelectedIds)
         {
-            ICollection<ElementId> emptySelection = new List<ElementId>();
-            uiDoc.Selection.SetElementIds(emptySelection);
+            uiDoc.Selection.SetElementIds(new List<ElementId>());
 
             ICollection<ElementId> selectedIds = new List<ElementId>();
             foreach (Element element in selectedElements)
@@ -1234,7 +1219,7 @@ namespace DraveRio.RevitTools
         public static List<Element> QUAVOVEXTypeElements = new List<Element>();
         public static List<Element> QUAVOVEXInstanceTypesElements = new List<Element>();
         public static List<Element> QUAVOVEXInstanceElements = new List<Element>();
-        public static List<String> temp = new List<string>();
+        public static List<String> seenIds = new List<string>();
 
         #region ConvertDotNetToJSON
 
@@ -1264,8 +1249,7 @@ namespace DraveRio.RevitTools
         internal static string ReplaceIllegalCharactersFromName(string stringWithIllegalChar)
         {
             char[] invalidFileNameChars = new char[] { '"', ':', '{', '}', '[', ']', '|', ';', '<', '>', '?', '`', '~' };
-            string invalidFileNameString = String.Concat(stringWithIllegalChar.Split(invalidFileNameChars, StringSplitOptions.RemoveEmptyEntries));
-            return stringWithIllegalChar = invalidFileNameString;
+            return String.Concat(stringWithIllegalChar.Split(invalidFileNameChars, StringSplitOptions.RemoveEmptyEntries));
         }
 
         #endregion Remove illegal characters from datetime
@@ -1452,14 +1436,14 @@ namespace DraveRio.RevitTools
 
         internal static List<System.Tuple<Definition, Autodesk.Revit.DB.Binding, Autodesk.Revit.DB.ForgeTypeId>> CheckBindingsCheckAllParameters(Document doc, Autodesk.Revit.ApplicationServices.Application app)
         {
-            List<String> StringEntryValues = CheckBindingsParameters();
+            List<String> parameterNames = CheckBindingsParameters();
             CategorySet allowedQUAVOVEXCategories = Utilities.GetQUAVOVEXCategorySet(doc, app);
 
             // iterate over all DefinitionBindingMap
             List<System.Tuple<Definition, Binding, Autodesk.Revit.DB.ForgeTypeId>> _boundparametertofix = new List<Tuple<Definition, Binding, Autodesk.Revit.DB.ForgeTypeId>>();
-            for (int aa = 0; aa < StringEntryValues.Count; aa++)
+            for (int aa = 0; aa < parameterNames.Count; aa++)
             {
-                string item = StringEntryValues[aa];
+                string item = parameterNames[aa];
                 try
                 {
                     BindingMap bindingMap = doc.ParameterBindings;
@@ -1471,7 +1455,7 @@ namespace DraveRio.RevitTools
                         var key = iterator.Key as InternalDefinition;
                         ElementBinding binding = (ElementBinding)iterator.Current;
 
-                        var categoryset = ((ElementBinding)iterator.Current).Categories;
+                        var categoryset = binding.Categories;
                         CategorySetIterator cateiterator = categoryset.ForwardIterator();
                         var sharedparam = doc.GetElement(key.Id) as SharedParameterElement;
 
@@ -1492,9 +1476,9 @@ namespace DraveRio.RevitTools
                                     // iterate each categoryset
                                     if (cateiterator.Current is Autodesk.Revit.DB.Category cc)
                                     {
-                                        bool a01 = allowedQUAVOVEXCategories.Contains(cc);
+                                        bool isAllowed = allowedQUAVOVEXCategories.Contains(cc);
 
-                                        if (!a01)
+                                        if (!isAllowed)
                                         {
                                             performReinst = true;
                                         }
@@ -1514,7 +1498,7 @@ namespace DraveRio.RevitTools
                                     performReinst = true;
                                 }
 
-                                if (((Binding)binding).GetType() != typeof(InstanceBinding))
+                                if (binding.GetType() != typeof(InstanceBinding))
                                 {
                                     bind = doc.Application.Create.NewInstanceBinding(allowedQUAVOVEXCategories);
 
@@ -1523,7 +1507,7 @@ namespace DraveRio.RevitTools
                             }
                             else
                             {
-                                if (((Binding)binding).GetType() == typeof(InstanceBinding))
+                                if (binding.GetType() == typeof(InstanceBinding))
                                 {
                                     performReinst = true;
 
@@ -1532,18 +1516,18 @@ namespace DraveRio.RevitTools
                             }
 
                             Autodesk.Revit.DB.ForgeTypeId specGroupType = Autodesk.Revit.DB.GroupTypeId.IdentityData;
-                            Autodesk.Revit.DB.ForgeTypeId oldGroupType = olddefinition.GetGroupTypeId();
+                            Autodesk.Revit.DB.ForgeTypeId groupType = olddefinition.GetGroupTypeId();
 
                             if (olddefinition.GetGroupTypeId() != specGroupType)
                             {
-                                oldGroupType = specGroupType;
+                                groupType = specGroupType;
 
                                 performReinst = true;
                             }
 
                             if (performReinst)
                             {
-                                _boundparametertofix.Add(new Tuple<Definition, Binding, Autodesk.Revit.DB.ForgeTypeId>(olddefinition, bind, oldGroupType));
+                                _boundparametertofix.Add(new Tuple<Definition, Binding, Autodesk.Revit.DB.ForgeTypeId>(olddefinition, bind, groupType));
                             }
                             break;
                         }
@@ -1563,10 +1547,7 @@ namespace DraveRio.RevitTools
         /// <param name="app"></param>
         internal static void CheckBindings(Document doc, Autodesk.Revit.ApplicationServices.Application app)
         {
-            var CheckBindingsList = new List<Tuple<Definition, Binding, Autodesk.Revit.DB.ForgeTypeId>>();
-
-            CheckBindingsList.Clear();
-            CheckBindingsList = CheckBindingsCheckAllParameters(doc, app);
+            var CheckBindingsList = CheckBindingsCheckAllParameters(doc, app);
             if (CheckBindingsList.Count == 0)
             {
                 // there were no parameters
@@ -1579,12 +1560,12 @@ namespace DraveRio.RevitTools
                     t.Start();
                     for (int bb = 0; bb < CheckBindingsList.Count; bb++)
                     {
-                        var _EntryCheck = CheckBindingsList[bb];
+                        var entry = CheckBindingsList[bb];
 
-                        doc.ParameterBindings.ReInsert(_EntryCheck.Item1, _EntryCheck.Item2, _EntryCheck.Item3);
-                        if (_EntryCheck.Item1.Name.Contains("QUAVOVEX Component Instance Id") || _EntryCheck.Item1.Name.Contains("QUAVOVEX Instance"))
+                        doc.ParameterBindings.ReInsert(entry.Item1, entry.Item2, entry.Item3);
+                        if (entry.Item1.Name.Contains("QUAVOVEX Component Instance Id") || entry.Item1.Name.Contains("QUAVOVEX Instance"))
                         {
-                            var key = _EntryCheck.Item1 as InternalDefinition;
+                            var key = entry.Item1 as InternalDefinition;
                             if (key != null)
                             {
                                 if (!key.VariesAcrossGroups)
@@ -1693,9 +1674,9 @@ namespace DraveRio.RevitTools
 
             // The other setting keeps its saved value; one never saved has its default
             string autoclose = GetSavedDialogSettings("SyncNowDialogAutoclose");
-            string promtonduplicate = GetSavedDialogSettings("PromtOnDuplicate");
+            string promptOnDuplicate = GetSavedDialogSettings("PromtOnDuplicate");
             if (autoclose.Length == 0) autoclose = false.ToString();
-            if (promtonduplicate.Length == 0) promtonduplicate = true.ToString();
+            if (promptOnDuplicate.Length == 0) promptOnDuplicate = true.ToString();
 
             if (setting == "SyncNowDialogAutoclose")
             {
@@ -1705,16 +1686,16 @@ namespace DraveRio.RevitTools
 
             if (setting == "PromtOnDuplicate")
             {
-                promtonduplicate = value;
+                promptOnDuplicate = value;
             }
-            string promtonduplicateSetting = "PromtOnDuplicate=" + promtonduplicate;
+            string promptOnDuplicateSetting = "PromtOnDuplicate=" + promptOnDuplicate;
 
             try
             {
                 if (!Directory.Exists(userFolder)) Directory.CreateDirectory(userFolder);
                 using (StreamWriter writer = File.CreateText(userFolder + fileName))
                 {
-                    writer.WriteLine(autocloseSetting + "," + promtonduplicateSetting);
+                    writer.WriteLine(autocloseSetting + "," + promptOnDuplicateSetting);
                 }
             }
             catch (NullReferenceException)
@@ -1804,9 +1785,8 @@ namespace DraveRio.RevitTools
         {
             // Collect all categories it is allowed to asign shared parameters
             CommandApplicationAddParameter.GetNBSO(doc);
-            String sync_rooms_action = Application.m_revit_nbssyncrooms;
             var allowedQUAVOVEXCategories = app.Create.NewCategorySet();
-            if (sync_rooms_action == "1")
+            if (Application.m_revit_nbssyncrooms == "1")
             {
                 foreach (Autodesk.Revit.DB.Category c in doc.Settings.Categories)
                 {
@@ -1858,12 +1838,12 @@ namespace DraveRio.RevitTools
             // Special handling for some categories that are not default allowed by the revit api
             List<BuiltInCategory> SpecialCats = new List<BuiltInCategory>
             {
-              (BuiltInCategory)(-2001393),
-              (BuiltInCategory)(-2001392),
-              (BuiltInCategory)(-2001391),
-              (BuiltInCategory)(-2001390),
-              (BuiltInCategory)(-2000181),
-              (BuiltInCategory)(-2001263)
+              BuiltInCategory.OST_RoofSoffit,
+              BuiltInCategory.OST_EdgeSlab,
+              BuiltInCategory.OST_Gutter,
+              BuiltInCategory.OST_Fascia,
+              BuiltInCategory.OST_Cornices,
+              BuiltInCategory.OST_BuildingPad
             };
 
             foreach (BuiltInCategory sc in SpecialCats)
@@ -1916,8 +1896,8 @@ namespace DraveRio.RevitTools
                 elementid = elementid.Remove(0, "CoustemType_".Length);
             }
 
-            int istring = Convert.ToInt32(elementid);
-            ElementId id_temp = new ElementId((long)istring);
+            int elementIdValue = Convert.ToInt32(elementid);
+            ElementId id_temp = new ElementId((long)elementIdValue);
             Element el_temp = doc.GetElement(id_temp);
             if (el_temp != null)
             {
@@ -1956,7 +1936,7 @@ namespace DraveRio.RevitTools
                         WriteOnParam("QUAVOVEX Instance Contract", el_temp, conins);
 
                         List<string> urlstringlistinst = new List<string> { };
-                        string urlstringinst = string.Empty;
+                        string urlstringinst;
                         if (Com.document_ids != null)
                         {
                             if (Com.document_ids.Count >= 1)
@@ -2010,17 +1990,17 @@ namespace DraveRio.RevitTools
             }
         }
 
-        public static void SetNBSIDAndParametersForTypes(string elementid, string valuetofinde, Document doc, Autodesk.Revit.ApplicationServices.Application app, Components_v2 RootObject, Meta meta)
+        public static void SetNBSIDAndParametersForTypes(string elementid, string componentId, Document doc, Autodesk.Revit.ApplicationServices.Application app, Components_v2 RootObject, Meta meta)
         {
-            int istring = Convert.ToInt32(elementid);
-            ElementId id_temp = new ElementId((long)istring);
+            int elementIdValue = Convert.ToInt32(elementid);
+            ElementId id_temp = new ElementId((long)elementIdValue);
             Element el_temp = doc.GetElement(id_temp);
             if (el_temp != null)
             {
                 ProjectInfo pinfo = doc.ProjectInformation;
 
                 ElementType elementType = el_temp as ElementType;
-                var idli = el_temp.Id.Value.ToString();
+                var typeId = el_temp.Id.Value.ToString();
                 var Com = RootObject.Components[0];
 
                 FilteredElementCollector collector;
@@ -2029,8 +2009,7 @@ namespace DraveRio.RevitTools
                 ElementFilter categoryOR = new LogicalOrFilter(categoryFilters);
                 Utilities.FindAllQUAVOVEXInstances(doc, categoryOR);
 
-                CommandApplicationQuantityTakeoff.GetInstanceQuantities(valuetofinde, idli);
-                int k = CommandApplicationQuantityTakeoff.InstanceElements.Count;
+                CommandApplicationQuantityTakeoff.GetInstanceQuantities(componentId, typeId);
 
                 using (Transaction transaction2 = new Transaction(doc))
                 {
@@ -2067,7 +2046,7 @@ namespace DraveRio.RevitTools
                         WriteOnParam("QUAVOVEX Contract", el_temp, conins);
 
                         List<string> urlstringlist = new List<string> { };
-                        string urlstring = string.Empty;
+                        string urlstring;
                         if (Com.document_ids != null)
                         {
                             if (Com.document_ids.Count >= 1)
@@ -2114,12 +2093,8 @@ namespace DraveRio.RevitTools
                         {
                             if (CommandApplicationQuantityTakeoff.InstanceElements.Count > 0)
                             {
-                                int temp_nr = 0;
-
                                 foreach (Element ins in CommandApplicationQuantityTakeoff.InstanceElements)
                                 {
-                                    temp_nr++;
-
                                     WriteOnParam("QUAVOVEX Component Instance Id", ins, Application.m_selected_classification);
                                     WriteOnParam("QUAVOVEX Instance Classificationcode", ins, Com.Classificationcode + Com.Classificationcode_separator + Com.Classificationserial);
                                     WriteOnParam("QUAVOVEX Instance Measurement", ins, Com.Measure_name);
@@ -2138,17 +2113,12 @@ namespace DraveRio.RevitTools
                                     }
 
                                     WriteOnParam("QUAVOVEX Instance Discipline", ins, disinst2);
-                                    string conins2 = "";
-                                    if (Com.Contract?.Name.Length >= 1)
-                                    {
-                                        conins2 = Com.Contract.Name;
-                                    }
 
                                     //---
                                     WriteOnParam("QUAVOVEX Instance Contract", ins, conins);
 
                                     List<string> urlstringlistinst = new List<string> { };
-                                    string urlstringinst = string.Empty;
+                                    string urlstringinst;
                                     if (Com.document_ids != null)
                                     {
                                         if (Com.document_ids.Count >= 1)
@@ -2214,8 +2184,6 @@ namespace DraveRio.RevitTools
         {
             selectedElements.Clear();
 
-            Autodesk.Revit.UI.Selection.Selection sel = uiDoc.Selection;
-
             ICollection<ElementId> selectedIds = uiDoc.Selection.GetElementIds();
             if (selectedIds.Count > 0)
             {
@@ -2239,13 +2207,11 @@ namespace DraveRio.RevitTools
         /// <param name="filter"></param>
         internal static void FindAllQUAVOVEXInstances(Document doc, ElementFilter filter)
         {
-            var instanceCollector2 = new FilteredElementCollector(doc);
-
-            var allelement = instanceCollector2.WherePasses(filter).WhereElementIsNotElementType().ToElements();
+            var allelement = new FilteredElementCollector(doc).WherePasses(filter).WhereElementIsNotElementType().ToElements();
 
             QUAVOVEXInstanceElements = allelement.ToList();
 
-            temp.Clear();
+            seenIds.Clear();
             QUAVOVEXInstanceTypesElements.Clear();
 
             if (allelement.Count > 0)
@@ -2258,36 +2224,36 @@ namespace DraveRio.RevitTools
                     }
 
                     //https://forums.autodesk.com/t5/revit-api-forum/change-value-of-a-shared-parameter-in-type-for-all-componments/td-p/5284156
-                    string temp1 = null;
+                    string instanceComponentId = null;
                     if (element.LookupParameter("QUAVOVEX Component Instance Id")?.AsString() != null)
                     {
-                        temp1 = element.LookupParameter("QUAVOVEX Component Instance Id").AsString();
+                        instanceComponentId = element.LookupParameter("QUAVOVEX Component Instance Id").AsString();
                     }
 
-                    if (!String.IsNullOrEmpty(temp1) && !temp.Contains(temp1) && element.IsValidObject)
+                    if (!String.IsNullOrEmpty(instanceComponentId) && !seenIds.Contains(instanceComponentId) && element.IsValidObject)
                     {
-                        string temp2 = null;
+                        string typeComponentId = null;
                         try
                         {
                             ElementType elementtype = doc.GetElement(element.GetTypeId()) as ElementType;
 
                             if (elementtype.LookupParameter("QUAVOVEX Component Type Id")?.AsString()?.Length > 0)
                             {
-                                temp2 = elementtype.LookupParameter("QUAVOVEX Component Type Id")?.AsString();
+                                typeComponentId = elementtype.LookupParameter("QUAVOVEX Component Type Id")?.AsString();
                             }
                         }
                         catch (Exception)
                         {
                         }
 
-                        if (temp2 == null && temp1 != "0")
+                        if (typeComponentId == null && instanceComponentId != "0")
                         {
-                            temp.Add(temp1);
+                            seenIds.Add(instanceComponentId);
                             QUAVOVEXInstanceTypesElements.Add(element);
                         }
-                        else if (!String.IsNullOrEmpty(temp2) && temp1 != temp2 && temp1 != "0")
+                        else if (!String.IsNullOrEmpty(typeComponentId) && instanceComponentId != typeComponentId && instanceComponentId != "0")
                         {
-                            temp.Add(temp1);
+                            seenIds.Add(instanceComponentId);
                             QUAVOVEXInstanceTypesElements.Add(element);
                         }
                     }
@@ -2308,7 +2274,7 @@ namespace DraveRio.RevitTools
               .WherePasses(filter)
               .ToElements();
 
-            temp.Clear();
+            seenIds.Clear();
             QUAVOVEXTypeElements.Clear();
             if (allelement.Count > 0)
             {
@@ -2318,9 +2284,9 @@ namespace DraveRio.RevitTools
                     {
                         break;
                     }
-                    if (!temp.Contains(element.Id.Value.ToString()) && element.IsValidObject)
+                    if (!seenIds.Contains(element.Id.Value.ToString()) && element.IsValidObject)
                     {
-                        temp.Add(element.Id.Value.ToString());
+                        seenIds.Add(element.Id.Value.ToString());
                         QUAVOVEXTypeElements.Add(element);
                     }
                 }

@@ -31,6 +31,12 @@ namespace Autodesk.Revit.DB
         OST_Views = -2000279,
         OST_Materials = -2000700,
         OST_Sheets = -2003100,
+        OST_RoofSoffit = -2001393,
+        OST_EdgeSlab = -2001392,
+        OST_Gutter = -2001391,
+        OST_Fascia = -2001390,
+        OST_Cornices = -2000181,
+        OST_BuildingPad = -2001263,
     }
 
     public class ElementId : IComparable<ElementId>
