@@ -21,12 +21,10 @@ namespace DraveRio.RevitTools
         public Autodesk.Revit.UI.Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
             Autodesk.Revit.UI.UIApplication _uiapp = null;
-            Autodesk.Revit.UI.UIDocument _uidoc = null;
             Document Doc = null;
             Autodesk.Revit.ApplicationServices.Application app = null;
             ProjectInfo projectInfo = null;
 
-            //Do Progress --> here
             ProgressForm progressForm = new ProgressForm(Application.m_UIApp, "QUAVOVEX Nordic - Settings", "Getting data ready...", 3);
 
             // Automatic mode is taken only when the message equals the autorun keyword,
@@ -39,8 +37,6 @@ namespace DraveRio.RevitTools
                 {
                     Automode = true;
                     Doc = elem.Document;
-                    projectInfo = Doc.ProjectInformation;
-                    _uidoc = new Autodesk.Revit.UI.UIDocument(Doc);
                     app = Doc.Application;
                     _uiapp = new UIApplication(app);
                     Application.m_UIApp = _uiapp;
@@ -55,8 +51,6 @@ namespace DraveRio.RevitTools
                 Application.m_UIApp = _uiapp;
                 app = _uiapp.Application;
                 Doc = _uiapp.ActiveUIDocument.Document;
-                _uidoc = _uiapp.ActiveUIDocument;
-                projectInfo = Doc.ProjectInformation;
             }
             //global store of identifier
             progressForm.Increment();
@@ -77,11 +71,10 @@ namespace DraveRio.RevitTools
 
             // The group wraps the parameter creation below together with whatever the dialog
             // commits, so one Assimilate or RollBack covers both.
-            var trans2 = new TransactionGroup(Doc, "QUAVOVEX Nordic manage settings");
-            _ = trans2.Start();
+            var transactionGroup = new TransactionGroup(Doc, "QUAVOVEX Nordic manage settings");
+            _ = transactionGroup.Start();
 
             CommandApplicationAddParameter.GetNBSPID(Doc);
-            string pidstep1 = Application.m_revit_nbspid;
 
             try
             {
@@ -89,10 +82,10 @@ namespace DraveRio.RevitTools
                 Autodesk.Revit.DB.Element ProjInfo = Doc.ProjectInformation;
                 // A missing "QUAVOVEX Project Id" is taken to mean the shared parameters were never
                 // added, so the minimal set is added and bound.
-                Parameter anyParameter = ProjInfo.LookupParameter("QUAVOVEX Project Id");
+                Parameter projectIdParameter = ProjInfo.LookupParameter("QUAVOVEX Project Id");
 
                 //if not exist set defalt
-                if (anyParameter == null)
+                if (projectIdParameter == null)
                 {
                     //check the revit version for adding
                     CommandApplicationAddSharedParameter.AddSharedParameters(ref message, app, Doc, "min");
@@ -100,8 +93,8 @@ namespace DraveRio.RevitTools
 
                     try
                     {
-                        var preNX = ProjInfo.LookupParameter("QUAVOVEX Override");
-                        if (preNX == null)
+                        var overrideParameter = ProjInfo.LookupParameter("QUAVOVEX Override");
+                        if (overrideParameter == null)
                         {
                             // The settings start from their defaults only when the override
                             // parameter is also missing. Dates start at DateTime.MinValue, in the
@@ -130,31 +123,31 @@ namespace DraveRio.RevitTools
             {
                 // Any failure during setup rolls back the group, but the dialog still opens
                 // afterwards.
-                if (trans2.HasStarted())
+                if (transactionGroup.HasStarted())
                 {
-                    _ = trans2.RollBack();
+                    _ = transactionGroup.RollBack();
                 }
             }
 
-            var s = new SettingsDisplay();
-            s.ShowDialog();
-            s.Dispose();
+            var settingsDisplay = new SettingsDisplay();
+            settingsDisplay.ShowDialog();
+            settingsDisplay.Dispose();
 
-            if (s.DialogResult != DialogResult.OK)
+            if (settingsDisplay.DialogResult != DialogResult.OK)
             {
-                if (trans2.HasStarted())
+                if (transactionGroup.HasStarted())
                 {
-                    _ = trans2.RollBack();
+                    _ = transactionGroup.RollBack();
                 }
                 return Autodesk.Revit.UI.Result.Cancelled;
             }
             else
             {
-                if (trans2.HasStarted())
+                if (transactionGroup.HasStarted())
                 {
                     // Assimilate merges the inner transactions into one undo step named after the
                     // group.
-                    _ = trans2.Assimilate();
+                    _ = transactionGroup.Assimilate();
                 }
                 return Autodesk.Revit.UI.Result.Succeeded;
             }

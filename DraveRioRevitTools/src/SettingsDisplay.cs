@@ -162,10 +162,10 @@ namespace DraveRio.RevitTools
         {
             // The saved value is compared in lower case. Only "false" unchecks the box; anything
             // else, including an empty value, leaves it checked.
-            string promt = Utilities.GetSavedDialogSettings("PromtOnDuplicate").ToLower();
-            cB_PromptOnDuplicateInitialize = promt;
+            string prompt = Utilities.GetSavedDialogSettings("PromtOnDuplicate").ToLower();
+            cB_PromptOnDuplicateInitialize = prompt;
 
-            if (promt == false.ToString().ToLower())
+            if (prompt == false.ToString().ToLower())
             {
                 cB_PromtOnDuplicate.Checked = false;
             }
@@ -985,12 +985,11 @@ namespace DraveRio.RevitTools
                                 Autodesk.Windows.RibbonItem item = ribbon.FindItem(control, false, true);
                                 if (Convert.ToInt32(Application.m_revit_nbspid) >= 0)
                                 {
-                                        string showPrSettings = ProjectID;
                                         if (control.Contains("CustomCtrl_%CustomCtrl_%CustomCtrl_%QUAVOVEX Nordic%More%SecondarySettings%ButtonNameSettings")  || 
                                             control.Contains("CustomCtrl_%CustomCtrl_%QUAVOVEX Nordic%More%SecondarySettings"))
                                         {
-                                            item.IsVisible = showPrSettings?.Length > 0;
-                                            if (showPrSettings == "0")
+                                            item.IsVisible = ProjectID?.Length > 0;
+                                            if (ProjectID == "0")
                                             {
                                                 item.IsVisible = false;
                                             }
@@ -1013,11 +1012,10 @@ namespace DraveRio.RevitTools
                                 Autodesk.Windows.RibbonItem item = ribbon.FindItem(control, false, true);
                                 if (item != null)
                                 {
-                                    string showPrSettings = ProjectID;
                                     // The main settings button is shown only while no project (id
                                     // 0 or empty) is selected, and it is hidden once a project is
                                     // chosen.
-                                    if (showPrSettings?.Length > 0 && Convert.ToInt32(showPrSettings) > 0)
+                                    if (ProjectID?.Length > 0 && Convert.ToInt32(ProjectID) > 0)
                                     {
                                         item.IsVisible = false;
                                         item.IsEnabled = false;
@@ -1045,10 +1043,9 @@ namespace DraveRio.RevitTools
                             Autodesk.Windows.RibbonItem item = ribbon.FindItem(control, false, true);
                             if (item != null)
                             {
-                                string showPrSettings = ProjectID;
                                 // The reload keynote button stays visible but is enabled only when
                                 // a project is selected and the keynote option is checked.
-                                if (showPrSettings?.Length > 0 && Convert.ToInt32(showPrSettings) > 0)
+                                if (ProjectID?.Length > 0 && Convert.ToInt32(ProjectID) > 0)
                                 {
                                     if (this.cB_keynoteserver.Checked)
                                     {
@@ -1495,8 +1492,7 @@ namespace DraveRio.RevitTools
                 if (myextrafields?.Count > 0 && TB_rename.Text.Length > 0 && TB_rename.Text != "[QUAVOVEX Classificationcode][QUAVOVEX Component Name]")
                 {
                     // Will add empty string for the extra fields
-                    string[] parts = Regex.Split(TB_rename.Text, @"(?=\[)|(?<=\])");
-                    List<string> partsasList = parts.ToList();
+                    List<string> partsasList = Regex.Split(TB_rename.Text, @"(?=\[)|(?<=\])").ToList();
 
                     // Regex.Split with the pattern (?=\[)|(?<=\]) cuts just before every '[' and
                     // just after every ']', so the brackets stay in the pieces. For example "[A] x
@@ -1530,13 +1526,11 @@ namespace DraveRio.RevitTools
                     // Duplicates are removed before the check, so a field used twice in the
                     // pattern is reported at most once.
                     var foundExtrafieldsClean = foundExtrafields.Distinct().ToList();
-                    var myextrafieldsClean = myextrafields;
                     // Any bracketed name that is not in myextrafields is listed to the user as not
                     // valid. Such a name does not stop the rename settings from being saved below.
-                    var foundInvalidExtrafields = foundExtrafieldsClean.Except(myextrafieldsClean).ToList();
+                    var foundInvalidExtrafields = foundExtrafieldsClean.Except(myextrafields).ToList();
 
                     // Check for QUAVOVEX Fields
-                    List<Element> parametersFound = new List<Element>();
                     List<string> parametersFoundString = new List<string>(); 
                     if (foundNBSextrafields.Count > 0 )
                     {
@@ -1550,12 +1544,11 @@ namespace DraveRio.RevitTools
                             // Walks every parameter binding in the document and collects the names
                             // that start with "QUAVOVEX ". Bracketed "[QUAVOVEX ...]" fields that have no
                             // matching binding are offered for creation as shared parameters.
-                            InternalDefinition definitions = (InternalDefinition)parameterIterator.Key as InternalDefinition;
-                            string parameterName = definitions.Name;
+                            InternalDefinition definition = (InternalDefinition)parameterIterator.Key;
+                            string parameterName = definition.Name;
                             if (parameterName.StartsWith("QUAVOVEX "))
                             {
                                 // Do no need to find category type
-                                parametersFound.Add(doc.GetElement(definitions.Id));
                                 parametersFoundString.Add($"[{parameterName}]");
                             }
                         }
@@ -1636,13 +1629,11 @@ namespace DraveRio.RevitTools
             // reported an error; otherwise it stays open and lists the errors.
             if (sb_message.Length > 0)
             {
-                string help = $"{sb_message}\nClick the help button to read more.";
-                DialogResult res = System.Windows.Forms.MessageBox.Show(help, "Info", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1, 0, "https://support.example/article/87-hvordan-undersotter-vi-ccs-og-bim7aa", "");
+                System.Windows.Forms.MessageBox.Show($"{sb_message}\nClick the help button to read more.", "Info", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1, 0, "https://support.example/article/87-hvordan-undersotter-vi-ccs-og-bim7aa", "");
             }
             if (sb_messageclassification.Length > 0)
             {
-                string help = $"{sb_messageclassification}\nClick the help button to read more.";
-                DialogResult res = System.Windows.Forms.MessageBox.Show(help, "Info", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1, 0, "https://support.example/article/87-hvordan-undersotter-vi-ccs-og-bim7aa", "");
+                System.Windows.Forms.MessageBox.Show($"{sb_messageclassification}\nClick the help button to read more.", "Info", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1, 0, "https://support.example/article/87-hvordan-undersotter-vi-ccs-og-bim7aa", "");
             }
             if (sb.Length > 0)
             {
@@ -1733,8 +1724,7 @@ namespace DraveRio.RevitTools
                     var stackTrace = new System.Diagnostics.StackTrace(ex, true);
                     var frame = stackTrace.GetFrame(0);
                     var line = frame.GetFileLineNumber();
-                    var title = $"frame: {frame.ToString()}" + $"line: {line.ToString()}";
-                    Utilities.SaveToLog(title);
+                    Utilities.SaveToLog($"frame: {frame.ToString()}" + $"line: {line.ToString()}");
                 }
             }
         }
@@ -1747,17 +1737,16 @@ namespace DraveRio.RevitTools
 
         private void CB_Projects_SelectedIndexChanged(object sender, EventArgs e)
         {
-            int id = CB_Projects.SelectedIndex;
+            int selectedIndex = CB_Projects.SelectedIndex;
             // Index 0 is the "None" item, so choosing it does not load a classification and does
             // not enable the settings.
-            if (id > 0)
+            if (selectedIndex > 0)
             {
-                string curItem = string.Empty;
-                curItem = ((Utilities.ComboBoxItem)this.CB_Projects.SelectedItem).tag;
+                string selectedProjectId = ((Utilities.ComboBoxItem)this.CB_Projects.SelectedItem).tag;
 
                 // Looks up the project by id to get its classification system name. First throws
                 // if no project has that id.
-                Project_v2 project = rest.projects.First(items => items.Id == curItem);
+                Project_v2 project = rest.projects.First(items => items.Id == selectedProjectId);
                 Classification_system_name = project.Classification_system_name;
                 groupBox2.Enabled = true;
                 cB_keynoteserver.Enabled = true;
@@ -1799,40 +1788,40 @@ namespace DraveRio.RevitTools
         
         private void BtAddRename_Click(object sender, EventArgs e)
         {
-            FieldsDisplay fdpd = new FieldsDisplay();
+            FieldsDisplay fieldsDisplay = new FieldsDisplay();
 
-            int indexformyListBox1 = fdpd.Controls.IndexOfKey("listBox1");
+            int fieldListIndex = fieldsDisplay.Controls.IndexOfKey("listBox1");
             // Finds the list in the field picker by its control name, "listBox1". If no control
             // has that name, IndexOfKey returns -1 and the indexer throws.
-            var myListBox1 = (ListBox)fdpd.Controls[indexformyListBox1];
+            var fieldList = (ListBox)fieldsDisplay.Controls[fieldListIndex];
 
             if (myextrafields.Count > 0)
             {
                 foreach (var item in myextrafields)
                 {
-                    myListBox1.Items.Add(item);
+                    fieldList.Items.Add(item);
                 }
             }
 
-            fdpd.ShowDialog();
+            fieldsDisplay.ShowDialog();
 
-            if (fdpd.DialogResult == DialogResult.OK)
+            if (fieldsDisplay.DialogResult == DialogResult.OK)
             {
                 // After OK, the picker is expected to have an item selected; a null SelectedItem
                 // would throw here.
-                string myextrafield = myListBox1.SelectedItem.ToString();
+                string selectedField = fieldList.SelectedItem.ToString();
 
-                if (myextrafield?.Length > 0 && TB_rename?.SelectionStart != null)
+                if (selectedField?.Length > 0 && TB_rename?.SelectionStart != null)
                 {
                     int caret = TB_rename.SelectionStart;
                     // The chosen field is inserted at the caret in the rename pattern. For
                     // example, with the caret at 0, "[QUAVOVEX Tag]" is inserted before the existing
                     // text.
-                    TB_rename.Text = TB_rename.Text.Insert(caret, myextrafield);
+                    TB_rename.Text = TB_rename.Text.Insert(caret, selectedField);
                 }
                 else
                 {
-                    TB_rename.Text = TB_rename.Text.Insert(TB_rename.Text.Length, myextrafield);
+                    TB_rename.Text = TB_rename.Text.Insert(TB_rename.Text.Length, selectedField);
                 }
             }
         }
@@ -1922,12 +1911,12 @@ namespace DraveRio.RevitTools
 
         private void PictureBox2_Click(object sender, EventArgs e)
         {
-            DialogResult res = System.Windows.Forms.MessageBox.Show("If the projects classification contains CCS, CCI, BIM7AA or BIMTypeCode in the name, we will try to write the class and the identificationcode to the standardized property parameters.\nClick the help button to read more.", "Info", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1, 0, "https://support.example/article/87-hvordan-undersotter-vi-ccs-og-bim7aa", "");
+            System.Windows.Forms.MessageBox.Show("If the projects classification contains CCS, CCI, BIM7AA or BIMTypeCode in the name, we will try to write the class and the identificationcode to the standardized property parameters.\nClick the help button to read more.", "Info", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1, 0, "https://support.example/article/87-hvordan-undersotter-vi-ccs-og-bim7aa", "");
 
         }
         private void PictureBox3_Click_1(object sender, EventArgs e)
         {
-            DialogResult res = System.Windows.Forms.MessageBox.Show("If the projects contains IfcExportAs or IfcExportAs[Type], we will try to write the IFC-class to the parameter.\nClick the help button to read more.", "Info", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1, 0, "https://support.example/article/92-overblik-over-settings#setifcexportas", "");
+            System.Windows.Forms.MessageBox.Show("If the projects contains IfcExportAs or IfcExportAs[Type], we will try to write the IFC-class to the parameter.\nClick the help button to read more.", "Info", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1, 0, "https://support.example/article/92-overblik-over-settings#setifcexportas", "");
         }
 
         private void PictureBox4_Click(object sender, EventArgs e)
@@ -1937,7 +1926,7 @@ namespace DraveRio.RevitTools
 
         private static void ShowGrossAreaInfoMessage()
         {
-            DialogResult res = System.Windows.Forms.MessageBox.Show("It is important that you are familiar with this function and its limitations. We recommend that you read the instructions on our support page.\nYou have to run Sync Now to see the gross area from the model.\nClick the help button to read more.", "Info", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1, 0, "https://support.example/article/92-overblik-over-settings#exportgrossareaandvolume", "");
+            System.Windows.Forms.MessageBox.Show("It is important that you are familiar with this function and its limitations. We recommend that you read the instructions on our support page.\nYou have to run Sync Now to see the gross area from the model.\nClick the help button to read more.", "Info", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1, 0, "https://support.example/article/92-overblik-over-settings#exportgrossareaandvolume", "");
         }
 
         private void cB_SyncAreas_CheckedChanged(object sender, EventArgs e)
@@ -1957,27 +1946,27 @@ namespace DraveRio.RevitTools
             if (e.Control && e.Shift && e.KeyCode == Keys.F12)
             {
 
-                SettingsHiddenPasswordDisplay shpd = new SettingsHiddenPasswordDisplay();
-                shpd.ShowDialog();
+                SettingsHiddenPasswordDisplay passwordDisplay = new SettingsHiddenPasswordDisplay();
+                passwordDisplay.ShowDialog();
 
-                if (shpd.DialogResult == DialogResult.OK)
+                if (passwordDisplay.DialogResult == DialogResult.OK)
                 {
                     string baseUrlStart = Application.BaseUrlDefault; 
-                    SettingsHiddenDisplay shd = new SettingsHiddenDisplay();
-                    shd.ShowDialog();
+                    SettingsHiddenDisplay serverDisplay = new SettingsHiddenDisplay();
+                    serverDisplay.ShowDialog();
 
-                    if (shd.DialogResult == DialogResult.OK)
+                    if (serverDisplay.DialogResult == DialogResult.OK)
                     {
                         // Reads the chosen server from the hidden dialog's "comboBox1" by control
                         // name. The tag of the selected item is the base URL.
-                        int indexformyComboBox1 = shd.Controls.IndexOfKey("comboBox1");
-                        var cb = (System.Windows.Forms.ComboBox)shd.Controls[indexformyComboBox1];
+                        int serverComboBoxIndex = serverDisplay.Controls.IndexOfKey("comboBox1");
+                        var serverComboBox = (System.Windows.Forms.ComboBox)serverDisplay.Controls[serverComboBoxIndex];
 
                         // The form is loaded again only when the server or the project differs
                         // from the current one.
-                        if (baseUrlStart != ((Utilities.ComboBoxItem)cb.SelectedItem).tag || Application.m_revit_nbspid != ((Utilities.ComboBoxItem)CB_Projects.SelectedItem)?.tag)
+                        if (baseUrlStart != ((Utilities.ComboBoxItem)serverComboBox.SelectedItem).tag || Application.m_revit_nbspid != ((Utilities.ComboBoxItem)CB_Projects.SelectedItem)?.tag)
                         {
-                            Application.BaseUrlDefault = ((Utilities.ComboBoxItem)cb.SelectedItem).tag;
+                            Application.BaseUrlDefault = ((Utilities.ComboBoxItem)serverComboBox.SelectedItem).tag;
 
                             // Loading again runs the whole initialization with the new base URL:
                             // login with the saved key, project list and all settings.
@@ -1985,7 +1974,7 @@ namespace DraveRio.RevitTools
 
                             // Add server to title if not default
                             RibbonControl ribbon = ComponentManager.Ribbon;
-                            RibbonTab tab = ribbon.FindTab("QUAVOVEX Nordic");
+                            RibbonTab tab = ribbon.FindTab(Application.TabName);
 
                             string currentAddedDescription = tab?.Description;
                             // The ribbon tab title carries the server text taken from the tab
@@ -1995,21 +1984,21 @@ namespace DraveRio.RevitTools
                             {                                
                                 string shortenedText = currentAddedDescription.Remove(0, "Current server: ".Length);
 
-                                tab.Title = $"{"QUAVOVEX Nordic"} {shortenedText}";
+                                tab.Title = $"{Application.TabName} {shortenedText}";
                             }
                             else
                             {
                                 tab.Description = "";
-                                tab.Title = "QUAVOVEX Nordic";
+                                tab.Title = Application.TabName;
                             }
 
                         }
 
                         // Certificate validation is changed only when the hidden dialog's
                         // "checkBox2" is checked and a REST client already exists.
-                        int indexformycheckBox1 = shd.Controls.IndexOfKey("checkBox2");
-                        var cb1 = (CheckBox)shd.Controls[indexformycheckBox1];
-                        if (cb1.Checked && rest != null)
+                        int certificateCheckBoxIndex = serverDisplay.Controls.IndexOfKey("checkBox2");
+                        var certificateCheckBox = (CheckBox)serverDisplay.Controls[certificateCheckBoxIndex];
+                        if (certificateCheckBox.Checked && rest != null)
                         {
                             rest.restCall.ServerCertificateValidation();
                         }
@@ -2020,16 +2009,15 @@ namespace DraveRio.RevitTools
             if (e.Control && e.Shift && e.KeyCode == Keys.F8)
             {
 
-                SettingsHiddenExtraBetaPasswordDisplay shepbpd = new SettingsHiddenExtraBetaPasswordDisplay();
-                shepbpd.ShowDialog();
+                SettingsHiddenExtraBetaPasswordDisplay betaPasswordDisplay = new SettingsHiddenExtraBetaPasswordDisplay();
+                betaPasswordDisplay.ShowDialog();
 
-                if (shepbpd.DialogResult == DialogResult.OK)
+                if (betaPasswordDisplay.DialogResult == DialogResult.OK)
                 {
-                    string baseUrlStart = Application.BaseUrlDefault;
-                    SettingsHiddenExtraBetaHiddenDisplay sheh = new SettingsHiddenExtraBetaHiddenDisplay();
-                    sheh.ShowDialog();
+                    SettingsHiddenExtraBetaHiddenDisplay betaDisplay = new SettingsHiddenExtraBetaHiddenDisplay();
+                    betaDisplay.ShowDialog();
 
-                    if (sheh.DialogResult == DialogResult.OK)
+                    if (betaDisplay.DialogResult == DialogResult.OK)
                     {
 
                     }
