@@ -62,19 +62,15 @@ namespace DraveRio.RevitTools
         private readonly System.Drawing.Image ImageDone = Properties.Resources.Done_16x16;
         private readonly System.Drawing.Image ImageNA = Properties.Resources.na16x16;
         private int stepstotal = 8;
-        private int stepcurent;
+        private int stepCurrent;
         private Components_v2 ResetComponents;
 
         public Result Execute(ExternalCommandData commandData, ref string message, Autodesk.Revit.DB.ElementSet elements)
         {
-            Stopwatch stopwatch = new Stopwatch();
-            stopwatch.Start();
-
             UIApplication _uiApp = null;
             UIDocument uidoc = null;
             Document doc = null;
             Autodesk.Revit.ApplicationServices.Application app = null;
-            ProjectInfo projectInfo = null;
 
             // Automatic runs arrive with the autorun marker in message, no command data, and the
             // target document carried in the element set. Any other call is treated as a
@@ -87,13 +83,12 @@ namespace DraveRio.RevitTools
                 {
                     Automode = true;
                     doc = e.Document;
-                    projectInfo = doc.ProjectInformation;
                     uidoc = new UIDocument(doc);
                     app = doc.Application;
                     _uiApp = new UIApplication(app);
-                    // The shared UI application is set before anything else runs, because GetType,
-                    // SetInstanceParameters and SetTypeParameters all read the active document
-                    // through it.
+                    // The shared UI application is set before anything else runs, because
+                    // GetElementType, SetInstanceParameters and SetTypeParameters all read the
+                    // active document through it.
                     Application.m_UIApp = _uiApp;
                     break;
                 }
@@ -106,7 +101,6 @@ namespace DraveRio.RevitTools
                 app = _uiApp.Application;
                 doc = _uiApp.ActiveUIDocument.Document;
                 uidoc = _uiApp.ActiveUIDocument;
-                projectInfo = doc.ProjectInformation;
             }
 
             // Runmodelupdate is always true here, so the filter and update steps run on every
@@ -129,43 +123,11 @@ namespace DraveRio.RevitTools
                 CommandApplicationAddParameter.GetNBSPID(doc);
                 CommandApplicationAddParameter.GetNBSO(doc);
                 string NBSPID = Application.m_revit_nbspid;
-                string QUAVOVEXOverwrite = Application.m_revit_nbsoverwrite;
-                string QUAVOVEXSyncSchedules = Application.m_revit_nbssyncschedules;
-                string QUAVOVEXSyncAreas = Application.m_revit_nbssyncareas;
-                string QUAVOVEXRename = Application.m_revit_nbsrename;
                 tempnames.Clear();
-                string QUAVOVEXRenameFinalname = Application.m_revit_nbsrenamefinalname;
 
-                string QUAVOVEXSyncDesignOptions = Application.m_revit_nbsdesignoptions;
                 string QUAVOVEX3DView = Application.m_revit_quavovex3dview;
 
-                string NBSIFC = Application.m_revit_nbsifc;
                 QUAVOVEXLinkType = Application.m_revit_nbslinktype;
-                QUAVOVEXOverwriteobj QUAVOVEXOverwriteobj = Application.m_revit_nbsoverwriteobj;
-
-                // KeynoteString and AllParamString are only built and never used further in this
-                // method.
-                string KeynoteString = string.Format("Keynote:{0}_CCS:{1}_BIM7AA:{2}_CCI:{3}_BIMTypeCode:{4}",
-                    QUAVOVEXOverwriteobj.Keynote,
-                    QUAVOVEXOverwriteobj.CCS,
-                    QUAVOVEXOverwriteobj.BIM7AA,
-                    QUAVOVEXOverwriteobj.CCI,
-                    QUAVOVEXOverwriteobj.BIMTypeCode);
-
-                string AllParamString = string.Format("NBSPID:{0}_QUAVOVEXOverride:{1}=>{2}_QUAVOVEXSyncSch:{3}_QUAVOVEXSyncAreas:{4}_QUAVOVEXRename:{5}_QUAVOVEXSyncDesignOptions:{6}_QUAVOVEX3DView:{7}_NBSIFC:{8}_QUAVOVEXLinkType:{9}",
-                            NBSPID,
-                            QUAVOVEXOverwrite,
-                            KeynoteString,
-                            QUAVOVEXSyncSchedules,
-                            QUAVOVEXSyncAreas,
-                            QUAVOVEXRename,
-                            QUAVOVEXSyncDesignOptions,
-                            QUAVOVEX3DView,
-                            NBSIFC,
-                            QUAVOVEXLinkType);
-
-                string QUAVOVEXLinkTypetxt = string.Format("QUAVOVEXLinkType:{0}",
-                    QUAVOVEXLinkType);
 
                 // A previous run that rolled back stores "dirty" as the sync date; in that case
                 // the stored date is dropped so it is not taken as a real sync time. The
@@ -248,12 +210,12 @@ namespace DraveRio.RevitTools
                             if (Application.IsDebugMode)
                             {
                                 projname = doc.Title;
-                                var textTest = "_detached";
-                                var indexTest = projname.Length - textTest.Length;
+                                var detachedSuffix = "_detached";
+                                var suffixStart = projname.Length - detachedSuffix.Length;
 
-                                if (projname.EndsWith(textTest))
+                                if (projname.EndsWith(detachedSuffix))
                                 {
-                                    projname = projname.Remove(indexTest);
+                                    projname = projname.Remove(suffixStart);
                                 }
                             }
                             else
@@ -279,38 +241,24 @@ namespace DraveRio.RevitTools
 
                         if (Runmodelupdate)
                         {
-                            Stopwatch swcheckbindings = new Stopwatch();
-                            swcheckbindings.Start();
-
                             pf.Increment("Filter Components: Started");
 
-                            string message2;
                             IList<Element> AllQUAVOVEXTypes;
                             IList<Element> inselementList;
 
                             // FilterComponents may add shared parameters to the model, so it has
                             // to finish before UpdateParameters reads and writes those parameters.
-                            message2 = FilterComponents(pf, message, doc, app, QUAVOVEX3DView, out AllQUAVOVEXTypes, out inselementList);
+                            FilterComponents(pf, message, doc, app, QUAVOVEX3DView, out AllQUAVOVEXTypes, out inselementList);
                             pf.Increment("Filter Components: Done");
 
-                            swcheckbindings.Stop();
-                            string endchecktext = "End filter\n" +
-                            "Done in: " + swcheckbindings.Elapsed.ToString(@"mm\:ss\.ff");
                             // dirty is set false before the update step, so the form is always
                             // closed after this point in this method. UpdateParameters gets dirty
                             // by value, so its own changes to it do not reach here.
                             dirty = false;
 
-                            Stopwatch swsetparams = new Stopwatch();
-                            swsetparams.Start();
-
                             pf.Increment("Update Parameters: Started");
                             UpdateParameters(pf, doc, out var docomupdate, AllQUAVOVEXTypes, inselementList, out int Component_found, out int Component_foundupdated, out int Component_notfound, NBSPID, dirty);
                             pf.Increment("Update Parameters: Done");
-
-                            swsetparams.Stop();
-                            string endparamtext = "End update parameters\n" +
-                                "Done in: " + swsetparams.Elapsed.ToString(@"mm\:ss\.ff");
                         }
                         if (!dirty)
                         {
@@ -333,10 +281,6 @@ namespace DraveRio.RevitTools
                         }
                     }
 
-                    stopwatch.Stop();
-                    string endallclastext = "End Update Elements\n" +
-                            "Done in: " + stopwatch.Elapsed.ToString(@"mm\:ss\.ff");
-
                     return Result.Succeeded;
                 }
             }
@@ -356,12 +300,9 @@ namespace DraveRio.RevitTools
         /// </summary>
         private string FilterComponents(ProgressForm pf, string message, Document doc, Autodesk.Revit.ApplicationServices.Application app, string QUAVOVEX3DView, out IList<Element> AllQUAVOVEXTypes, out IList<Element> inselementList)
         {
-            List<Element> R = new List<Element>();
-            List<Element> FamFromIns = new List<Element>();
-            List<Element> InstanceElements = new List<Element>();
             Utilities.SetAllowedQUAVOVEXCategories(doc, app, out collector, out categoryFilters);
             ElementFilter categoryFilter = new LogicalOrFilter(categoryFilters);
-            Element findedview = null;
+            Element exportView = null;
             // A stored view id shorter than three characters is treated as no view set, and the
             // whole model is used.
             if (QUAVOVEX3DView?.Length > 2)
@@ -372,15 +313,15 @@ namespace DraveRio.RevitTools
                     // missing view. The user is then told the default scope will be used.
                     int QUAVOVEX3Dint = Convert.ToInt32(QUAVOVEX3DView);
                     ElementId QUAVOVEX3DId = new ElementId((long)QUAVOVEX3Dint);
-                    findedview = doc.GetElement(QUAVOVEX3DId);
+                    exportView = doc.GetElement(QUAVOVEX3DId);
                 }
                 catch (Exception)
                 {
                     Utilities.SaveToLog($"The 3d view set for export was not fund. Id {QUAVOVEX3DView}");
-                    findedview = null;
+                    exportView = null;
                 }
 
-                if (findedview == null)
+                if (exportView == null)
                 {
                     System.Windows.MessageBox.Show($@"The selected 3d view was not found.
 Please select a new one.
@@ -389,24 +330,22 @@ Default settings will be used.
                 }
             }
 
-            if (findedview != null)
+            if (exportView != null)
             {
                 // With a view set, only instances visible in that view are collected; otherwise
                 // every non-type element in the allowed categories is collected.
-                inselementList = new FilteredElementCollector(doc, findedview.Id).WhereElementIsNotElementType().WherePasses(categoryFilter).ToElements();
+                inselementList = new FilteredElementCollector(doc, exportView.Id).WhereElementIsNotElementType().WherePasses(categoryFilter).ToElements();
             }
             else
             {
                 inselementList = new FilteredElementCollector(doc).WhereElementIsNotElementType().WherePasses(categoryFilter).ToElements();
             }
 
-            IList<Element> elementlist = null;
-
-            if (findedview != null)
+            if (exportView != null)
             {
                 // This type list is built but only the types of the collected instances are kept
                 // in AllQUAVOVEXTypes below.
-                elementlist = collector.WhereElementIsElementType().WherePasses(categoryFilter).ToElements();
+                collector.WhereElementIsElementType().WherePasses(categoryFilter).ToElements();
 
                 List<string> _foundtypes = new List<string>();
                 _foundtypes.Clear();
@@ -420,7 +359,7 @@ Default settings will be used.
                     {
                         // Types are deduplicated by id, so a type shared by many instances is
                         // updated only once. Invalid or missing types are skipped.
-                        ElementType etype = GetType(e);
+                        ElementType etype = GetElementType(e);
                         if (etype != null && !_foundtypes.Contains(etype.Id.Value.ToString()) && etype.IsValidObject)
                         {
                             _foundtypes.Add(etype.Id.Value.ToString());
@@ -476,15 +415,7 @@ Default settings will be used.
                 }
             }
 
-            Stopwatch swcheckbindings = new Stopwatch();
-            swcheckbindings.Start();
-
-            swcheckbindings.Stop();
-            string endchecktext = "End CheckBindings\n" +
-                            "Done in: " + swcheckbindings.Elapsed.ToString(@"mm\:ss\.ff");
-
-            stepcurent++;
-            int total_count = AllQUAVOVEXTypes.Count + inselementList.Count;
+            stepCurrent++;
 
             return message;
         }
@@ -501,7 +432,7 @@ Default settings will be used.
             Component_found = 0;
             Component_foundupdated = 0;
             Component_notfound = 0;
-            int d = 0;
+            int processedCount = 0;
             DateTime start = DateTime.Now;
             DateTime startintype = DateTime.Now;
 
@@ -518,7 +449,6 @@ Default settings will be used.
 
                 try
                 {
-                    string AllBSUrlString = string.Empty;
                     List<string> QUAVOVEXUrls = new List<string>();
                     string AllBSUrls = string.Empty;
                     int iins = 0;
@@ -560,28 +490,18 @@ Default settings will be used.
 
                     int total = inselementList.Count + allBSTypes.Count;
 
-                    stepcurent++;
+                    stepCurrent++;
 
                     FamFromIns.Clear();
 
                     // The setters take the link type; each setter reloads the overwrite mode itself.
-                    string QUAVOVEXOverwrite = "";
-
-                    if (Application.m_revit_nbsoverwrite != null)
-                    {
-                        QUAVOVEXOverwrite = Application.m_revit_nbsoverwrite;
-                    }
                     pf.Increment("Update Parameters: Update instance parameters");
 
-                    // Instances are processed before types. d counts both passes so it can be
-                    // compared with the combined total.
+                    // Instances are processed before types. processedCount counts both passes so it
+                    // can be compared with the combined total.
                     foreach (Element nbsins in inselementList)
                     {
-                        d++;
-
-                        Element ins = null;
-
-                        ins = nbsins;
+                        processedCount++;
 
                         try
                         {
@@ -590,18 +510,18 @@ Default settings will be used.
                             string bsmodeldate = string.Empty;
                             List<RestService.Component> components_v2 = ResetComponents.Components;
 
-                            if (ins != null)
+                            if (nbsins != null)
                             {
                                 Component_found += 1;
                                 // The server timestamp is the date written onto each element, not
                                 // the component's own update time.
                                 bsmodeldate = ResetComponents.Meta.Server_timestamp;
                                 ins_bs_component_id = nbsins.LookupParameter("QUAVOVEX Component Instance Id")?.AsString();
-                                nbsinsdate = ins.LookupParameter("QUAVOVEX Instance Date")?.AsString();
+                                nbsinsdate = nbsins.LookupParameter("QUAVOVEX Instance Date")?.AsString();
 
                                 if (nbsinsdate?.Length < 1)
                                 {
-                                    nbsinsdate = ins.LookupParameter("QUAVOVEX Instance Date")?.AsString();
+                                    nbsinsdate = nbsins.LookupParameter("QUAVOVEX Instance Date")?.AsString();
                                 }
 
                                 DateTime nbsinsdate2 = ConvertStringToDate(nbsinsdate);
@@ -612,22 +532,20 @@ Default settings will be used.
                                 {
                                     try
                                     {
-                                        Element ins2 = ins;
-
                                         Component_foundupdated += 1;
 
                                         DateTime end = DateTime.Now;
                                         double Tcheck = (end - start).TotalSeconds;
                                         // The timer is reset every two seconds; no progress is
                                         // reported from this check.
-                                        if (d <= total && Tcheck >= 2)
+                                        if (processedCount <= total && Tcheck >= 2)
                                         {
                                             start = DateTime.Now;
                                         }
 
                                         // Each element's failure is caught separately, so one bad
                                         // element does not stop the rest of the pass.
-                                        SetInstanceParameters(ref docomupdate, ref ins_bs_component_id, QUAVOVEXUrls, ref AllBSUrls, ref iins, ins2, components_v2, meta, Classification_system_name, nbsins, QUAVOVEXLinkType);
+                                        SetInstanceParameters(ref docomupdate, ref ins_bs_component_id, QUAVOVEXUrls, ref AllBSUrls, ref iins, nbsins, components_v2, meta, Classification_system_name, nbsins, QUAVOVEXLinkType);
                                     }
                                     catch (Exception e)
                                     {
@@ -645,7 +563,6 @@ Default settings will be used.
                         catch (Exception e)
                         {
                             Component_notfound += 1;
-                            ins = null;
                         }
                     }
 
@@ -655,14 +572,12 @@ Default settings will be used.
 
                     foreach (Element quavovexElement in allBSTypes)
                     {
-                        d++;
-
-                        Element quavovexEl = quavovexElement;
+                        processedCount++;
 
                         DateTime endintype = DateTime.Now;
                         double Tchecktype = (endintype - startintype).TotalSeconds;
 
-                        if (d <= total && Tchecktype >= 2)
+                        if (processedCount <= total && Tchecktype >= 2)
                         {
                             startintype = DateTime.Now;
                         }
@@ -674,16 +589,16 @@ Default settings will be used.
                             string bselementmodeldate = string.Empty;
                             List<RestService.Component> components_v2 = ResetComponents.Components;
 
-                            if (quavovexEl != null)
+                            if (quavovexElement != null)
                             {
                                 Component_found += 1;
                                 bselementmodeldate = ResetComponents.Meta.Server_timestamp;
                                 component_id_value = quavovexElement.LookupParameter("QUAVOVEX Component Type Id")?.AsString();
-                                nbselementdate = quavovexEl.LookupParameter("QUAVOVEX Date")?.AsString();
+                                nbselementdate = quavovexElement.LookupParameter("QUAVOVEX Date")?.AsString();
 
                                 if (nbselementdate?.Length < 1)
                                 {
-                                    nbselementdate = quavovexEl.LookupParameter("QUAVOVEX Date")?.AsString();
+                                    nbselementdate = quavovexElement.LookupParameter("QUAVOVEX Date")?.AsString();
                                 }
 
                                 DateTime nbselementdate2 = ConvertStringToDate(nbselementdate);
@@ -697,7 +612,7 @@ Default settings will be used.
                                     {
                                         Component_foundupdated += 1;
 
-                                        SetTypeParameters(ref docomupdate, ref component_id_value, QUAVOVEXUrls, ref AllBSUrls, ref i, quavovexEl, components_v2, Classification_system_name, meta, quavovexElement, QUAVOVEXLinkType);
+                                        SetTypeParameters(ref docomupdate, ref component_id_value, QUAVOVEXUrls, ref AllBSUrls, ref i, quavovexElement, components_v2, Classification_system_name, meta, quavovexElement, QUAVOVEXLinkType);
                                     }
                                     catch (Exception e)
                                     {
@@ -715,7 +630,6 @@ Default settings will be used.
                         catch (Exception e)
                         {
                             Component_notfound += 1;
-                            quavovexEl = null;
                         }
                     }
                 }
@@ -732,18 +646,16 @@ Default settings will be used.
                 {
                     t.Commit();
                 }
-                if (t.GetStatus().ToString() == "Committed")
+                if (t.GetStatus() == TransactionStatus.Committed)
                 {
                     dirty = false;
-                    string LastModelDate = null;
                     // The stored sync date comes from the reply's metadata, so the next run
                     // compares against the server's clock and not the local clock.
                     Application.m_revit_nbssyncmodeldate = rest.components_v2.Meta.Server_timestamp;
-                    LastModelDate = Application.m_revit_nbssyncmodeldate;
 
                     CommandApplicationAddParameter.AddOverride(doc);
                 }
-                if (t.GetStatus().ToString() == "RolledBack")
+                if (t.GetStatus() == TransactionStatus.RolledBack)
                 {
                     dirty = true;
                     Application.m_revit_nbssyncmodeldate = "dirty";
@@ -758,13 +670,11 @@ Default settings will be used.
         /// </summary>
         public class WallWarningSwallower : IFailuresPreprocessor
         {
-            public FailureProcessingResult PreprocessFailures(FailuresAccessor a)
+            public FailureProcessingResult PreprocessFailures(FailuresAccessor failuresAccessor)
             {
-                foreach (FailureMessageAccessor fme in a.GetFailureMessages())
+                foreach (FailureMessageAccessor fme in failuresAccessor.GetFailureMessages())
                 {
-                    FailureDefinitionId fdi = fme.GetFailureDefinitionId();
-
-                    a.DeleteWarning(fme);
+                    failuresAccessor.DeleteWarning(fme);
                 }
 
                 return FailureProcessingResult.Continue;
@@ -785,9 +695,9 @@ Default settings will be used.
                 this.pf = pf;
             }
 
-            public FailureProcessingResult PreprocessFailures(FailuresAccessor a)
+            public FailureProcessingResult PreprocessFailures(FailuresAccessor failuresAccessor)
             {
-                foreach (FailureMessageAccessor fme in a.GetFailureMessages())
+                foreach (FailureMessageAccessor fme in failuresAccessor.GetFailureMessages())
                 {
                     if (System.Windows.Forms.Application.OpenForms.Count >= 1)
                     {
@@ -825,23 +735,18 @@ Default settings will be used.
             Utilities.SetAllowedQUAVOVEXCategories(doc, app, out collector, out categoryFilters);
             ElementFilter categoryFilter = new LogicalOrFilter(categoryFilters);
 
-            Stopwatch StopwatchRenameTypes = new Stopwatch();
-            StopwatchRenameTypes.Start();
+            IList<Element> allTypes = Utilities.FindAllQUAVOVEXTypes(collector, categoryFilter);
 
-            IList<Element> AllNBStypelementList3 = Utilities.FindAllQUAVOVEXTypes(collector, categoryFilter);
-
-            int total = AllNBStypelementList3.Count;
-
-            stepcurent++;
+            stepCurrent++;
 
             using (var t = new Transaction(doc))
             {
                 t.Start("QUAVOVEX Nordic rename");
 
-                if (AllNBStypelementList3.Count > 0)
+                if (allTypes.Count > 0)
                 {
                     tempnames.Clear();
-                    RenameTypes(pf, AllNBStypelementList3);
+                    RenameTypes(pf, allTypes);
                 }
 
                 t.Commit();
@@ -857,17 +762,13 @@ Default settings will be used.
         /// </summary>
         private static void RenameTypes(ProgressForm pf, IList<Element> famelementList)
         {
-            int z = 0;
-            int count = famelementList.Where(e => e.IsValidObject).Count();
-            int max_step = 0;
+            int renamedCount = 0;
 
             Stopwatch StopwatchRenameTypes = new Stopwatch();
             StopwatchRenameTypes.Start();
 
             foreach (Element et in famelementList.Where(e => e.IsValidObject))
             {
-                max_step += 1;
-
                 string FilenameParameters = string.Empty;
                 try
                 {
@@ -876,22 +777,20 @@ Default settings will be used.
                         FilenameParameters = GenerateTypeName(et, et.Document);
 
                         ElementType etype = et as ElementType;
-                        string strname = etype.Name;
-                        string FamilyNameElement = etype.FamilyName;
 
                         try
                         {
                             if ((FilenameParameters?.Length > 0) && FilenameParameters != etype.Name)
                             {
                                 etype.Name = Utilities.ReplaceIllegalCharactersFromName(FilenameParameters);
-                                z++;
+                                renamedCount++;
 
                                 TimeSpan ts = StopwatchRenameTypes.Elapsed;
                                 TimeSpan tms = TimeSpan.FromSeconds(2);
 
                                 // The form is refreshed at most every two seconds, and also when
                                 // the rename count reaches the number of valid elements.
-                                if (ts >= tms || famelementList.Where(e => e.IsValidObject).Count() == z)
+                                if (ts >= tms || famelementList.Where(e => e.IsValidObject).Count() == renamedCount)
                                 {
                                     pf.Refresh();
 
@@ -916,7 +815,7 @@ Default settings will be used.
         /// not yet in tempnames. Returns the updated rename count. tempnames has to be cleared
         /// before a batch so names from an earlier batch do not count as taken.
         /// </summary>
-        private static int NewRenameMethod(ProgressForm pf, IList<Element> famelementList, int z, int max_step, int total, Stopwatch StopwatchRenameTypes, string name, ElementType etype, string FamilyNameElement)
+        private static int NewRenameMethod(ProgressForm pf, IList<Element> famelementList, int renamedCount, int max_step, int total, Stopwatch StopwatchRenameTypes, string name, ElementType etype, string FamilyNameElement)
         {
             string newtypename = Utilities.ReplaceIllegalCharactersFromName($"{name}");
             string etypenamenew = $"{FamilyNameElement}{newtypename}";
@@ -932,27 +831,27 @@ Default settings will be used.
                 }
                 etype.Name = $"{newtypename} {n}";
                 tempnames.Add(etypenamenew);
-                z++;
+                renamedCount++;
             }
             else
             {
                 etype.Name = $"{newtypename}";
                 tempnames.Add(etypenamenew);
-                z++;
+                renamedCount++;
             }
 
             TimeSpan ts = StopwatchRenameTypes.Elapsed;
             // The refresh interval here is max_step seconds, not a fixed two seconds.
             TimeSpan tms = TimeSpan.FromSeconds(max_step);
 
-            if (ts >= tms || famelementList.Where(e => e.IsValidObject).Count() == z)
+            if (ts >= tms || famelementList.Where(e => e.IsValidObject).Count() == renamedCount)
             {
                 pf.Refresh();
 
                 StopwatchRenameTypes.Restart();
             }
 
-            return z;
+            return renamedCount;
         }
 
         /// <summary>
@@ -980,7 +879,7 @@ Default settings will be used.
                 split.RemoveAt(split.Count - 1);
             }
 
-            string filtxt = string.Empty;//[Part 1][QUAVOVEX Component Id]-[Part 2]-Test
+            string typeName = string.Empty;//[Part 1][QUAVOVEX Component Id]-[Part 2]-Test
             ProjectInfo projectInfo = doc.ProjectInformation;
 
             List<Parameter> Parameters = new List<Parameter>();
@@ -999,29 +898,28 @@ Default settings will be used.
 
             for (int i = 0; i < split.Count; i++)
             {
-                string a = split[i];
+                string token = split[i];
                 // Each piece must not be empty, because its first character is read.
-                if (a[0] == '[' && a[a.Length - 1] == ']')
+                if (token[0] == '[' && token[token.Length - 1] == ']')
                 {
-                    a = a.Remove(0, 1); //Removes "["
-                    a = a.Remove(a.Length - 1, 1); //Removes "]"
+                    token = token.Remove(0, 1); //Removes "["
+                    token = token.Remove(token.Length - 1, 1); //Removes "]"
 
                     var defaultparams = Utilities.GetQUAVOVEXDefaultParameters();
                     // These two token names are matched exactly as written, including their
                     // spelling.
-                    if (a == "ElementType.Catagory" || a == "ElementType.TypeId")
+                    if (token == "ElementType.Catagory" || token == "ElementType.TypeId")
                     {
-                        string get_value = string.Empty;
                         string value_string = string.Empty;
-                        if (a == "ElementType.Catagory")
+                        if (token == "ElementType.Catagory")
                         {
                             value_string = etype.Category.Name;
                         }
-                        if (a == "ElementType.TypeId")
+                        if (token == "ElementType.TypeId")
                         {
                             value_string = etype.Id.Value.ToString();
                         }
-                        filtxt += value_string;
+                        typeName += value_string;
                     }
                     else
                     {
@@ -1034,50 +932,50 @@ Default settings will be used.
                             // A token listed in the default parameters is mapped to its parameter
                             // name. After that get_param_name stays empty, so the value is only
                             // added when the mapped name is also empty.
-                            if (defaultparams.ContainsKey(a))
+                            if (defaultparams.ContainsKey(token))
                             {
-                                if (defaultparams.TryGetValue(a, out object newparamname))
+                                if (defaultparams.TryGetValue(token, out object newparamname))
                                 {
-                                    a = newparamname.ToString();
+                                    token = newparamname.ToString();
                                 }
                             }
                             else
                             {
-                                get_param_name = ((Autodesk.Revit.DB.InternalDefinition)p.Definition).Name;
+                                get_param_name = p.Definition.Name;
                             }
 
                             // Every parameter with a matching name and a non-empty value is
                             // appended. A name found on both the project and the type adds both
                             // values.
-                            if (param_value != "" && a == get_param_name)
+                            if (param_value != "" && token == get_param_name)
                             {
-                                filtxt += param_value;
+                                typeName += param_value;
                             }
                         }
                     }
                 }
                 else
                 {
-                    filtxt += a;
+                    typeName += token;
                 }
             }
 
-            return filtxt;
+            return typeName;
         }
 
         /// <summary>
         /// Returns DateTime default for null, empty or unparseable text. Parsing uses the current
         /// culture.
         /// </summary>
-        private static DateTime ConvertStringToDate(string StingDate)
+        private static DateTime ConvertStringToDate(string StringDate)
         {
-            if (string.IsNullOrEmpty(StingDate))
+            if (string.IsNullOrEmpty(StringDate))
             {
                 return default;
             }
             try
             {
-                return DateTime.Parse(StingDate);
+                return DateTime.Parse(StringDate);
             }
             catch (Exception)
             {
@@ -1092,41 +990,27 @@ Default settings will be used.
         /// </summary>
         private void SetInstanceParameters(ref bool docomupdate, ref string ins_bs_component_id, List<string> QUAVOVEXUrls, ref string AllBSUrls, ref int iins, Element ins, List<RestService.Component> components_v2, Meta meta, string Classification_system_name, Element nbsins, string QUAVOVEXLinkType)
         {
-            string instype = null;
+            string overwriteMode = null;
             string NBSIFC = null;
             // The overwrite settings are reloaded from the element's document for each element.
             CommandApplicationAddParameter.GetNBSO(ins.Document);
 
             if (Application.m_revit_nbsoverwrite != null)
             {
-                instype = Application.m_revit_nbsoverwrite;
+                overwriteMode = Application.m_revit_nbsoverwrite;
 
                 NBSIFC = Application.m_revit_nbsifc;
             }
 
             if (ins != null)
             {
-                bool finddirty = false;
+                bool componentMatched = false;
 
                 foreach (RestService.Component bsins in components_v2)
                 {
                     if (ins_bs_component_id == bsins.Id)
                     {
-                        finddirty = true;
-
-                        string insdate = string.Empty;
-                        string bsmodeldate = string.Empty;
-
-                        bsmodeldate = bsins.Updated_at;
-                        insdate = ins.LookupParameter("QUAVOVEX Instance Date")?.AsString();
-
-                        if (insdate?.Length < 1)
-                        {
-                            insdate = ins.LookupParameter("QUAVOVEX Instance Date")?.AsString();
-                        }
-
-                        DateTime nbsinsdate2 = ConvertStringToDate(insdate);
-                        DateTime bsmodeldate2 = ConvertStringToDate(bsmodeldate);
+                        componentMatched = true;
 
                         docomupdate = true;
 
@@ -1152,12 +1036,12 @@ Default settings will be used.
                         {
                             Utilities.WriteOnParam("IfcExportAs", ins, bsins.Revit_IFC);
                         }
-                        string ind = "";
+                        string discipline = "";
                         if (bsins.Subject?.Name.Length >= 1)
                         {
-                            ind = bsins.Subject.Name;
+                            discipline = bsins.Subject.Name;
                         }
-                        Utilities.WriteOnParam("QUAVOVEX Instance Discipline", ins, ind);
+                        Utilities.WriteOnParam("QUAVOVEX Instance Discipline", ins, discipline);
                         string cont = "";
                         if (bsins.Contract?.Name.Length >= 1)
                         {
@@ -1231,13 +1115,13 @@ Default settings will be used.
                         }
                         // Overwrite "2" or "3" writes CCS values and "6" or "7" writes CCI values
                         // onto the instance.
-                        if (!string.IsNullOrEmpty(instype) && instype != "0")
+                        if (!string.IsNullOrEmpty(overwriteMode) && overwriteMode != "0")
                         {
-                            if (instype == "2" || instype == "3")
+                            if (overwriteMode == "2" || overwriteMode == "3")
                             {
                                 Utilities.SetCCSInstance(ins, bsins);
                             }
-                            if (instype == "6" || instype == "7")
+                            if (overwriteMode == "6" || overwriteMode == "7")
                             {
                                 Utilities.SetCCIInstance(ins, bsins);
                             }
@@ -1248,7 +1132,7 @@ Default settings will be used.
                     }
                 }
 
-                if (!finddirty)
+                if (!componentMatched)
                 {
                     RestService.Component bsins2 = null;
 
@@ -1285,9 +1169,9 @@ Default settings will be used.
                         Utilities.WriteOnParam("IfcExportAs", ins, "");
                     }
 
-                    if (!string.IsNullOrEmpty(instype) && instype != "0")
+                    if (!string.IsNullOrEmpty(overwriteMode) && overwriteMode != "0")
                     {
-                        if (instype == "2" || instype == "3" || instype == "4" || instype == "5" || instype == "6" || instype == "7" || instype == "8" || instype == "9")
+                        if (overwriteMode == "2" || overwriteMode == "3" || overwriteMode == "4" || overwriteMode == "5" || overwriteMode == "6" || overwriteMode == "7" || overwriteMode == "8" || overwriteMode == "9")
                         {
                             if (Classification_system_name.IndexOf("ccs", StringComparison.CurrentCultureIgnoreCase) >= 0)
                             {
@@ -1326,35 +1210,22 @@ Default settings will be used.
         /// </summary>
         private void SetTypeParameters(ref bool docomupdate, ref string quavovex_component_id, List<string> QUAVOVEXUrls, ref string AllBSUrls, ref int i, Element el, List<RestService.Component> components_v2, string Classification_system_name, Meta meta, Element nbscat, string QUAVOVEXLinkType)
         {
-            string instype = null;
+            string overwriteMode = null;
             string NBSIFC = null;
             CommandApplicationAddParameter.GetNBSO(el.Document);
             if (Application.m_revit_nbsoverwrite != null)
             {
-                instype = Application.m_revit_nbsoverwrite;
+                overwriteMode = Application.m_revit_nbsoverwrite;
 
                 NBSIFC = Application.m_revit_nbsifc;
             }
-            bool finddirty = false;
+            bool componentMatched = false;
 
             foreach (RestService.Component bsel in components_v2)
             {
                 if (quavovex_component_id == bsel.Id)
                 {
-                    finddirty = true;
-
-                    string typedate = string.Empty;
-                    string bsmodeldate = string.Empty;
-
-                    bsmodeldate = bsel.Updated_at;
-                    typedate = el.LookupParameter("QUAVOVEX Date")?.AsString();
-
-                    if (typedate?.Length < 1)
-                    {
-                        typedate = el.LookupParameter("QUAVOVEX Date")?.AsString();
-                    }
-                    DateTime nbsinsdate2 = ConvertStringToDate(typedate);
-                    DateTime bsmodeldate2 = ConvertStringToDate(bsmodeldate);
+                    componentMatched = true;
 
                     docomupdate = true;
 
@@ -1376,12 +1247,12 @@ Default settings will be used.
                     {
                         Utilities.WriteOnParam("IfcExportAs[Type]", el, bsel.Revit_IFC);
                     }
-                    string dis = "";
+                    string discipline = "";
                     if (bsel.Subject?.Name.Length >= 1)
                     {
-                        dis = bsel.Subject.Name;
+                        discipline = bsel.Subject.Name;
                     }
-                    Utilities.WriteOnParam("QUAVOVEX Discipline", el, dis);
+                    Utilities.WriteOnParam("QUAVOVEX Discipline", el, discipline);
                     string cont = "";
                     if (bsel.Contract?.Name.Length >= 1)
                     {
@@ -1454,14 +1325,14 @@ Default settings will be used.
 
                     // Odd overwrite values "1" to "9" also copy the classification code into
                     // Keynote.
-                    if (instype == "1" || instype == "3" || instype == "5" || instype == "7" || instype == "9")
+                    if (overwriteMode == "1" || overwriteMode == "3" || overwriteMode == "5" || overwriteMode == "7" || overwriteMode == "9")
                     {
                         Utilities.WriteOnParam("Keynote", el, bsel.Classificationcode + bsel.Classificationcode_separator + bsel.Classificationserial);
                     }
 
                     // More than one system can apply, because each check is a substring test on
                     // the project's classification system name.
-                    if (instype == "2" || instype == "3" || instype == "4" || instype == "5" || instype == "6" || instype == "7" || instype == "8" || instype == "9")
+                    if (overwriteMode == "2" || overwriteMode == "3" || overwriteMode == "4" || overwriteMode == "5" || overwriteMode == "6" || overwriteMode == "7" || overwriteMode == "8" || overwriteMode == "9")
                     {
                         if (Classification_system_name.IndexOf("ccs", StringComparison.CurrentCultureIgnoreCase) >= 0)
                         {
@@ -1494,16 +1365,12 @@ Default settings will be used.
                                 FilenameParameters = GenerateTypeName(el, el.Document);
 
                                 ElementType etype = el as ElementType;
-                                string strname = etype.Name;
-                                string FamilyNameElement = etype.FamilyName;
 
                                 try
                                 {
                                     if ((FilenameParameters?.Length > 0) && FilenameParameters != etype.Name)
                                     {
                                         string newtypename = Utilities.ReplaceIllegalCharactersFromName($"{FilenameParameters}");
-                                        string etypenamenew = $"{FamilyNameElement}{newtypename}";
-                                        string FamilyTypeName = etypenamenew;
                                         etype.Name = newtypename;
                                     }
                                 }
@@ -1521,7 +1388,7 @@ Default settings will be used.
                 }
             }
 
-            if (!finddirty)
+            if (!componentMatched)
             {
                 RestService.Component bsin = null;
                 // bsin is null at this point, so this lookup never runs and extra fields are not
@@ -1530,10 +1397,10 @@ Default settings will be used.
                 {
                     if (el != null)
                     {
-                        var elementTypeId = GetType(el);
-                        if (elementTypeId != null)
+                        var elementType = GetElementType(el);
+                        if (elementType != null)
                         {
-                            string nbstypetypeid = elementTypeId.LookupParameter("QUAVOVEX Component Type Id").AsString();
+                            string nbstypetypeid = elementType.LookupParameter("QUAVOVEX Component Type Id").AsString();
 
                             if (nbstypetypeid?.Length > 0)
                             {
@@ -1564,14 +1431,14 @@ Default settings will be used.
                     Utilities.WriteOnParam("IfcExportAs[Type]", el, "");
                 }
 
-                if (!string.IsNullOrEmpty(instype) && instype != "0")
+                if (!string.IsNullOrEmpty(overwriteMode) && overwriteMode != "0")
                 {
-                    if (instype == "1" || instype == "3" || instype == "5" || instype == "7" || instype == "9")
+                    if (overwriteMode == "1" || overwriteMode == "3" || overwriteMode == "5" || overwriteMode == "7" || overwriteMode == "9")
                     {
                         Utilities.WriteOnParam("Keynote", el, "");
                     }
 
-                    if (instype == "2" || instype == "3" || instype == "4" || instype == "5" || instype == "6" || instype == "7" || instype == "8" || instype == "9")
+                    if (overwriteMode == "2" || overwriteMode == "3" || overwriteMode == "4" || overwriteMode == "5" || overwriteMode == "6" || overwriteMode == "7" || overwriteMode == "8" || overwriteMode == "9")
                     {
                         if (Classification_system_name.IndexOf("ccs", StringComparison.CurrentCultureIgnoreCase) >= 0)
                         {
@@ -1621,20 +1488,20 @@ Default settings will be used.
         /// Returns the element's type looked up in the element's own document, or null when the
         /// element is invalid or has no type.
         /// </summary>
-        public static ElementType GetType(Element el)
+        public static ElementType GetElementType(Element el)
         {
-            ElementType TypeId = null;
+            ElementType elementType = null;
 
             if (!el.IsValidObject)
             {
-                return TypeId;
+                return elementType;
             }
             if (el.Document.GetElement(el.GetTypeId()) is ElementType)
             {
-                TypeId = el.Document.GetElement(el.GetTypeId()) as ElementType;
+                elementType = el.Document.GetElement(el.GetTypeId()) as ElementType;
             }
 
-            return TypeId;
+            return elementType;
         }
 
         public static string Quoted(string value)

@@ -75,23 +75,18 @@ namespace DraveRio.RevitTools
         {
             InitializeComponent();
 
-            ProgressBar pb = null;
-            System.Windows.Forms.Label label = null;
-
             // Only "UpdateKeynote" sets up the bar; any other step leaves it at its designer
             // defaults and leaves _format null.
             if (step == "UpdateKeynote")
             {
-                pb = progressBar;
-                label = UpdateKeynoteLB;
                 _format = format;
 
                 this.Text = caption;
                 // With a format the label starts at item 0, e.g. "Keynote {0}" gives "Keynote 0".
                 UpdateKeynoteLB.Text = _format == null ? caption : string.Format(_format, 0);
-                pb.Minimum = 0;
-                pb.Maximum = max;
-                pb.Value = 0;
+                progressBar.Minimum = 0;
+                progressBar.Maximum = max;
+                progressBar.Value = 0;
             }
 
             Show();
@@ -294,16 +289,16 @@ namespace DraveRio.RevitTools
 
             System.Windows.Forms.Application.DoEvents();
         }
-        internal void SetButtonState(string button, bool stat)
+        internal void SetButtonState(string button, bool enabled)
         {
             if (button == "BtCancel")
             {
-                BtCancel.Enabled = stat;
+                BtCancel.Enabled = enabled;
             }
 
             if (button == "BtUpdate")
             {
-                BtUpdate.Enabled = stat;
+                BtUpdate.Enabled = enabled;
             }
 
             System.Windows.Forms.Application.DoEvents();
@@ -313,7 +308,7 @@ namespace DraveRio.RevitTools
         /// BtCancel has DialogResult.Cancel and is also the form's CancelButton, so a click or
         /// Escape sets that result on the form whether the user answers Yes or No here.
         /// </summary>
-        private void BtCancel_Click_1(object sender, EventArgs e)
+        private void BtCancel_Click(object sender, EventArgs e)
         {
             if (MessageBox.Show("Do you want to cancel the Sync Now process?", "QUAVOVEX Nordic - Sync Now Aborting...", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
@@ -593,7 +588,7 @@ namespace DraveRio.RevitTools
             BtCancel.TabIndex = 32;
             BtCancel.Text = "&Cancel";
             BtCancel.UseVisualStyleBackColor = true;
-            BtCancel.Click += BtCancel_Click_1;
+            BtCancel.Click += BtCancel_Click;
             // 
             // progressBar
             // 
@@ -659,7 +654,7 @@ namespace DraveRio.RevitTools
             QUAVOVEXLogo.BackColor = System.Drawing.Color.Transparent;
             tableLayoutPanel1.SetColumnSpan(QUAVOVEXLogo, 4);
             QUAVOVEXLogo.Dock = System.Windows.Forms.DockStyle.Fill;
-            QUAVOVEXLogo.Image = (Image)Properties.Resources.DraveRio_logo_300x90;
+            QUAVOVEXLogo.Image = Properties.Resources.DraveRio_logo_300x90;
             QUAVOVEXLogo.Location = new System.Drawing.Point(3, 3);
             QUAVOVEXLogo.Name = "QUAVOVEXLogo";
             QUAVOVEXLogo.Size = new System.Drawing.Size(597, 90);
