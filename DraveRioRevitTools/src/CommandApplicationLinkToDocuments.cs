@@ -30,8 +30,7 @@ namespace DraveRio.RevitTools
         {
             // Stored in a static member before any other step.
             Application.m_UIApp = commandData.Application;
-            UIApplication uiapp = commandData.Application;
-            UIDocument uidoc = uiapp.ActiveUIDocument;
+            UIDocument uidoc = commandData.Application.ActiveUIDocument;
             Document doc = uidoc.Document;
             Autodesk.Revit.ApplicationServices.Application app = commandData.Application.Application;
 
@@ -89,7 +88,6 @@ namespace DraveRio.RevitTools
             selectedElements.Clear();
             selectedTypeElements.Clear();
             List<string> myListTypeIds = new List<string>();
-            myListTypeIds.Clear();
             var ids = uidoc.Selection.GetElementIds();
             foreach (ElementId id in ids)
             {

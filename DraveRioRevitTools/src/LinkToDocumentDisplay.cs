@@ -262,11 +262,8 @@ namespace DraveRio.RevitTools
                 // matched back to its Document by Document_id.
                 foreach (Document doc in rest.documents)
                 {
-                    string tag = string.Empty;
-
                     //Get selected id
-                    Utilities.ComboBoxItem document = (Utilities.ComboBoxItem)this.CB_Type_Documents.Items[this.CB_Type_Documents.SelectedIndex];
-                    tag = document.tag;
+                    string tag = ((Utilities.ComboBoxItem)this.CB_Type_Documents.Items[this.CB_Type_Documents.SelectedIndex]).tag;
 
                     if (tag == doc.Document_id)
                     {
@@ -313,11 +310,8 @@ namespace DraveRio.RevitTools
                 // Document_id in rest.documents.
                 foreach (Document doc in rest.documents)
                 {
-                    string tag = string.Empty;
-
                     //Get selected id
-                    Utilities.ComboBoxItem document = (Utilities.ComboBoxItem)this.CB_Instance_Documents.Items[this.CB_Instance_Documents.SelectedIndex];
-                    tag = document.tag;
+                    string tag = ((Utilities.ComboBoxItem)this.CB_Instance_Documents.Items[this.CB_Instance_Documents.SelectedIndex]).tag;
 
                     if (tag == doc.Document_id)
                     {
@@ -392,11 +386,11 @@ namespace DraveRio.RevitTools
             this.tbxSearchTypeTag.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
             AutoCompleteStringCollection MyStringCollection = new AutoCompleteStringCollection();
 
-            string tagparagraps = Doc.Tag_paragraphs;
+            string tagParagraphs = Doc.Tag_paragraphs;
             this.LB_Type_tags.Items.Clear();
-            if (!string.IsNullOrEmpty(tagparagraps))
+            if (!string.IsNullOrEmpty(tagParagraphs))
             {
-                foreach (string tag in tagparagraps.Split(','))
+                foreach (string tag in tagParagraphs.Split(','))
                 {
                     // Every comma-separated segment loses its first character. For example,
                     // "xa,xb" gives "a" and "b", but "xa, xb" gives "a" and "xb" because the space
@@ -417,11 +411,11 @@ namespace DraveRio.RevitTools
             this.tbxSearchInstanceTag.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
             AutoCompleteStringCollection MyStringCollection = new AutoCompleteStringCollection();
 
-            string tagparagraps = Doc.Tag_paragraphs;
+            string tagParagraphs = Doc.Tag_paragraphs;
             this.LB_Instance_tags.Items.Clear();
-            if (!string.IsNullOrEmpty(tagparagraps))
+            if (!string.IsNullOrEmpty(tagParagraphs))
             {
-                foreach (string tag in tagparagraps.Split(','))
+                foreach (string tag in tagParagraphs.Split(','))
                 {
                     // Same rule as the Type tab: the first character of each segment is dropped,
                     // and an empty segment makes Substring throw.
@@ -458,8 +452,8 @@ namespace DraveRio.RevitTools
             string tabname = this.tabControl.SelectedTab.Name;
             if (tabname == "tabType")
             {
-                string llid = string.Empty;
-                string FName = string.Empty;
+                string urlSuffix = string.Empty;
+                string joinedNames = string.Empty;
 
                 // tabname now holds the inner tab name ("tab_type_byid" or "tab_type_bytag"). The
                 // "tabInstance" check further down therefore cannot match after this branch, so
@@ -469,35 +463,33 @@ namespace DraveRio.RevitTools
                 {
                     if (this.LB_Type_paragraphs.SelectedItems.Count >= 1)
                     {
-                        List<string> fn = new List<string>();
+                        List<string> names = new List<string>();
                         List<string> ids = new List<string>();
 
                         foreach (var item in this.LB_Type_paragraphs.SelectedItems)
                         {
-                            fn.Add(((Utilities.ListBoxItem)item).text);
+                            names.Add(((Utilities.ListBoxItem)item).text);
                             ids.Add(((Utilities.ListBoxItem)item).tag);
                         }
                         // Paragraph ids are joined with "+", in list order. Ids "12" and "34" give
                         // "12+34", and the stored URL becomes "<view url>/12+34".
-                        llid = string.Join("+", ids.ToArray());
-                        FName = string.Join(", ", fn.ToArray());
+                        urlSuffix = string.Join("+", ids.ToArray());
+                        joinedNames = string.Join(", ", names.ToArray());
                     }
                 }
                 if (tabname == "tab_type_bytag")
                 {
                     if (this.LB_Type_tags.SelectedItems.Count >= 1)
                     {
-                        List<string> fn = new List<string>();
-                        List<string> ids = new List<string>();
+                        List<string> names = new List<string>();
                         foreach (var item in this.LB_Type_tags.SelectedItems)
                         {
-                            fn.Add(((Utilities.ListBoxItem)item).text);
-                            ids.Add(((Utilities.ListBoxItem)item).tag);
+                            names.Add(((Utilities.ListBoxItem)item).text);
                         }
                         // Tags use their text, not ids. Selecting "a" and "b" gives "tag/a/b", and
                         // the URL becomes "<view url>/tag/a/b".
-                        llid = "tag/" + string.Join("/", fn.ToArray());
-                        FName = string.Join(", ", fn.ToArray());
+                        urlSuffix = "tag/" + string.Join("/", names.ToArray());
+                        joinedNames = string.Join(", ", names.ToArray());
                     }
                 }
                 try
@@ -515,20 +507,20 @@ namespace DraveRio.RevitTools
                                 break;
                             }
                         }
-                        string urlLID = string.Empty;
+                        string link;
                         // With no refinement selected, the link is the document view URL alone.
-                        if (llid.Length >= 1)
+                        if (urlSuffix.Length >= 1)
                         {
-                            urlLID = value + "/" + llid;
+                            link = value + "/" + urlSuffix;
                         }
                         else
                         {
-                            urlLID = value;
+                            link = value;
                         }
                         // Nothing is written when both the view URL and the refinement are empty.
-                        if (urlLID.Length >= 1)
+                        if (link.Length >= 1)
                         {
-                            CommandApplicationAddParameter.AddTypeUrl(Application.m_UIApp.ActiveUIDocument.Document, urlLID, FName);
+                            CommandApplicationAddParameter.AddTypeUrl(Application.m_UIApp.ActiveUIDocument.Document, link, joinedNames);
                         }
                     }
                 }
@@ -543,41 +535,39 @@ namespace DraveRio.RevitTools
 
             if (tabname == "tabInstance")
             {
-                string llid = string.Empty;
-                string FName = string.Empty;
+                string urlSuffix = string.Empty;
+                string joinedNames = string.Empty;
 
                 tabname = this.tabControlInstance.SelectedTab.Name;
                 if (tabname == "tab_instance_byid")
                 {
                     if (this.LB_Instance_paragraphs.SelectedItems.Count >= 1)
                     {
-                        List<string> fn = new List<string>();
+                        List<string> names = new List<string>();
                         List<string> ids = new List<string>();
 
                         foreach (var item in this.LB_Instance_paragraphs.SelectedItems)
                         {
-                            fn.Add(((Utilities.ListBoxItem)item).text);
+                            names.Add(((Utilities.ListBoxItem)item).text);
                             ids.Add(((Utilities.ListBoxItem)item).tag);
                         }
                         // Same "+" join as the Type tab: ids "12" and "34" give "12+34".
-                        llid = string.Join("+", ids.ToArray());
-                        FName = string.Join(", ", fn.ToArray());
+                        urlSuffix = string.Join("+", ids.ToArray());
+                        joinedNames = string.Join(", ", names.ToArray());
                     }
                 }
                 if (tabname == "tab_instance_bytag")
                 {
                     if (this.LB_Instance_tags.SelectedItems.Count >= 1)
                     {
-                        List<string> fn = new List<string>();
-                        List<string> ids = new List<string>();
+                        List<string> names = new List<string>();
                         foreach (var item in this.LB_Instance_tags.SelectedItems)
                         {
-                            fn.Add(((Utilities.ListBoxItem)item).text);
-                            ids.Add(((Utilities.ListBoxItem)item).tag);
+                            names.Add(((Utilities.ListBoxItem)item).text);
                         }
                         // Same tag path as the Type tab: "a" and "b" give "tag/a/b".
-                        llid = "tag/" + string.Join("/", fn.ToArray());
-                        FName = string.Join(", ", fn.ToArray());
+                        urlSuffix = "tag/" + string.Join("/", names.ToArray());
+                        joinedNames = string.Join(", ", names.ToArray());
                     }
                 }
                 try
@@ -594,18 +584,18 @@ namespace DraveRio.RevitTools
                                 break;
                             }
                         }
-                        string urlLID = string.Empty;
-                        if (llid.Length >= 1)
+                        string link;
+                        if (urlSuffix.Length >= 1)
                         {
-                            urlLID = value + "/" + llid;
+                            link = value + "/" + urlSuffix;
                         }
                         else
                         {
-                            urlLID = value;
+                            link = value;
                         }
-                        if (urlLID.Length >= 1)
+                        if (link.Length >= 1)
                         {
-                            CommandApplicationAddParameter.AddInstanceUrl(Application.m_UIApp.ActiveUIDocument.Document, urlLID, FName);
+                            CommandApplicationAddParameter.AddInstanceUrl(Application.m_UIApp.ActiveUIDocument.Document, link, joinedNames);
                         }
                     }
                 }
@@ -839,7 +829,7 @@ namespace DraveRio.RevitTools
                 this.ShowInstanceDocuments(nbsid);
             }
         }
-        private void TB(object sender, EventArgs e)
+        private void tbxSearchInstanceTag_Enter(object sender, EventArgs e)
         {
         }
 
@@ -1429,7 +1419,7 @@ namespace DraveRio.RevitTools
             this.tbxSearchInstanceTag.Name = "tbxSearchInstanceTag";
             this.tbxSearchInstanceTag.Size = new System.Drawing.Size(333, 22);
             this.tbxSearchInstanceTag.TabIndex = 6;
-            this.tbxSearchInstanceTag.Enter += new System.EventHandler(this.TB);
+            this.tbxSearchInstanceTag.Enter += new System.EventHandler(this.tbxSearchInstanceTag_Enter);
             this.tbxSearchInstanceTag.KeyDown += new System.Windows.Forms.KeyEventHandler(this.TbxSearchTag_KeyDown);
             // 
             // LB_Instance_tags

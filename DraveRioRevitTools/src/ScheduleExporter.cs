@@ -41,20 +41,10 @@ namespace DraveRio.RevitTools
             // out so the indexes follow the visible columns.
             IList<ScheduleFieldId> _fieldIds = vs.Definition.GetFieldOrder();
 
-            // The order is fixed; therefore, saved for later use
-
-            var fields = _fieldIds.Select(fieldid => new
-
-            ScheduleField(vs.Definition.GetField(fieldid)))
-
-          .Where(x => !x.InternalScheduleField.IsHidden).ToList();
-
             // Only the body section is read, so the schedule's title and header rows are left out.
             TableSectionData data = vs.GetTableData().GetSectionData(SectionType.Body);
             int nRows = data.NumberOfRows;
-            int lRow = data.LastRowNumber;
             int nColumns = data.NumberOfColumns;
-            int lColumn = data.LastColumnNumber;
 
 
             var wantedFields = _fieldIds.Select(fieldid => new
@@ -84,7 +74,6 @@ namespace DraveRio.RevitTools
 
                     string heading = wantedFields[j].InternalScheduleField.ColumnHeading;
                     string item = vs.GetCellText(SectionType.Body, i, j);
-                    string fieldName = fields[j].Name;
                     
                     // Every property except the last ends with a comma, so the object has no
                     // trailing separator.
