@@ -19,7 +19,6 @@ namespace DraveRio.RevitTools
                 Autodesk.Revit.UI.UIApplication rvtApp = commandData.Application;
                 Autodesk.Revit.UI.UIDocument rvtUIDoc = rvtApp.ActiveUIDocument;
                 Autodesk.Revit.DB.Document rvtDoc = rvtUIDoc.Document;
-                Autodesk.Revit.ApplicationServices.Application rvtBaseApp = commandData.Application.Application;
 
                 // Reads the project identifier before the dialog opens; a null ActiveUIDocument,
                 // when no model is open, throws above.

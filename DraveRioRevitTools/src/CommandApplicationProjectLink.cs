@@ -16,7 +16,6 @@ public class CommandApplicationProjectLink : IExternalCommand
     UIApplication uiapp = commandData.Application;
     UIDocument uidoc = uiapp.ActiveUIDocument;
     Document doc = uidoc.Document;
-    Autodesk.Revit.ApplicationServices.Application app = commandData.Application.Application;
     // Refreshes Application.m_revit_nbspid from this document before it is read below; skipping it
     // would leave the value from whichever model was read last.
     CommandApplicationAddParameter.GetNBSPID(doc);

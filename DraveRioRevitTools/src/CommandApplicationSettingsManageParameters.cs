@@ -19,12 +19,10 @@ namespace DraveRio.RevitTools {
 
 		public Autodesk.Revit.UI.Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements) {
 			Autodesk.Revit.UI.UIApplication _uiapp = null;
-			Autodesk.Revit.UI.UIDocument _uidoc = null;
 			Document Doc = null;
 			Autodesk.Revit.ApplicationServices.Application app = null;
 			ProjectInfo projectInfo = null;
 
-			//Do Progress --> here
 			ProgressForm progressForm = new ProgressForm(Application.m_UIApp, "QUAVOVEX Nordic - Settings", "Getting data ready...", 3);
 
 			// Automatic mode needs the autorun keyword, a null commandData and at least one
@@ -34,8 +32,6 @@ namespace DraveRio.RevitTools {
 				foreach (Autodesk.Revit.DB.Element elem in elements) {
 					Automode = true;
 					Doc = elem.Document;
-					projectInfo = Doc.ProjectInformation;
-					_uidoc = new Autodesk.Revit.UI.UIDocument(Doc);
 					app = Doc.Application;
 					_uiapp = new UIApplication(app);
 					Application.m_UIApp = _uiapp;
@@ -48,8 +44,6 @@ namespace DraveRio.RevitTools {
 				Application.m_UIApp = _uiapp;
 				app = _uiapp.Application;
 				Doc = _uiapp.ActiveUIDocument.Document;
-				_uidoc = _uiapp.ActiveUIDocument;
-				projectInfo = Doc.ProjectInformation;
 			}
 			//global store of identifier
 			progressForm.Increment();
@@ -65,30 +59,29 @@ namespace DraveRio.RevitTools {
 			progressForm.Refresh();
 			progressForm.Close();
 
-			var trans2 = new TransactionGroup(Doc, "QUAVOVEX Nordic manage parameters");
-			_ = trans2.Start();
+			var transactionGroup = new TransactionGroup(Doc, "QUAVOVEX Nordic manage parameters");
+			_ = transactionGroup.Start();
 
 			CommandApplicationAddParameter.GetNBSPID(Doc);
 			// The dialog writes every setting back with the sync date, so they are read first
 			CommandApplicationAddParameter.GetNBSO(Doc);
-			string pidstep1 = Application.m_revit_nbspid;
 
 			try {
 				// check project parameter for SharedParameter
 				Autodesk.Revit.DB.Element ProjInfo = Doc.ProjectInformation;
 				// A missing "QUAVOVEX Project Id" triggers adding the minimal shared parameter set and
 				// its bindings.
-				Parameter anyParameter = ProjInfo.LookupParameter("QUAVOVEX Project Id");
+				Parameter projectIdParameter = ProjInfo.LookupParameter("QUAVOVEX Project Id");
 
 				//if not exist set defalt
-				if (anyParameter == null) {
+				if (projectIdParameter == null) {
 					//check the revit version for adding
 					CommandApplicationAddSharedParameter.AddSharedParameters(ref message, app, Doc, "min");
 					Utilities.CheckBindings(Doc, app);
 
 					try {
-						var preNX = ProjInfo.LookupParameter("QUAVOVEX Override");
-						if (preNX == null) {
+						var overrideParameter = ProjInfo.LookupParameter("QUAVOVEX Override");
+						if (overrideParameter == null) {
 							Application.m_revit_nbsoverwrite = "0";
 							Application.m_revit_nbssyncschedules = "0";
 							Application.m_selected_classification = "0";
@@ -109,24 +102,24 @@ namespace DraveRio.RevitTools {
 				}
 			} catch (Exception) {
 				// A setup failure rolls back the group, and the dialog still opens.
-				if (trans2.HasStarted()) {
-					_ = trans2.RollBack();
+				if (transactionGroup.HasStarted()) {
+					_ = transactionGroup.RollBack();
 				}
 			}
 
-			var s = new ParameterDisplay();
-			s.ShowDialog();
-			s.Dispose();
+			var parameterDisplay = new ParameterDisplay();
+			parameterDisplay.ShowDialog();
+			parameterDisplay.Dispose();
 
-			if (s.DialogResult != DialogResult.OK) {
-				if (trans2.HasStarted()) {
-					_ = trans2.RollBack();
+			if (parameterDisplay.DialogResult != DialogResult.OK) {
+				if (transactionGroup.HasStarted()) {
+					_ = transactionGroup.RollBack();
 				}
 				return Autodesk.Revit.UI.Result.Cancelled;
 			} else {
-				if (trans2.HasStarted()) {
+				if (transactionGroup.HasStarted()) {
 					// Accepting the dialog merges the group into one undo step.
-					_ = trans2.Assimilate();
+					_ = transactionGroup.Assimilate();
 				}
 				return Autodesk.Revit.UI.Result.Succeeded;
 			}

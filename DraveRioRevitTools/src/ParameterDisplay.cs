@@ -24,7 +24,7 @@ namespace DraveRio.RevitTools
 {
     public class ParameterDisplay : System.Windows.Forms.Form
     {
-        public static Dictionary<string, Extra_Fields> extraparameters = new();
+        public static Dictionary<string, Extra_Fields> extraFieldsById = new();
         public static List<Element> QUAVOVEXExtraParametersAll = new();
 
         Rest rest;
@@ -81,17 +81,10 @@ namespace DraveRio.RevitTools
             CreateDataGridViewTypesAndAddData(); //create typedata grid and add rows
             CreateDataGridViewInstanceAndAddData(); //create instancedata grid and add rows
             CreateDataGridViewExtraAndAddData();
-        
-            // Get the actual document
-            Document doc = Application.m_UIApp.ActiveUIDocument.Document;        
         }
 
         private void DataGridViewTypes_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
-            int r = e.RowIndex;
-            int c = e.ColumnIndex;
-            Type columnType = this.dataGridView_Types.Columns[c].GetType();
-            string columnName = this.dataGridView_Types.Columns[c].Name;
         }
         /// <summary>
         /// Committing on the dirty state makes CellValueChanged fire as soon as the value changes,
@@ -108,10 +101,6 @@ namespace DraveRio.RevitTools
         }
         private void DataGridViewInstance_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
-            int r = e.RowIndex;
-            int c = e.ColumnIndex;
-            Type columnType = this.dataGridView_Instance.Columns[c].GetType();
-            string columnName = this.dataGridView_Instance.Columns[c].Name;
         }
         private void DataGridViewInstance_CurrentCellDirtyStateChanged(object sender, EventArgs e)
         {
@@ -207,7 +196,7 @@ namespace DraveRio.RevitTools
             }
 
             // Activate events
-            dataGridView_Types.CurrentCellDirtyStateChanged += DataGridView1_CurrentCellDirtyStateChanged;
+            dataGridView_Types.CurrentCellDirtyStateChanged += DataGridView_CurrentCellDirtyStateChanged;
         }
 
         private void CreateDataGridViewInstanceAndAddData()
@@ -289,7 +278,7 @@ namespace DraveRio.RevitTools
             }
 
             // Activating gridview events
-            dataGridView_Instance.CurrentCellDirtyStateChanged += DataGridView1_CurrentCellDirtyStateChanged;
+            dataGridView_Instance.CurrentCellDirtyStateChanged += DataGridView_CurrentCellDirtyStateChanged;
         }
 
         private void CreateDataGridViewExtraAndAddData()
@@ -346,13 +335,13 @@ namespace DraveRio.RevitTools
             }
 
             // Activating gridview events
-            dataGridView_Extra.CurrentCellDirtyStateChanged += DataGridView1_CurrentCellDirtyStateChanged;
+            dataGridView_Extra.CurrentCellDirtyStateChanged += DataGridView_CurrentCellDirtyStateChanged;
         }
         
         /// <summary>
         /// Builds the table for the extra-fields grid: one row per online extra field whose Revit
         /// parameter name is set, matched against visible text parameters in the model that are not
-        /// QUAVOVEX parameters. Also fills the static extraparameters and
+        /// QUAVOVEX parameters. Also fills the static extraFieldsById and
         /// QUAVOVEXExtraParametersAll collections that the Add dialog reads later.
         /// </summary>
         private DataTable CreateDataTableExtra()
@@ -364,23 +353,23 @@ namespace DraveRio.RevitTools
             dataTable.Columns.Add("Field name", typeof(string));
             dataTable.Columns.Add("Revit parameter", typeof(string));
             dataTable.Columns.Add("found", typeof(string));
-            // Must run before extraparameters is rebuilt, because the loop below reads
+            // Must run before extraFieldsById is rebuilt, because the loop below reads
             // rest.extrafields, which this call fills.
             rest.GetExtrafields(NBSPID);
             dataTable.Clear();
-            // extraparameters and QUAVOVEXExtraParametersAll are static and shared by every
+            // extraFieldsById and QUAVOVEXExtraParametersAll are static and shared by every
             // instance of the dialog, so they are cleared before refilling. Add throws if two
             // fields share an Id.
-            extraparameters.Clear();
+            extraFieldsById.Clear();
             QUAVOVEXExtraParametersAll.Clear();
             
             // A null list and an empty list both skip the whole block, so the table comes back
             // with columns but no rows.
             if (rest.extrafields?.Count > 0)
             {
-                foreach (Extra_Fields newParameter in rest.extrafields)
+                foreach (Extra_Fields extraField in rest.extrafields)
                 {
-                    extraparameters.Add(newParameter.Id, newParameter);
+                    extraFieldsById.Add(extraField.Id, extraField);
                 }
             
                 Document doc = Application.m_UIApp.ActiveUIDocument.Document;
@@ -410,7 +399,7 @@ namespace DraveRio.RevitTools
 
                 List<string> existingParameters = new List<string>();
                 bool found = false;
-                foreach (KeyValuePair<string,Extra_Fields> ef in extraparameters)
+                foreach (KeyValuePair<string,Extra_Fields> ef in extraFieldsById)
                 {
                     found = false;
                     // Non-breaking spaces (U+00A0) are turned into plain spaces on both sides, so
@@ -448,7 +437,7 @@ namespace DraveRio.RevitTools
 
             // Both Add buttons are disabled in the designer and are enabled only when at least one
             // extra field came back from the service.
-            if (extraparameters.Count > 0)
+            if (extraFieldsById.Count > 0)
             {
                 btAddExtra.Enabled = true;
                 button1.Enabled = true;
@@ -483,7 +472,6 @@ namespace DraveRio.RevitTools
             Document doc = Application.m_UIApp.ActiveUIDocument.Document;
 
             //Find all parameters in document that are shared parameters
-            List<Element> existingParameters = new List<Element>();
             FilteredElementCollector elementCollector = new FilteredElementCollector(doc).WhereElementIsNotElementType();
             elementCollector.OfClass(typeof(SharedParameterElement));
             List<Element> existingQUAVOVEXParameters = new List<Element>();
@@ -497,7 +485,7 @@ namespace DraveRio.RevitTools
                 }
             }
 
-            List<string> data = Utilities.GetQUAVOVEXParametersInstance();
+            List<string> parameterNames = Utilities.GetQUAVOVEXParametersInstance();
 
             // Create a list that can hold the "used" parameters
             List<string> usedParameters = new List<string>();
@@ -506,10 +494,10 @@ namespace DraveRio.RevitTools
             usedParameters.AddRange(quavovexMandatoryParametersInstance);
 
             bool found = false; ;
-            for (int k = 0; k < data.Count; k++)
+            for (int k = 0; k < parameterNames.Count; k++)
             {
                 found = false;
-                var parameterTempText = Regex.Replace(data[k], @"\u00A0", " ");
+                var parameterTempText = Regex.Replace(parameterNames[k], @"\u00A0", " ");
                 
                 foreach (Element e in existingQUAVOVEXParameters)
                 {
@@ -567,7 +555,6 @@ namespace DraveRio.RevitTools
             Document doc = Application.m_UIApp.ActiveUIDocument.Document;
             
             //Find all parameters in document that are shared parameters
-            List<Element> existingParameters = new List<Element>();
             FilteredElementCollector elementCollector = new FilteredElementCollector(doc).WhereElementIsNotElementType();
             elementCollector.OfClass(typeof(SharedParameterElement));
             List<Element> existingQUAVOVEXParameters = new List<Element>();
@@ -581,7 +568,7 @@ namespace DraveRio.RevitTools
                 }
             }
 
-            List<string> data = Utilities.GetQUAVOVEXParametersType();
+            List<string> parameterNames = Utilities.GetQUAVOVEXParametersType();
 
             // Create a list that can hold the "used" parameters
             List<string> usedParameters = new List<string>();
@@ -590,10 +577,10 @@ namespace DraveRio.RevitTools
             usedParameters.AddRange(quavovexMandatoryParametersType);
 
             bool found = false;
-            for (int k = 0; k < data.Count; k++)
+            for (int k = 0; k < parameterNames.Count; k++)
             {
                 found = false;
-                var parameterTempText = Regex.Replace(data[k], @"\u00A0", " ");
+                var parameterTempText = Regex.Replace(parameterNames[k], @"\u00A0", " ");
                 
                 foreach (Element e in existingQUAVOVEXParameters)
                 {
@@ -629,18 +616,15 @@ namespace DraveRio.RevitTools
             Document doc = Application.m_UIApp.ActiveUIDocument.Document;
             
             //Find all parameters in document that are shared parameters
-            List<Element> existingParameters = new List<Element>();
             FilteredElementCollector elementCollector = new FilteredElementCollector(doc).WhereElementIsNotElementType();
             elementCollector.OfClass(typeof(SharedParameterElement));
-            List<Element> existingQUAVOVEXParameters = new List<Element>();
             foreach (SharedParameterElement param in elementCollector)
             {
                 Autodesk.Revit.DB.InternalDefinition paramDefinition = param.GetDefinition();
                 string paramName = paramDefinition.Name;
                 if (parmname == paramName)
                 {
-                    long id = paramDefinition.Id.Value;
-                    return id.ToString();
+                    return paramDefinition.Id.Value.ToString();
                 }
             }
 
@@ -652,21 +636,21 @@ namespace DraveRio.RevitTools
         /// the image width, capped at 150 px. The Tag must be a non-null string and the Image must
         /// be set before this is called.
         /// </summary>
-        private int ButtonWidth(DataGridViewImageColumn button)
+        private int ButtonWidth(DataGridViewImageColumn column)
         {
             
-            int w = 150;
-            int w1=0;
+            int width = 150;
+            int measuredWidth=0;
             
             Label tempLabel = new Label();
-            tempLabel.Text = button.Tag.ToString();
-            w1 = tempLabel.PreferredWidth + button.Image.Width;
+            tempLabel.Text = column.Tag.ToString();
+            measuredWidth = tempLabel.PreferredWidth + column.Image.Width;
             // Keeps the smaller of the measured width and 150, so a long Tag can never make the
             // column wider than 150 px.
-            if (w1 < w ) w  = w1; //Min width
+            if (measuredWidth < width ) width  = measuredWidth; //Min width
         
             tempLabel.Dispose();
-            return w;
+            return width;
             
         }
         
@@ -688,11 +672,11 @@ namespace DraveRio.RevitTools
                     int cellHeight = dataGrid.Rows[r].Cells[c].Size.Height;
                     int imageWidth = ((System.Drawing.Image)dataGrid.Rows[r].Cells[c].FormattedValue).Size.Width;
                     int fontHeight = dataGrid.Font.Height; 
-                    int dy = cellHeight/2;
-                    int fh = fontHeight/2;
+                    int halfCellHeight = cellHeight/2;
+                    int halfFontHeight = fontHeight/2;
                     // Vertical text position centres the font in the cell: a 22 px cell with a 13
                     // px font gives 22/2 - 13/2 = 11 - 6 = 5 px below the cell top.
-                    int cellBoundsY = (e.CellBounds.Y+(dy-fh));
+                    int cellBoundsY = (e.CellBounds.Y+(halfCellHeight-halfFontHeight));
                     // The text starts one image width to the right of the cell's left edge, so it
                     // sits next to the icon and does not overlap it.
                     int cellBoundsX = (e.CellBounds.X + imageWidth);
@@ -724,7 +708,7 @@ namespace DraveRio.RevitTools
             }
 
         }
-        private void DataGridView1_CurrentCellDirtyStateChanged(object? sender, EventArgs e)
+        private void DataGridView_CurrentCellDirtyStateChanged(object? sender, EventArgs e)
         {
             DataGridView dataGrid = sender as DataGridView;
             
@@ -748,9 +732,6 @@ namespace DraveRio.RevitTools
             {
                 return;
             }
-            int c = e.ColumnIndex;
-            Type columnType = dataGrid.Columns[c].GetType();
-            string columnName = dataGrid.Columns[c].Name;
             #region paramflag
             if (dataGrid.Columns[e.ColumnIndex].Name == "QUAVOVEXButtonsBSAdd")
             {
@@ -765,8 +746,7 @@ namespace DraveRio.RevitTools
 
                     Document doc = Application.m_UIApp.ActiveUIDocument.Document;
                     Autodesk.Revit.ApplicationServices.Application app = Application.m_UIApp.Application;
-                    var paramName = newParameter;
-                    var message = (string)null;
+                    string message = null;
                     CommandApplicationAddSharedParameter.AddSharedParameters(ref message, app, doc, newParameter);
                     // Flags the model as changed since the last sync. Every add and remove path
                     // sets this.
@@ -783,8 +763,8 @@ namespace DraveRio.RevitTools
                     }
                     string column = dataGrid.SortedColumn.Name;
                     SortOrder so = dataGrid.SortOrder;
-                    Dictionary<string, string> oldciddictionary = new Dictionary<string, string>();
-                    SaveNewcid(dataGrid, oldciddictionary);
+                    Dictionary<string, string> newCidById = new Dictionary<string, string>();
+                    SaveNewcid(dataGrid, newCidById);
                     dataGrid.Refresh();
                 }
             }
@@ -799,11 +779,9 @@ namespace DraveRio.RevitTools
 
 
                     Document doc = Application.m_UIApp.ActiveUIDocument.Document;
-                    Autodesk.Revit.ApplicationServices.Application app = Application.m_UIApp.Application;
                     // The id cell must hold a numeric element id here. It is narrowed to int
                     // before it is widened back to long.
                     string ParameterIDtext = dataGrid.Rows[r].Cells["id"].Value.ToString();
-                    string removeParameterId = ParameterIDtext;
                     int paramId = Convert.ToInt32(ParameterIDtext);
                     ElementId elementId = new ElementId((long)paramId);
                          // Deleting the parameter element has to happen inside a transaction,
@@ -844,9 +822,9 @@ namespace DraveRio.RevitTools
                 var cell = (QUAVOVEXDataGridView.DataGridViewDisableImageCell)dataGrid.Rows[e.RowIndex].Cells["QUAVOVEXButtonsBSBSRemoveExtra"];
                 if (cell.Enabled)
                 {
-                    var fieldName = dataGrid.Rows[r].Cells["Revit parameter"].Value.ToString();
+                    var parameterName = dataGrid.Rows[r].Cells["Revit parameter"].Value.ToString();
                     MessageBoxResult result = System.Windows.MessageBox.Show(
-                                    $"Are you sure you want to remove {fieldName}?",
+                                    $"Are you sure you want to remove {parameterName}?",
                                     "Remove parameter",
                                     MessageBoxButton.YesNo);
                                 if (result == MessageBoxResult.Yes)
@@ -854,12 +832,10 @@ namespace DraveRio.RevitTools
                                     cell.Enabled = false;
 
                                     Document doc = Application.m_UIApp.ActiveUIDocument.Document;
-                                    Autodesk.Revit.ApplicationServices.Application app = Application.m_UIApp.Application;
-                                    string ParameterIDtext = dataGrid.Rows[r].Cells["id"].Value.ToString();
-                                    string removeParameterId = ParameterIDtext;
+                                    string extraFieldId = dataGrid.Rows[r].Cells["id"].Value.ToString();
                 
                                     {
-                                        var msg = rest.restCall.PutExtrafield(NBSPID, ParameterIDtext, "");
+                                        rest.restCall.PutExtrafield(NBSPID, extraFieldId, "");
                                         // The row is deleted from the bound table: under Mono, Rows.Remove on a
                                         // bound grid takes off another row and leaves the table as it was.
                                         ((DataRowView)dataGrid.Rows[r].DataBoundItem).Delete();
@@ -878,9 +854,9 @@ namespace DraveRio.RevitTools
         /// Collects id to newcid pairs for rows whose newcid is set and differs from cid. Every
         /// cell read must be non-null, and Add throws on a duplicate id.
         /// </summary>
-        private void SaveNewcid(DataGridView dataGridView, Dictionary<string, string> oldciddictionary)
+        private void SaveNewcid(DataGridView dataGridView, Dictionary<string, string> newCidById)
         {
-            oldciddictionary.Clear();
+            newCidById.Clear();
             foreach (DataGridViewRow r in dataGridView.Rows)
             {
                 string id = r.Cells["id"].Value.ToString();
@@ -888,7 +864,7 @@ namespace DraveRio.RevitTools
                 string newcid = r.Cells["newcid"].Value.ToString();
                 if (newcid.Length > 0 && cid != newcid)
                 {
-                    oldciddictionary.Add(id, newcid);
+                    newCidById.Add(id, newcid);
                 }
             }
         }
@@ -901,21 +877,21 @@ namespace DraveRio.RevitTools
         /// </summary>
         private void BtAddExtra_Click(object sender, EventArgs e)
         {
-            AddParameterDisplay parameterDisplay = new AddParameterDisplay();
-            int cb_tag_index = parameterDisplay.Controls[0].Controls[0].Controls.IndexOfKey("CB_parameters");
-            System.Windows.Forms.ComboBox ExtraParameters = parameterDisplay.Controls[0].Controls[0].Controls[cb_tag_index] as System.Windows.Forms.ComboBox;
-            int cb_extrafield_tag_index = parameterDisplay.Controls[0].Controls[0].Controls.IndexOfKey("CB_extrafields");
-            System.Windows.Forms.ComboBox ExtraFields = parameterDisplay.Controls[0].Controls[0].Controls[cb_extrafield_tag_index] as System.Windows.Forms.ComboBox;
+            AddParameterDisplay addParameterDisplay = new AddParameterDisplay();
+            int parametersComboIndex = addParameterDisplay.Controls[0].Controls[0].Controls.IndexOfKey("CB_parameters");
+            System.Windows.Forms.ComboBox parametersComboBox = addParameterDisplay.Controls[0].Controls[0].Controls[parametersComboIndex] as System.Windows.Forms.ComboBox;
+            int extraFieldsComboIndex = addParameterDisplay.Controls[0].Controls[0].Controls.IndexOfKey("CB_extrafields");
+            System.Windows.Forms.ComboBox extraFieldsComboBox = addParameterDisplay.Controls[0].Controls[0].Controls[extraFieldsComboIndex] as System.Windows.Forms.ComboBox;
           
             
             // Get all loaded parameters
             // Only add the one who doesn't exist beforehand
-            List<string> existingParametersQUAVOVEX = new List<string>();
+            List<string> linkedParameterNames = new List<string>();
 
             foreach (DataGridViewRow r in dataGridView_Extra.Rows)
             {
-                string test = r.Cells["Revit parameter"].Value.ToString();
-                existingParametersQUAVOVEX.Add(test);
+                string linkedName = r.Cells["Revit parameter"].Value.ToString();
+                linkedParameterNames.Add(linkedName);
             }
 
             // Loop all the loaded shared parameters
@@ -925,9 +901,9 @@ namespace DraveRio.RevitTools
             // even if two parameters share a name.
             foreach (Element p in QUAVOVEXExtraParametersAll.OrderBy(p => p.Name))
             {
-                if (!existingParameters.Contains(p.Name) && !existingParametersQUAVOVEX.Contains(p.Name))
+                if (!existingParameters.Contains(p.Name) && !linkedParameterNames.Contains(p.Name))
                 {
-                    ExtraParameters.Items.Add(new Utilities.ComboBoxItem(p.Name, p.Id.Value.ToString()));
+                    parametersComboBox.Items.Add(new Utilities.ComboBoxItem(p.Name, p.Id.Value.ToString()));
                     existingParameters.Add(p.Name);
                 }
             }
@@ -937,74 +913,74 @@ namespace DraveRio.RevitTools
             List<string> includedParameters = new List<string>(new string[] { "Type Comments", "Description", "Keynote", "Type Mark" });
             for (int i = 0; i < includedParameters.Count; i++)
             {
-                string test = includedParameters[i];
-                ExtraParameters.Items.Add(new Utilities.ComboBoxItem(test, ""));
-                existingParameters.Add(test);
+                string builtInName = includedParameters[i];
+                parametersComboBox.Items.Add(new Utilities.ComboBoxItem(builtInName, ""));
+                existingParameters.Add(builtInName);
             }
             
             // Set the default string
-            if (ExtraParameters.Items.Count == 0)
+            if (parametersComboBox.Items.Count == 0)
             {
-                ExtraParameters.Items.Clear();
-                ExtraParameters.Text = "No shared parameters found";
-                ExtraParameters.Items.Add(new Utilities.ComboBoxItem("None", "0"));
-                ExtraParameters.SelectedIndex = 0;
+                parametersComboBox.Items.Clear();
+                parametersComboBox.Text = "No shared parameters found";
+                parametersComboBox.Items.Add(new Utilities.ComboBoxItem("None", "0"));
+                parametersComboBox.SelectedIndex = 0;
             }
             else
             {
-                ExtraParameters.Text = "Select shared parameter";
-                ExtraParameters.Items.Insert(0, new Utilities.ComboBoxItem("None", "0"));
-                ExtraParameters.SelectedIndex = 0;
+                parametersComboBox.Text = "Select shared parameter";
+                parametersComboBox.Items.Insert(0, new Utilities.ComboBoxItem("None", "0"));
+                parametersComboBox.SelectedIndex = 0;
             }
             existingParameters.Clear();
             
-            foreach (KeyValuePair<string, Extra_Fields> ef in extraparameters.OrderBy(ef => ef.Value.Revit_parameter))
+            foreach (KeyValuePair<string, Extra_Fields> ef in extraFieldsById.OrderBy(ef => ef.Value.Revit_parameter))
             {
                 // Fields whose Revit parameter name is already in the grid are left out, so a
                 // field that is already linked is not offered again.
-                if (!existingParametersQUAVOVEX.Contains(ef.Value.Revit_parameter))
+                if (!linkedParameterNames.Contains(ef.Value.Revit_parameter))
                 {
-                    ExtraFields.Items.Add(new Utilities.ComboBoxItem(ef.Value.Field_name, ef.Value.Id));
+                    extraFieldsComboBox.Items.Add(new Utilities.ComboBoxItem(ef.Value.Field_name, ef.Value.Id));
                 }
             }
             
             // Set the default string
-            if (ExtraFields.Items.Count == 0)
+            if (extraFieldsComboBox.Items.Count == 0)
             {
-                ExtraFields.Items.Clear();
-                ExtraFields.Text = "No extra fields found";
-                ExtraFields.Items.Add(new Utilities.ComboBoxItem("None", "0"));
-                ExtraFields.SelectedIndex = 0;
+                extraFieldsComboBox.Items.Clear();
+                extraFieldsComboBox.Text = "No extra fields found";
+                extraFieldsComboBox.Items.Add(new Utilities.ComboBoxItem("None", "0"));
+                extraFieldsComboBox.SelectedIndex = 0;
             }
             else
             {
-                ExtraFields.Text = "Select extra field";
-                ExtraFields.Items.Insert(0, new Utilities.ComboBoxItem("None", "0"));
-                ExtraFields.SelectedIndex = 0;
+                extraFieldsComboBox.Text = "Select extra field";
+                extraFieldsComboBox.Items.Insert(0, new Utilities.ComboBoxItem("None", "0"));
+                extraFieldsComboBox.SelectedIndex = 0;
             }
             
-            parameterDisplay.ShowDialog();
+            addParameterDisplay.ShowDialog();
 
-            if (parameterDisplay.DialogResult == DialogResult.OK)
+            if (addParameterDisplay.DialogResult == DialogResult.OK)
             {
                 // OK is on only when both a field and a parameter other than "None" are chosen.
-                Utilities.ComboBoxItem f = (Utilities.ComboBoxItem)ExtraFields?.SelectedItem;
-                var newField = f?.text;
-                var id = f?.tag;
-                Utilities.ComboBoxItem p = (Utilities.ComboBoxItem)ExtraParameters?.SelectedItem;
-                var newParameter = p?.text;
-                var pid = p?.tag;
-                var msg = rest.restCall.PutExtrafield(NBSPID, id, newParameter); 
+                Utilities.ComboBoxItem selectedField = (Utilities.ComboBoxItem)extraFieldsComboBox?.SelectedItem;
+                var newField = selectedField?.text;
+                var fieldId = selectedField?.tag;
+                Utilities.ComboBoxItem selectedParameter = (Utilities.ComboBoxItem)parametersComboBox?.SelectedItem;
+                var newParameter = selectedParameter?.text;
+                var parameterId = selectedParameter?.tag;
+                rest.restCall.PutExtrafield(NBSPID, fieldId, newParameter); 
                 // The field is linked now, so the next Add does not offer it again
-                extraparameters[id].Revit_parameter = newParameter;
+                extraFieldsById[fieldId].Revit_parameter = newParameter;
                 DataTable dt = (DataTable)dataGridView_Extra.DataSource;
                 // The row is added to the bound table with found = true. No Remove button state is
                 // set here.
-                dt.Rows.Add(id, pid, "", newField, newParameter, true);
+                dt.Rows.Add(fieldId, parameterId, "", newField, newParameter, true);
                 dataGridView_Extra.Refresh();
                 
             }
-            parameterDisplay.Dispose();
+            addParameterDisplay.Dispose();
         }
         
 

@@ -7,7 +7,7 @@ namespace DraveRio.RevitTools
     /// </summary>
     public class WindowHandle : System.Windows.Forms.IWin32Window
     {
-        public WindowHandle(IntPtr h) { Handle = h; }
+        public WindowHandle(IntPtr handle) { Handle = handle; }
         public IntPtr Handle { get; }
     }
 }
