@@ -66,29 +66,28 @@ namespace DraveRio.RevitTools
             {
                 rest = new RestService.Rest(apiKey, Application.BaseUrlDefault);
             }
-            // These calls fill the shared project id and overwrite values that are read on the
-            // next two lines.
+            // These calls fill the shared project id and overwrite values; the id is read on the
+            // next line.
             GetNBSPID(doc);
             GetNBSO(doc);
-            string DraveRioId = Application.m_revit_nbspid;
-            string QuavovexOverwrite = Application.m_revit_nbsoverwrite;
+            string quavovexId = Application.m_revit_nbspid;
             // A null id and an empty id give the same message, but they are tested separately
             // because the length test below needs a non-null id.
-            if (DraveRioId == null)
+            if (quavovexId == null)
             {
                 System.Windows.MessageBox.Show("No QUAVOVEX Nordic Project Id found. Check QUAVOVEX Nordic ID (see settings).", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                 return Result.Failed;
             }
-            if (DraveRioId?.Length == 0)
+            if (quavovexId?.Length == 0)
             {
                 System.Windows.MessageBox.Show("No QUAVOVEX Nordic Project Id found. Check QUAVOVEX Nordic ID (see settings).", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                 return Result.Failed;
             }
-            if (DraveRioId?.Length > 0) {
+            if (quavovexId?.Length > 0) {
                 // Cleared first so a project left over from an earlier call cannot pass the checks
                 // below when this lookup finds nothing.
                 rest.project = null;
-                rest.GetProject(DraveRioId);
+                rest.GetProject(quavovexId);
                 try
                 {
                     if(rest.project != null)
@@ -130,7 +129,7 @@ namespace DraveRio.RevitTools
 
             try {
                 
-                rest.GetComponents(DraveRioId);
+                rest.GetComponents(quavovexId);
                 if (rest.components_v2.Components.Count == 0) {
                     System.Windows.MessageBox.Show("No components found on QUAVOVEX Nordic therefore nothing to link to.", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                     return Result.Failed;

@@ -36,9 +36,6 @@ namespace DraveRio.RevitTools
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
             #region Init
-            Stopwatch ExecutetimeForm = new Stopwatch();
-            ExecutetimeForm.Start();
-
             Application.m_UIApp = commandData.Application;
             UIApplication uiapp = commandData.Application;
             UIDocument uidoc = uiapp.ActiveUIDocument;
@@ -66,32 +63,31 @@ namespace DraveRio.RevitTools
 
             CategorySet currentcategoryset = Utilities.GetQUAVOVEXCategorySet(doc, app);
 
-            List<string> SelectedTypes = new List<string>();
-            SelectedTypes.Clear();
+            List<string> selectedTypeIds = new List<string>();
             foreach (Autodesk.Revit.DB.ElementId id in uiapp.ActiveUIDocument.Selection.GetElementIds())
             {
-                Autodesk.Revit.DB.Element els = doc.GetElement(id);
+                Autodesk.Revit.DB.Element element = doc.GetElement(id);
                 // Ids that no longer resolve to an element are skipped without a message.
-                if (els != null)
+                if (element != null)
                 {
                     // One unsupported category cancels the whole command before anything is
                     // written, even if other selected elements are valid.
-                    if (!currentcategoryset.Contains(els.Category))
+                    if (!currentcategoryset.Contains(element.Category))
                     {
                         MessageBox.Show("Selection contains unsupported category.\nPlease select a supported category.", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                         return Result.Cancelled;
                     }
 
-                    selectedElements.Add(els);
+                    selectedElements.Add(element);
                     try
                     {
-                        ElementType type = doc.GetElement(els.GetTypeId()) as ElementType;
+                        ElementType type = doc.GetElement(element.GetTypeId()) as ElementType;
                         // Types are collected once by id, so several selected instances of one
                         // type still give a single type entry. Elements with no type are skipped.
-                        if (!SelectedTypes.Contains(type?.Id.Value.ToString()) && type != null)
+                        if (!selectedTypeIds.Contains(type?.Id.Value.ToString()) && type != null)
                         {
                             selectedTypeElements.Add(type);
-                            SelectedTypes.Add(type.Id.Value.ToString());
+                            selectedTypeIds.Add(type.Id.Value.ToString());
                         }
                     }
                     catch (Exception)
@@ -119,8 +115,6 @@ namespace DraveRio.RevitTools
             // authenticated instance.
             rest = new RestService.Rest(apiKey, Application.BaseUrlDefault);
             #endregion
-            
-            bool doclink = false;
 
             #region set rest
             // Each getter stores its project setting on Application. The local copies are taken
@@ -134,11 +128,9 @@ namespace DraveRio.RevitTools
             CommandApplicationAddParameter.GetQUAVOVEXLinkType(doc);
             string quavovexLinkType = Application.m_revit_nbslinktype;
             CommandApplicationAddParameter.GetQUAVOVEX3DView(doc);
-            string quavovex3dview = Application.m_revit_quavovex3dview;
             CommandApplicationAddParameter.GetQUAVOVEXAutoRename(doc);
             string nbsrename = Application.m_revit_nbsrename;
             CommandApplicationAddParameter.GetQUAVOVEXRenameFinalName(doc);
-            string nbsrenamefinalname = Application.m_revit_nbsrenamefinalname;
             // A missing id and an empty id both stop the command with the same message.
             if (quavovexId == null)
             {
@@ -209,19 +201,11 @@ namespace DraveRio.RevitTools
             
             
             progForm.Increment();
-            ExecutetimeForm.Stop();
-            var EndExecutetimeForm = ($"End CommandApplicationLinkSelectedElement\nDone in: {ExecutetimeForm.Elapsed.ToString(@"mm\:ss\.ff")}");
-            
-            Stopwatch executetime = new Stopwatch();
-            executetime.Start();
 
             LinkSelectedElementDisplayV3 form = new LinkSelectedElementDisplayV3();
             progForm.Close();
             form.ShowDialog();
 
-            executetime.Stop();
-            var EndExecutetime = ($"End update QuicklinkDisplay\nDone in: {executetime.Elapsed.ToString(@"mm\:ss\.ff")}");
-            
             // Closing or cancelling the dialog ends the command without opening a transaction.
             if (form.DialogResult == System.Windows.Forms.DialogResult.Cancel)
             {
@@ -237,8 +221,8 @@ namespace DraveRio.RevitTools
                 string selectedTabName = tabControl1.SelectedTab.Name;
                 // The dialog stores its metadata in the tab control's Tag. It supplies the
                 // classification system name and the server timestamp.
-                Objects.QUAVOVEXMeta Tagging = (Objects.QUAVOVEXMeta)tabControl1.Tag;
-                string ClassificationSystem = Tagging.Classification_system_name;
+                Objects.QUAVOVEXMeta meta = (Objects.QUAVOVEXMeta)tabControl1.Tag;
+                string ClassificationSystem = meta.Classification_system_name;
 
                 RestService.Component component = null;
                 // All parameter writes for every selected element share one transaction. Any
@@ -250,11 +234,11 @@ namespace DraveRio.RevitTools
                         Trans.Start("Quicklink");
                         if (selectedTabName == "tabInstance")
                         {
-                            Control Instance = tabControl1.SelectedTab.Controls[tabControl1.SelectedTab.Controls.IndexOfKey("dataGridViewInstance")];
+                            Control instanceGrid = tabControl1.SelectedTab.Controls[tabControl1.SelectedTab.Controls.IndexOfKey("dataGridViewInstance")];
                             // Column 4 of the selected row holds the component object itself, not
                             // its text. Exactly one row must be selected or indexing fails and the
                             // transaction rolls back.
-                            component = ((DataGridView)Instance).SelectedRows[0].Cells[4].Value as RestService.Component;
+                            component = ((DataGridView)instanceGrid).SelectedRows[0].Cells[4].Value as RestService.Component;
 
                             foreach (Autodesk.Revit.DB.Element el in CommandApplicationLinkSelectedElement.selectedElements)
                             {
@@ -273,7 +257,7 @@ namespace DraveRio.RevitTools
                                 Utilities.WriteOnParam("QUAVOVEX Instance Measurement", el, component.Measure_name);
                                 Utilities.WriteOnParam("QUAVOVEX Instance Tender", el, component.Tender_title);
                                 Utilities.WriteOnParam("QUAVOVEX Instance Component Name", el, component.Name);
-                                Utilities.WriteOnParam("QUAVOVEX Instance Date", el, Tagging.Server_timestamp);
+                                Utilities.WriteOnParam("QUAVOVEX Instance Date", el, meta.Server_timestamp);
                                 // All CR, LF and CRLF breaks are removed for the single-line
                                 // parameter, so "A\r\nB" becomes "AB". The Multi parameter keeps
                                 // the original breaks.
@@ -305,7 +289,7 @@ namespace DraveRio.RevitTools
                                 }
                                 Utilities.WriteOnParam("QUAVOVEX Instance Contract", el, Contract);
 
-                                List<string> test1 = new List<string>();
+                                List<string> docNames = new List<string>();
                                 string JoinedDocNames = string.Empty;
                                 // A null or empty name list writes an empty string, so names from
                                 // a previously linked component do not remain.
@@ -313,12 +297,11 @@ namespace DraveRio.RevitTools
                                 {
                                     if (!(component.document_names_list.Count < 1))
                                     {
-                                        test1.Clear();
-                                        foreach (string doid in component.document_names_list.ToArray())
+                                        foreach (string docName in component.document_names_list.ToArray())
                                         {
-                                            test1.Add($"{doid}");
+                                            docNames.Add($"{docName}");
                                         }
-                                        JoinedDocNames = String.Join(", ", test1.ToArray());
+                                        JoinedDocNames = String.Join(", ", docNames.ToArray());
                                         Utilities.WriteOnParam("QUAVOVEX Instance Doc Name", el, JoinedDocNames);
                                     }
                                     else
@@ -331,22 +314,21 @@ namespace DraveRio.RevitTools
                                     Utilities.WriteOnParam("QUAVOVEX Instance Doc Name", el, "");
                                 }
 
-                                List<string> test2 = new List<string>();
-                                string JoinedDocIds = string.Empty;
+                                List<string> docLinks = new List<string>();
+                                string JoinedDocLinks = string.Empty;
                                 if (component.document_ids != null)
                                 {
                                     if (!(component.document_ids.Count < 1))
                                     {
-                                        test2.Clear();
-                                        foreach (int doid in component.document_ids.ToArray())
+                                        foreach (int docId in component.document_ids.ToArray())
                                         {
                                             // Each document id becomes a link under the base URL.
                                             // For example, ids 12 and 40 give
                                             // "…documents/12/primary, …documents/40/primary".
-                                            test2.Add($"{Application.BaseUrlDefault}{"documents/"}{doid.ToString()}{"/primary"}");
+                                            docLinks.Add($"{Application.BaseUrlDefault}{"documents/"}{docId.ToString()}{"/primary"}");
                                         }
-                                        JoinedDocIds = String.Join(", ", test2.ToArray());
-                                        Utilities.WriteOnParam("QUAVOVEX Instance Doc Link", el, JoinedDocIds);
+                                        JoinedDocLinks = String.Join(", ", docLinks.ToArray());
+                                        Utilities.WriteOnParam("QUAVOVEX Instance Doc Link", el, JoinedDocLinks);
                                     }
                                     else
                                     {
@@ -365,13 +347,13 @@ namespace DraveRio.RevitTools
                                         // Each extra field is written on its own, so one failing
                                         // parameter does not stop the rest or the transaction.
                                         // Fields with no parameter name are skipped.
-                                        foreach (RestService.Extra_Fields ques in component.Extra_fields)
+                                        foreach (RestService.Extra_Fields extraField in component.Extra_fields)
                                         {
                                             try
                                             {
-                                                if (ques.Revit_parameter?.Length > 0)
+                                                if (extraField.Revit_parameter?.Length > 0)
                                                 {
-                                                    Utilities.WriteOnParam(ques.Revit_parameter, el, ques.Content);
+                                                    Utilities.WriteOnParam(extraField.Revit_parameter, el, extraField.Content);
                                                 }
                                             }
                                             catch (Exception) { }
@@ -380,7 +362,7 @@ namespace DraveRio.RevitTools
                                 }
 
                                 int CCSStarter = 2;
-                                int CCSStoper = 3;
+                                int CCSStop = 3;
 
 
                                 // quavovexOverwrite is a numeric mode code. Codes 2 and 3 write CCS
@@ -388,13 +370,13 @@ namespace DraveRio.RevitTools
                                 // null setting converts to 0, which matches neither range. Text
                                 // that is not a number throws, and the catch below rolls back the
                                 // whole transaction.
-                                if (Convert.ToInt32(quavovexOverwrite) >= (CCSStarter) && Convert.ToInt32(quavovexOverwrite) <= (CCSStoper))
+                                if (Convert.ToInt32(quavovexOverwrite) >= (CCSStarter) && Convert.ToInt32(quavovexOverwrite) <= (CCSStop))
                                 {
                                     Utilities.SetCCSInstance(el, component);
                                 }
                                 int CCIStarter = 6;
-                                int CCIStoper = 7;
-                                if (Convert.ToInt32(quavovexOverwrite) >= (CCIStarter) && Convert.ToInt32(quavovexOverwrite) <= (CCIStoper))
+                                int CCIStop = 7;
+                                if (Convert.ToInt32(quavovexOverwrite) >= (CCIStarter) && Convert.ToInt32(quavovexOverwrite) <= (CCIStop))
                                 {
                                     Utilities.SetCCIInstance(el, component);
                                 }
@@ -403,22 +385,21 @@ namespace DraveRio.RevitTools
 
                         if (selectedTabName == "tabType")
                         {
-                            Control Type = tabControl1.SelectedTab.Controls[tabControl1.SelectedTab.Controls.IndexOfKey("dataGridViewTypes")];
-                            component = ((DataGridView)Type).SelectedRows[0].Cells[4].Value as RestService.Component;
+                            Control typeGrid = tabControl1.SelectedTab.Controls[tabControl1.SelectedTab.Controls.IndexOfKey("dataGridViewTypes")];
+                            component = ((DataGridView)typeGrid).SelectedRows[0].Cells[4].Value as RestService.Component;
 
                             // Only the distinct types collected at selection time are processed
                             // here, not the selected instances.
                             foreach (Autodesk.Revit.DB.Element ele in CommandApplicationLinkSelectedElement.selectedTypeElements)
                             {
-                                Autodesk.Revit.DB.ElementType elemetype = ele as Autodesk.Revit.DB.ElementType;
+                                Autodesk.Revit.DB.ElementType elementType = ele as Autodesk.Revit.DB.ElementType;
 
-                                string familyUnq = "";
+                                string storedTypeId = "";
                                 // The type's element id is passed with the stored type id so
                                 // instances can be matched either way.
-                                string checkTypeMatching = ((Autodesk.Revit.DB.Element)elemetype).Id.Value.ToString();
+                                string typeElementId = elementType.Id.Value.ToString();
 
 
-                                RestService.Component CompCheckInstance = component;
                                 if (ele.LookupParameter("QUAVOVEX Component Type Id")?.AsString()?.Length > 0)
                                 {
                                     // The existing type id is read before the link below
@@ -426,18 +407,17 @@ namespace DraveRio.RevitTools
                                     // to the previous link as well as those matching the type's
                                     // element id. Moving this read after the write would search by
                                     // the new id only.
-                                    familyUnq = ele.LookupParameter("QUAVOVEX Component Type Id")?.AsString();
+                                    storedTypeId = ele.LookupParameter("QUAVOVEX Component Type Id")?.AsString();
                                 }
 
                                 // The category filter is rebuilt for each type, and
                                 // FindAllQUAVOVEXInstances refreshes the candidate instances before
                                 // GetInstanceQuantities narrows them to this type.
-                                Utilities.SetAllowedQUAVOVEXCategories(doc, app, out FilteredElementCollector categoryCollector, out List<ElementFilter> categoryFilters);
+                                Utilities.SetAllowedQUAVOVEXCategories(doc, app, out _, out List<ElementFilter> categoryFilters);
                                 ElementFilter categoryFilter = new LogicalOrFilter(categoryFilters);
                                 Utilities.FindAllQUAVOVEXInstances(doc, categoryFilter);
 
-                                CommandApplicationQuantityTakeoff.GetInstanceQuantities(familyUnq, checkTypeMatching);
-                                int CompInstanceCount = CommandApplicationQuantityTakeoff.InstanceElements.Count;
+                                CommandApplicationQuantityTakeoff.GetInstanceQuantities(storedTypeId, typeElementId);
 
                                 // The type id is written for an empty setting, "0" or "1". Setting
                                 // "2" skips it, but the other type fields below are still filled.
@@ -449,7 +429,7 @@ namespace DraveRio.RevitTools
                                 Utilities.WriteOnParam("QUAVOVEX Measurement", ele, component.Measure_name);
                                 Utilities.WriteOnParam("QUAVOVEX Tender", ele, component.Tender_title);
                                 Utilities.WriteOnParam("QUAVOVEX Component Name", ele, component.Name);
-                                Utilities.WriteOnParam("QUAVOVEX Date", ele, Tagging.Server_timestamp);
+                                Utilities.WriteOnParam("QUAVOVEX Date", ele, meta.Server_timestamp);
                                 Utilities.WriteOnParam("QUAVOVEX Structure", ele, Regex.Replace(component.Structure, @"\r\n?|\n", ""));
                                 Utilities.WriteOnParam("QUAVOVEX Structure Multi", ele, component.Structure);
                                 Utilities.WriteOnParam("QUAVOVEX GWP", ele, component.GWP);
@@ -475,18 +455,17 @@ namespace DraveRio.RevitTools
                                 }
                                 Utilities.WriteOnParam("QUAVOVEX Contract", ele, Contract);
 
-                                List<string> test1 = new List<string>();
+                                List<string> docNames = new List<string>();
                                 string JoinedDocNames = string.Empty;
                                 if (component.document_names_list != null)
                                 {
                                     if (!(component.document_names_list.Count < 1))
                                     {
-                                        test1.Clear();
-                                        foreach (string doid in component.document_names_list.ToArray())
+                                        foreach (string docName in component.document_names_list.ToArray())
                                         {
-                                            test1.Add($"{doid}");
+                                            docNames.Add($"{docName}");
                                         }
-                                        JoinedDocNames = String.Join(", ", test1.ToArray());
+                                        JoinedDocNames = String.Join(", ", docNames.ToArray());
                                         Utilities.WriteOnParam("QUAVOVEX Doc Name", ele, JoinedDocNames);
                                     }
                                     else
@@ -499,19 +478,18 @@ namespace DraveRio.RevitTools
                                     Utilities.WriteOnParam("QUAVOVEX Doc Name", ele, "");
                                 }
 
-                                List<string> test2 = new List<string>();
-                                string JoinedDocIds = string.Empty;
+                                List<string> docLinks = new List<string>();
+                                string JoinedDocLinks = string.Empty;
                                 if (component.document_ids != null)
                                 {
                                     if (!(component.document_ids.Count < 1))
                                     {
-                                        test2.Clear();
-                                        foreach (int doid in component.document_ids.ToArray())
+                                        foreach (int docId in component.document_ids.ToArray())
                                         {
-                                            test2.Add($"{Application.BaseUrlDefault}{"documents/"}{doid.ToString()}{"/primary"}");
+                                            docLinks.Add($"{Application.BaseUrlDefault}{"documents/"}{docId.ToString()}{"/primary"}");
                                         }
-                                        JoinedDocIds = String.Join(", ", test2.ToArray());
-                                        Utilities.WriteOnParam("QUAVOVEX Doc Link", ele, JoinedDocIds);
+                                        JoinedDocLinks = String.Join(", ", docLinks.ToArray());
+                                        Utilities.WriteOnParam("QUAVOVEX Doc Link", ele, JoinedDocLinks);
                                     }
                                     else
                                     {
@@ -527,13 +505,13 @@ namespace DraveRio.RevitTools
                                 {
                                     if (component.Extra_fields.Count > 0)
                                     {
-                                        foreach (RestService.Extra_Fields ques in component.Extra_fields)
+                                        foreach (RestService.Extra_Fields extraField in component.Extra_fields)
                                         {
                                             try
                                             {
-                                                if (ques.Revit_parameter?.Length > 0)
+                                                if (extraField.Revit_parameter?.Length > 0)
                                                 {
-                                                    Utilities.WriteOnParam(ques.Revit_parameter, ele, ques.Content);
+                                                    Utilities.WriteOnParam(extraField.Revit_parameter, ele, extraField.Content);
                                                 }
                                             }
                                             catch (Exception) { }
@@ -560,12 +538,12 @@ namespace DraveRio.RevitTools
                                 int KeyValue2 = 5;
                                 const int BIMTypeCode = 8;
                                 int CCIStarter = 6;
-                                int CCIStoper = 7;
+                                int CCIStop = 7;
 
 
                                 // The type classification setters run for every code from 2 to 9.
                                 // Codes 0 and 1 skip them.
-                                if (Convert.ToInt32(quavovexOverwrite) == CCSStarter || Convert.ToInt32(quavovexOverwrite) == CCSStop || Convert.ToInt32(quavovexOverwrite) == KeyValue || Convert.ToInt32(quavovexOverwrite) == KeyValue2 || Convert.ToInt32(quavovexOverwrite) == CCIStarter || Convert.ToInt32(quavovexOverwrite) == CCIStoper || Convert.ToInt32(quavovexOverwrite) == BIMTypeCode || Convert.ToInt32(quavovexOverwrite) == extraFieldLogic)
+                                if (Convert.ToInt32(quavovexOverwrite) == CCSStarter || Convert.ToInt32(quavovexOverwrite) == CCSStop || Convert.ToInt32(quavovexOverwrite) == KeyValue || Convert.ToInt32(quavovexOverwrite) == KeyValue2 || Convert.ToInt32(quavovexOverwrite) == CCIStarter || Convert.ToInt32(quavovexOverwrite) == CCIStop || Convert.ToInt32(quavovexOverwrite) == BIMTypeCode || Convert.ToInt32(quavovexOverwrite) == extraFieldLogic)
                                 {
                                     // Matching is by case-insensitive substring, so one system
                                     // name can trigger more than one setter. A name containing
@@ -590,24 +568,14 @@ namespace DraveRio.RevitTools
 
                                 // Automatic renaming runs only when the rename setting converts to
                                 // 1.
-                                int AutoTypRenameStarter = 1;
-                                if (Convert.ToInt32(nbsrename) == AutoTypRenameStarter)
+                                int AutoTypeRenameOn = 1;
+                                if (Convert.ToInt32(nbsrename) == AutoTypeRenameOn)
                                 {
-                                    string typeNameparameters = string.Empty;
                                     // The new type name is generated from the type's parameters
                                     // after the values above are written, so it reflects the new
                                     // link.
-                                    typeNameparameters = CommandApplicationnUpdateElements.GenerateTypeName(ele, ele.Document);
+                                    string generatedTypeName = CommandApplicationnUpdateElements.GenerateTypeName(ele, ele.Document);
                                     ElementType type = ele as ElementType;
-                                    string currentTypeName = type.Name;
-                                    string familyName = type.FamilyName;
-                                    string NewTypeName = Utilities.ReplaceIllegalCharactersFromName(typeNameparameters);
-                                    string uniquename = familyName + NewTypeName;
-                                    // This builds the family name plus the cleaned type name to
-                                    // compare types across the document.
-                                    IList<ElementType> sameTypesInOldFamily = new FilteredElementCollector(doc).OfClass(typeof(ElementType)).Cast<ElementType>().Where(el => (el.FamilyName + Utilities.ReplaceIllegalCharactersFromName(el.Name) == uniquename)).ToList();
-
-                                    ICollection<Autodesk.Revit.DB.ElementId> validTypes = ele.GetValidTypes();
                                         // Renaming fails when another type in the family already
                                         // has the new name. That failure is caught here so the
                                         // other written values stay in the transaction.
@@ -617,10 +585,9 @@ namespace DraveRio.RevitTools
                                             // is non-empty and differs from the current name, so a
                                             // rerun with unchanged parameters does not touch the
                                             // type.
-                                            if (typeNameparameters?.Length > 0 && typeNameparameters != type.Name)
+                                            if (generatedTypeName?.Length > 0 && generatedTypeName != type.Name)
                                             {
-                                                string nameNoIllegalChar = Utilities.ReplaceIllegalCharactersFromName(typeNameparameters);
-                                                type.Name = nameNoIllegalChar;
+                                                type.Name = Utilities.ReplaceIllegalCharactersFromName(generatedTypeName);
                                             }
                                         }
                                         catch
@@ -629,7 +596,7 @@ namespace DraveRio.RevitTools
                                         
                                 }
 
-                                if (elemetype != null)
+                                if (elementType != null)
                                 {
                                     // This step only writes to instances when the quantity lookup
                                     // found some for this type.
@@ -641,11 +608,8 @@ namespace DraveRio.RevitTools
                                         // from this tab.
                                         if (quavovexLinkType == "" || quavovexLinkType == "0")
                                         {
-                                            int CompInstanceNumber = 0;
                                             foreach (Autodesk.Revit.DB.Element elinstance in CommandApplicationQuantityTakeoff.InstanceElements)
                                             {
-                                                CompInstanceNumber = CompInstanceNumber + 1;
-
                                                 if (quavovexLinkType == "" || quavovexLinkType == "0" || quavovexLinkType == "2")
                                                 { 
                                                     Utilities.WriteOnParam("QUAVOVEX Component Instance Id", elinstance, component.Id);
@@ -658,7 +622,7 @@ namespace DraveRio.RevitTools
                                                 Utilities.WriteOnParam("QUAVOVEX Instance Measurement", elinstance, component.Measure_name);
                                                 Utilities.WriteOnParam("QUAVOVEX Instance Tender", elinstance, component.Tender_title);
                                                 Utilities.WriteOnParam("QUAVOVEX Instance Component Name", elinstance, component.Name);
-                                                Utilities.WriteOnParam("QUAVOVEX Instance Date", elinstance, Tagging.Server_timestamp);
+                                                Utilities.WriteOnParam("QUAVOVEX Instance Date", elinstance, meta.Server_timestamp);
                                                 Utilities.WriteOnParam("QUAVOVEX Instance Structure", elinstance, Regex.Replace(component.Structure, @"\r\n?|\n", ""));
                                                 Utilities.WriteOnParam("QUAVOVEX Instance Structure Multi", elinstance, component.Structure);
                                                 Utilities.WriteOnParam("QUAVOVEX Instance GWP", elinstance, component.GWP);
@@ -677,25 +641,19 @@ namespace DraveRio.RevitTools
 
                                                 Utilities.WriteOnParam("QUAVOVEX Instance Discipline", elinstance, InstSubject);
 
-                                                string InstContract = "";
-                                                if (component.Contract?.Name.Length >= 1)
-                                                {
-                                                    InstContract = component.Contract.Name;
-                                                }
                                                 Utilities.WriteOnParam("QUAVOVEX Instance Contract", elinstance, Contract);
 
-                                                List<string> InsttestDocNames = new List<string>();
+                                                List<string> instDocNames = new List<string>();
                                                 string InstJoinedDocNames = string.Empty;
                                                 if (component.document_names_list != null)
                                                 {
                                                     if (!(component.document_names_list.Count < 1))
                                                     {
-                                                        InsttestDocNames.Clear();
-                                                        foreach (string doid in component.document_names_list.ToArray())
+                                                        foreach (string docName in component.document_names_list.ToArray())
                                                         {
-                                                            InsttestDocNames.Add($"{doid}");
+                                                            instDocNames.Add($"{docName}");
                                                         }
-                                                        InstJoinedDocNames = String.Join(", ", InsttestDocNames.ToArray());
+                                                        InstJoinedDocNames = String.Join(", ", instDocNames.ToArray());
                                                         Utilities.WriteOnParam("QUAVOVEX Instance Doc Name", elinstance, InstJoinedDocNames);
                                                     }
                                                     else
@@ -708,19 +666,18 @@ namespace DraveRio.RevitTools
                                                     Utilities.WriteOnParam("QUAVOVEX Instance Doc Name", elinstance, "");
                                                 }
 
-                                                List<string> InsttestDocIds = new List<string>();
-                                                string InstJoinedDocIds = string.Empty;
+                                                List<string> instDocLinks = new List<string>();
+                                                string InstJoinedDocLinks = string.Empty;
                                                 if (component.document_ids != null)
                                                 {
                                                     if (!(component.document_ids.Count < 1))
                                                     {
-                                                        InsttestDocIds.Clear();
-                                                        foreach (int doid in component.document_ids.ToArray())
+                                                        foreach (int docId in component.document_ids.ToArray())
                                                         {
-                                                            InsttestDocIds.Add($"{Application.BaseUrlDefault}{"documents/"}{doid.ToString()}{"/primary"}");
+                                                            instDocLinks.Add($"{Application.BaseUrlDefault}{"documents/"}{docId.ToString()}{"/primary"}");
                                                         }
-                                                        InstJoinedDocIds = String.Join(", ", InsttestDocIds.ToArray());
-                                                        Utilities.WriteOnParam("QUAVOVEX Instance Doc Link", elinstance, InstJoinedDocIds);
+                                                        InstJoinedDocLinks = String.Join(", ", instDocLinks.ToArray());
+                                                        Utilities.WriteOnParam("QUAVOVEX Instance Doc Link", elinstance, InstJoinedDocLinks);
                                                     }
                                                     else
                                                     {
@@ -736,13 +693,13 @@ namespace DraveRio.RevitTools
                                                 {
                                                     if (component.Extra_fields.Count > 0)
                                                     {
-                                                        foreach (RestService.Extra_Fields ques in component.Extra_fields)
+                                                        foreach (RestService.Extra_Fields extraField in component.Extra_fields)
                                                         {
                                                             try
                                                             {
-                                                                if (ques.Revit_parameter?.Length > 0)
+                                                                if (extraField.Revit_parameter?.Length > 0)
                                                                 {
-                                                                    Utilities.WriteOnParam(ques.Revit_parameter, elinstance, ques.Content);
+                                                                    Utilities.WriteOnParam(extraField.Revit_parameter, elinstance, extraField.Content);
                                                                 }
                                                             }
                                                             catch (Exception)
@@ -758,7 +715,7 @@ namespace DraveRio.RevitTools
                                                 {
                                                     Utilities.SetCCSInstance(elinstance, component);
                                                 }
-                                                if (Convert.ToInt32(quavovexOverwrite) >= CCIStarter && Convert.ToInt32(quavovexOverwrite) <= (CCIStoper))
+                                                if (Convert.ToInt32(quavovexOverwrite) >= CCIStarter && Convert.ToInt32(quavovexOverwrite) <= (CCIStop))
                                                 {
                                                     Utilities.SetCCIInstance(elinstance, component);
                                                 }
@@ -789,8 +746,8 @@ namespace DraveRio.RevitTools
                 quavovexLinkType = Application.m_revit_nbslinktype;
                 TabControl tabControl1 = (TabControl)form.Controls[form.Controls.IndexOfKey("tabControl1")];
                 string selectedTabName = tabControl1.SelectedTab.Name;
-                Objects.QUAVOVEXMeta Tagging = (Objects.QUAVOVEXMeta)tabControl1.Tag;
-                string ClassificationSystem = Tagging.Classification_system_name;
+                Objects.QUAVOVEXMeta meta = (Objects.QUAVOVEXMeta)tabControl1.Tag;
+                string ClassificationSystem = meta.Classification_system_name;
 
                 RestService.Component component = null;
                 // Same layout as the link path, but it clears the values. The Retry result from
@@ -802,10 +759,10 @@ namespace DraveRio.RevitTools
                         Trans.Start("QuicklinkReset");
                         if (selectedTabName == "tabInstance")
                         {
-                            Control Instance = tabControl1.SelectedTab.Controls[tabControl1.SelectedTab.Controls.IndexOfKey("dataGridViewInstance")];
+                            Control instanceGrid = tabControl1.SelectedTab.Controls[tabControl1.SelectedTab.Controls.IndexOfKey("dataGridViewInstance")];
                             // A selected row is still required on reset, because the names of the
                             // extra-field parameters to clear come from that row's component.
-                            component = ((DataGridView)Instance).SelectedRows[0].Cells[4].Value as RestService.Component;
+                            component = ((DataGridView)instanceGrid).SelectedRows[0].Cells[4].Value as RestService.Component;
 
                             foreach (Autodesk.Revit.DB.Element el in CommandApplicationLinkSelectedElement.selectedElements)
                             {
@@ -820,7 +777,7 @@ namespace DraveRio.RevitTools
                                 Utilities.WriteOnParam("QUAVOVEX Instance Component Name", el, "");
                                 // The date is still stamped on reset, so the parameter records
                                 // when the link was cleared instead of being emptied.
-                                Utilities.WriteOnParam("QUAVOVEX Instance Date", el, Tagging.Server_timestamp);
+                                Utilities.WriteOnParam("QUAVOVEX Instance Date", el, meta.Server_timestamp);
                                 Utilities.WriteOnParam("QUAVOVEX Instance Structure", el, "");
                                 Utilities.WriteOnParam("QUAVOVEX Instance Structure Multi", el, "");
                                 Utilities.WriteOnParam("QUAVOVEX Instance GWP", el, "");
@@ -844,13 +801,13 @@ namespace DraveRio.RevitTools
                                 {
                                     if (component.Extra_fields.Count > 0)
                                     {
-                                        foreach (RestService.Extra_Fields ques in component.Extra_fields)
+                                        foreach (RestService.Extra_Fields extraField in component.Extra_fields)
                                         {
                                             try
                                             {
-                                                if (ques.Revit_parameter?.Length > 0)
+                                                if (extraField.Revit_parameter?.Length > 0)
                                                 {
-                                                    Utilities.WriteOnParam(ques.Revit_parameter, el, "");
+                                                    Utilities.WriteOnParam(extraField.Revit_parameter, el, "");
                                                 }
                                             }
                                             catch (Exception) { }
@@ -859,8 +816,8 @@ namespace DraveRio.RevitTools
                                 }
 
                                 int CCSStarter = 2;
-                                int CCSStoper = 3;
-                                if (Convert.ToInt32(quavovexOverwrite) >= (CCSStarter) && Convert.ToInt32(quavovexOverwrite) <= (CCSStoper))
+                                int CCSStop = 3;
+                                if (Convert.ToInt32(quavovexOverwrite) >= (CCSStarter) && Convert.ToInt32(quavovexOverwrite) <= (CCSStop))
                                 {
                                     // The instance classification is cleared only under the same
                                     // code ranges that set it.
@@ -868,8 +825,8 @@ namespace DraveRio.RevitTools
                                 }
 
                                 int CCIStarter = 6;
-                                int CCIStoper = 7;
-                                if (Convert.ToInt32(quavovexOverwrite) >= (CCIStarter) && Convert.ToInt32(quavovexOverwrite) <= (CCIStoper))
+                                int CCIStop = 7;
+                                if (Convert.ToInt32(quavovexOverwrite) >= (CCIStarter) && Convert.ToInt32(quavovexOverwrite) <= (CCIStop))
                                 {
                                     Utilities.SetCCIInstanceClear(el);
                                 }
@@ -878,31 +835,29 @@ namespace DraveRio.RevitTools
 
                         if (selectedTabName == "tabType")
                         {
-                            Control Type = tabControl1.SelectedTab.Controls[tabControl1.SelectedTab.Controls.IndexOfKey("dataGridViewTypes")];
-                            component = ((DataGridView)Type).SelectedRows[0].Cells[4].Value as RestService.Component;
+                            Control typeGrid = tabControl1.SelectedTab.Controls[tabControl1.SelectedTab.Controls.IndexOfKey("dataGridViewTypes")];
+                            component = ((DataGridView)typeGrid).SelectedRows[0].Cells[4].Value as RestService.Component;
 
                             foreach (Autodesk.Revit.DB.Element ele in CommandApplicationLinkSelectedElement.selectedTypeElements)
                             {
-                                Autodesk.Revit.DB.ElementType elemetype = ele as Autodesk.Revit.DB.ElementType;
+                                Autodesk.Revit.DB.ElementType elementType = ele as Autodesk.Revit.DB.ElementType;
 
-                                string familyUnq = "";
-                                string checkTypeMatching = ((Autodesk.Revit.DB.Element)elemetype).Id.Value.ToString();
+                                string storedTypeId = "";
+                                string typeElementId = elementType.Id.Value.ToString();
 
 
-                                RestService.Component CompCheckInstance = component;
                                 if (ele.LookupParameter("QUAVOVEX Component Type Id")?.AsString()?.Length > 0)
                                 {
-                                    familyUnq = ele.LookupParameter("QUAVOVEX Component Type Id")?.AsString();
+                                    storedTypeId = ele.LookupParameter("QUAVOVEX Component Type Id")?.AsString();
                                 }
 
-                                Utilities.SetAllowedQUAVOVEXCategories(doc, app, out FilteredElementCollector categoryCollector, out List<ElementFilter> categoryFilters);
+                                Utilities.SetAllowedQUAVOVEXCategories(doc, app, out _, out List<ElementFilter> categoryFilters);
                                 ElementFilter categoryFilter = new LogicalOrFilter(categoryFilters);
                                 // Instance lookup runs again for each type, so every type gets its
                                 // own InstanceElements result before it is used.
                                 Utilities.FindAllQUAVOVEXInstances(doc, categoryFilter);
 
-                                CommandApplicationQuantityTakeoff.GetInstanceQuantities(familyUnq, checkTypeMatching);
-                                int CompInstanceCount = CommandApplicationQuantityTakeoff.InstanceElements.Count;
+                                CommandApplicationQuantityTakeoff.GetInstanceQuantities(storedTypeId, typeElementId);
 
                                 if (quavovexLinkType == "" || quavovexLinkType == "0" || quavovexLinkType == "1")
                                 {
@@ -913,7 +868,7 @@ namespace DraveRio.RevitTools
                                 Utilities.WriteOnParam("QUAVOVEX Measurement", ele, "");
                                 Utilities.WriteOnParam("QUAVOVEX Tender", ele, "");
                                 Utilities.WriteOnParam("QUAVOVEX Component Name", ele, "");
-                                Utilities.WriteOnParam("QUAVOVEX Date", ele, Tagging.Server_timestamp);
+                                Utilities.WriteOnParam("QUAVOVEX Date", ele, meta.Server_timestamp);
                                 Utilities.WriteOnParam("QUAVOVEX Structure", ele, "");
                                 Utilities.WriteOnParam("QUAVOVEX Structure Multi", ele, "");
                                 Utilities.WriteOnParam("QUAVOVEX GWP", ele, "");
@@ -934,13 +889,13 @@ namespace DraveRio.RevitTools
                                 {
                                     if (component.Extra_fields.Count > 0)
                                     {
-                                        foreach (RestService.Extra_Fields ques in component.Extra_fields)
+                                        foreach (RestService.Extra_Fields extraField in component.Extra_fields)
                                         {
                                             try
                                             {
-                                                if (ques.Revit_parameter?.Length > 0)
+                                                if (extraField.Revit_parameter?.Length > 0)
                                                 {
-                                                    Utilities.WriteOnParam(ques.Revit_parameter, ele, "");
+                                                    Utilities.WriteOnParam(extraField.Revit_parameter, ele, "");
                                                 }
                                             }
                                             catch (Exception) { }
@@ -965,12 +920,12 @@ namespace DraveRio.RevitTools
                                 int KeyValue2 = 5;
                                 const int BIMTypeCode = 8;
                                 int CCIStarter = 6;
-                                int CCIStoper = 7;
+                                int CCIStop = 7;
 
 
                                 // The type classification is cleared under the same codes (2–9)
                                 // and the same substring matching as the link path.
-                                if (Convert.ToInt32(quavovexOverwrite) == CCSStarter || Convert.ToInt32(quavovexOverwrite) == CCSStop || Convert.ToInt32(quavovexOverwrite) == KeyValue || Convert.ToInt32(quavovexOverwrite) == KeyValue2 || Convert.ToInt32(quavovexOverwrite) == CCIStarter || Convert.ToInt32(quavovexOverwrite) == CCIStoper || Convert.ToInt32(quavovexOverwrite) == BIMTypeCode || Convert.ToInt32(quavovexOverwrite) == extraFieldLogic)
+                                if (Convert.ToInt32(quavovexOverwrite) == CCSStarter || Convert.ToInt32(quavovexOverwrite) == CCSStop || Convert.ToInt32(quavovexOverwrite) == KeyValue || Convert.ToInt32(quavovexOverwrite) == KeyValue2 || Convert.ToInt32(quavovexOverwrite) == CCIStarter || Convert.ToInt32(quavovexOverwrite) == CCIStop || Convert.ToInt32(quavovexOverwrite) == BIMTypeCode || Convert.ToInt32(quavovexOverwrite) == extraFieldLogic)
                                 {
                                     if (ClassificationSystem.IndexOf("ccs", StringComparison.CurrentCultureIgnoreCase) >= 0)
                                     {
@@ -990,7 +945,7 @@ namespace DraveRio.RevitTools
                                     }
                                 }
 
-                                if (elemetype != null)
+                                if (elementType != null)
                                 {
                                     if (CommandApplicationQuantityTakeoff.InstanceElements.Count > 0)
                                     {
@@ -998,11 +953,8 @@ namespace DraveRio.RevitTools
                                         // settings that propagate the link to them.
                                         if (quavovexLinkType == "" || quavovexLinkType == "0")
                                         {
-                                            int CompInstanceNumber = 0;
                                             foreach (Autodesk.Revit.DB.Element elinstance in CommandApplicationQuantityTakeoff.InstanceElements)
                                             {
-                                                CompInstanceNumber = CompInstanceNumber + 1;
-
                                                 if (quavovexLinkType == "" || quavovexLinkType == "0" || quavovexLinkType == "2")
                                                 {
                                                     Utilities.WriteOnParam("QUAVOVEX Component Instance Id", elinstance, "");
@@ -1013,7 +965,7 @@ namespace DraveRio.RevitTools
                                                 Utilities.WriteOnParam("QUAVOVEX Instance Measurement", elinstance, "");
                                                 Utilities.WriteOnParam("QUAVOVEX Instance Tender", elinstance, "");
                                                 Utilities.WriteOnParam("QUAVOVEX Instance Component Name", elinstance, "");
-                                                Utilities.WriteOnParam("QUAVOVEX Instance Date", elinstance, Tagging.Server_timestamp);
+                                                Utilities.WriteOnParam("QUAVOVEX Instance Date", elinstance, meta.Server_timestamp);
                                                 Utilities.WriteOnParam("QUAVOVEX Instance Structure", elinstance, "");
                                                 Utilities.WriteOnParam("QUAVOVEX Instance Structure Multi", elinstance, "");
                                                 Utilities.WriteOnParam("QUAVOVEX Instance GWP", elinstance, "");
@@ -1031,13 +983,13 @@ namespace DraveRio.RevitTools
                                                 {
                                                     if (component.Extra_fields.Count > 0)
                                                     {
-                                                        foreach (RestService.Extra_Fields ques in component.Extra_fields)
+                                                        foreach (RestService.Extra_Fields extraField in component.Extra_fields)
                                                         {
                                                             try
                                                             {
-                                                                if (ques.Revit_parameter?.Length > 0)
+                                                                if (extraField.Revit_parameter?.Length > 0)
                                                                 {
-                                                                    Utilities.WriteOnParam(ques.Revit_parameter, elinstance, "");
+                                                                    Utilities.WriteOnParam(extraField.Revit_parameter, elinstance, "");
                                                                 }
                                                             }
                                                             catch (Exception) { }
@@ -1051,7 +1003,7 @@ namespace DraveRio.RevitTools
                                                 {
                                                     Utilities.SetCCSInstanceClear(elinstance);
                                                 }
-                                                if (Convert.ToInt32(quavovexOverwrite) >= CCIStarter && Convert.ToInt32(quavovexOverwrite) <= (CCIStoper))
+                                                if (Convert.ToInt32(quavovexOverwrite) >= CCIStarter && Convert.ToInt32(quavovexOverwrite) <= (CCIStop))
                                                 {
                                                     Utilities.SetCCIInstanceClear(elinstance);
                                                 }

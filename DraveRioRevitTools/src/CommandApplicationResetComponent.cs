@@ -17,7 +17,7 @@ namespace DraveRio.RevitTools
     class CommandApplicationResetComponent : IExternalCommand
     {
         //_____________________________
-        private string valuetofinde;
+        private string valueToFind;
         private string TypeId;
         private static IEnumerable<Component> restcomponents;
         private Rest rest;
@@ -35,7 +35,6 @@ namespace DraveRio.RevitTools
             Application.m_UIApp = commandData.Application;
             UIDocument uiDoc = commandData.Application.ActiveUIDocument;
             Document Doc = uiDoc.Document;
-            Autodesk.Revit.ApplicationServices.Application app = commandData.Application.Application;
 
             //_____________________________
 
@@ -53,15 +52,15 @@ namespace DraveRio.RevitTools
                     // instance id is reset, which the "CoustemType_" prefix asks for.
                     Element el = Doc.GetElement(id);
                     TypeId = el.GetTypeId().Value.ToString();
-                    valuetofinde = Doc.GetElement(el.GetTypeId())?.LookupParameter("QUAVOVEX Component Type Id")?.AsString();
-                    if (string.IsNullOrEmpty(valuetofinde))
+                    valueToFind = Doc.GetElement(el.GetTypeId())?.LookupParameter("QUAVOVEX Component Type Id")?.AsString();
+                    if (string.IsNullOrEmpty(valueToFind))
                     {
                         TypeId = "CoustemType_" + TypeId;
-                        valuetofinde = el.LookupParameter("QUAVOVEX Component Instance Id")?.AsString() ?? "";
+                        valueToFind = el.LookupParameter("QUAVOVEX Component Instance Id")?.AsString() ?? "";
                     }
                     // Runs inside Execute, so ResetComponent reads the document through
                     // Application.m_UIApp, which is set above.
-                    ResetComponent(valuetofinde, TypeId, restcomponents, rest, NBSPID);
+                    ResetComponent(valueToFind, TypeId, restcomponents, rest, NBSPID);
                 }
             }
             return Autodesk.Revit.UI.Result.Succeeded;
@@ -70,27 +69,26 @@ namespace DraveRio.RevitTools
 
         /// <summary>
         /// Clears the component data on one type and its placed instances, or only on instances
-        /// whose instance id matches valuetofinde. TypeId is either a plain element id or one
+        /// whose instance id matches valueToFind. TypeId is either a plain element id or one
         /// prefixed with "CoustemType_", which marks an instance-only reset.
         /// </summary>
-        internal static void ResetComponent(string valuetofinde, string TypeId, IEnumerable<Component> restcomponents, Rest rest, string NBSPID)
+        internal static void ResetComponent(string valueToFind, string TypeId, IEnumerable<Component> restcomponents, Rest rest, string NBSPID)
         {
 
             Document Doc = Application.m_UIApp.ActiveUIDocument.Document;
             Autodesk.Revit.ApplicationServices.Application app = Application.m_UIApp.Application;
 
-            string nbsoverwritexml = Application.m_revit_nbsoverwrite;
-            string nbsifcxml = Application.m_revit_nbsifc;
+            string nbsoverwrite = Application.m_revit_nbsoverwrite;
+            string nbsifc = Application.m_revit_nbsifc;
 
-            // DoneReseted is local and starts empty on every call, so it only guards against
+            // resetElementIds is local and starts empty on every call, so it only guards against
             // touching the same element twice within this one call.
-            List<string> DoneReseted = new List<string>();
-            DoneReseted.Clear();
+            List<string> resetElementIds = new List<string>();
 
             using (Transaction transaction = new Transaction(Doc))
             {
                 //All filteret types for the QUAVOVEX Tools as a Filter
-                Utilities.SetAllowedQUAVOVEXCategories(Doc, app, out FilteredElementCollector collector, out List<ElementFilter> catFilters);
+                Utilities.SetAllowedQUAVOVEXCategories(Doc, app, out _, out List<ElementFilter> catFilters);
 
                 ElementFilter filter = new LogicalOrFilter(catFilters);
 
@@ -99,9 +97,7 @@ namespace DraveRio.RevitTools
                 // instances found for this type.
                 Utilities.FindAllQUAVOVEXInstances(Doc, filter);
 
-                CommandApplicationQuantityTakeoff.GetInstanceQuantities(valuetofinde, TypeId);
-
-                int x = CommandApplicationQuantityTakeoff.InstanceElements.Count;
+                CommandApplicationQuantityTakeoff.GetInstanceQuantities(valueToFind, TypeId);
 
                 bool Run = false;
 
@@ -114,51 +110,47 @@ namespace DraveRio.RevitTools
                 // date fields below.
                 rest.GetComponents(NBSPID, Application.m_selected_classification, usedcomponentids);
 
-                _ = rest.components_v2;
-
                 //Get Meta data from pid
                 string classificationsystem = rest != null ? rest.components_v2?.Project.Classification_system_name : null;
                 Meta meta = rest.components_v2.Meta;
 
-                bool ValId = true;
+                bool isLinkedType = true;
 
                 //Check what kind of typeid is comming from the table
                 if (TypeId.StartsWith("CoustemType_"))
                 {
                     //Removes the CoustomType_ from the Type ID
                     TypeId = TypeId.Remove(0, "CoustemType_".Length);
-                    ValId = false;
+                    isLinkedType = false;
                 }
 
                 // After the prefix is removed, TypeId must be a whole number that fits in Int32,
                 // or Convert.ToInt32 throws before any change is made. For example,
                 // "CoustemType_1234" becomes 1234.
-                int ComponentTypeChangedElementId = Convert.ToInt32(TypeId);
-
                 //Get Id from comming Revit element
-                ElementId ElementID = new ElementId((long)ComponentTypeChangedElementId);
+                ElementId ElementID = new ElementId((long)Convert.ToInt32(TypeId));
 
                 //Get type from Id
                 ElementType et = Doc.GetElement(ElementID) as ElementType;
 
                 //If the type is known to the plugin
-                if (ValId == true) //bool
+                if (isLinkedType == true) //bool
                 {
                     //Check pid in element againts pid comming
 
-                    string componetypeid = null;
+                    string componentTypeId = null;
                     // The type is cleared only when its stored component type id equals
-                    // valuetofinde exactly. An empty or missing id never matches.
+                    // valueToFind exactly. An empty or missing id never matches.
                     if (et.LookupParameter("QUAVOVEX Component Type Id")?.AsString() != null)
                     {
-                        componetypeid = et.LookupParameter("QUAVOVEX Component Type Id").AsString();
+                        componentTypeId = et.LookupParameter("QUAVOVEX Component Type Id").AsString();
                     }
-                    if (!string.IsNullOrEmpty(componetypeid) && valuetofinde.Length >= 1 && componetypeid.Length >= 1)
+                    if (!string.IsNullOrEmpty(componentTypeId) && valueToFind.Length >= 1 && componentTypeId.Length >= 1)
                     {
-                        if (componetypeid == valuetofinde)
+                        if (componentTypeId == valueToFind)
                         {
                             //Doen't reset if the type has been reseted before
-                            if (!DoneReseted.Contains(et.Id.Value.ToString()))
+                            if (!resetElementIds.Contains(et.Id.Value.ToString()))
                             {
                                 ResetParam("QUAVOVEX Component Type Id", et, "");
                                 ResetParam("QUAVOVEX Tag", et, "");
@@ -178,7 +170,7 @@ namespace DraveRio.RevitTools
                                 ResetParam("QUAVOVEX Manual Tag", et, "");
                                 ResetParam("QUAVOVEX Contract", et, "");
                                 ResetParam("QUAVOVEX GWP", et, "");
-                                if (nbsifcxml == "1")
+                                if (nbsifc == "1")
                                 {
                                     ResetParam("IfcExportAs[Type]", et, "");
                                 }
@@ -208,7 +200,7 @@ namespace DraveRio.RevitTools
 
                                 // An odd override setting from 1 to 9 also clears the Keynote
                                 // that linking wrote.
-                                if (nbsoverwritexml == "1" || nbsoverwritexml == "3" || nbsoverwritexml == "5" || nbsoverwritexml == "7" || nbsoverwritexml == "9")
+                                if (nbsoverwrite == "1" || nbsoverwrite == "3" || nbsoverwrite == "5" || nbsoverwrite == "7" || nbsoverwrite == "9")
                                 {
                                     Utilities.WriteOnParam("Keynote", et, "");
                                 }
@@ -217,7 +209,7 @@ namespace DraveRio.RevitTools
                                 // every classification system whose name appears in the project's
                                 // system name. The comparison ignores case, so "CCS" and "ccs"
                                 // both match.
-                                if (nbsoverwritexml == "2" || nbsoverwritexml == "3" || nbsoverwritexml == "4" || nbsoverwritexml == "5" || nbsoverwritexml == "6" || nbsoverwritexml == "7" || nbsoverwritexml == "8" || nbsoverwritexml == "9")
+                                if (nbsoverwrite == "2" || nbsoverwrite == "3" || nbsoverwrite == "4" || nbsoverwrite == "5" || nbsoverwrite == "6" || nbsoverwrite == "7" || nbsoverwrite == "8" || nbsoverwrite == "9")
                                 {
                                     if (classificationsystem.IndexOf("ccs", StringComparison.CurrentCultureIgnoreCase) >= 0)
                                     {
@@ -237,15 +229,13 @@ namespace DraveRio.RevitTools
                                     }
                                 }
 
-                                DoneReseted.Add(et.Id.Value.ToString());
+                                resetElementIds.Add(et.Id.Value.ToString());
 
                                 //check if it has instance parameter
                                 if (CommandApplicationQuantityTakeoff.InstanceElements.Count > 0)
                                 {
-                                    int q = 0;
                                     foreach (Autodesk.Revit.DB.Element ie in CommandApplicationQuantityTakeoff.InstanceElements)
                                     {
-                                        q++;
                                         ResetParam("QUAVOVEX Component Instance Id", ie, "");
                                         ResetParam("QUAVOVEX Instance Tag", ie, "");
                                         ResetParam("QUAVOVEX Instance Classificationcode", ie, "");
@@ -262,7 +252,7 @@ namespace DraveRio.RevitTools
                                         ResetParam("QUAVOVEX Instance Manual Doc Link", ie, "");
                                         ResetParam("QUAVOVEX Instance Manual Tag", ie, "");
                                         ResetParam("QUAVOVEX Instance GWP", ie, "");
-                                        if (nbsifcxml == "1")
+                                        if (nbsifc == "1")
                                         {
                                             ResetParam("IfcExportAs", ie, "");
                                         }
@@ -270,14 +260,14 @@ namespace DraveRio.RevitTools
                                         {
                                             if (restcom.Extra_fields.Count > 0)
                                             {
-                                                foreach (Extra_Fields vtm in restcom.Extra_fields)
+                                                foreach (Extra_Fields extraField in restcom.Extra_fields)
                                                 {
                                                     try
                                                     {
-                                                        if (vtm.Revit_parameter?.Length > 0)
+                                                        if (extraField.Revit_parameter?.Length > 0)
                                                         {
 
-                                                            ResetParam(vtm.Revit_parameter, ie, "");
+                                                            ResetParam(extraField.Revit_parameter, ie, "");
                                                         }
                                                     }
                                                     catch (NullReferenceException) { }
@@ -289,13 +279,13 @@ namespace DraveRio.RevitTools
                                         } //End foreach
 
                                         //CCS parameters to clear
-                                        if (nbsoverwritexml == "2" || nbsoverwritexml == "3")
+                                        if (nbsoverwrite == "2" || nbsoverwrite == "3")
                                         {
                                             Utilities.SetCCSInstanceClear(ie);
                                         }
 
                                         //CCI parameters to clear
-                                        if (nbsoverwritexml == "6" || nbsoverwritexml == "7")
+                                        if (nbsoverwrite == "6" || nbsoverwrite == "7")
                                         {
                                             Utilities.SetCCIInstanceClear(ie);
                                         }
@@ -307,18 +297,18 @@ namespace DraveRio.RevitTools
                                 // discards the changes.
                                 Run = true;
 
-                            } //End DoneReseted Check
+                            } //End resetElementIds Check
                         }//End ComponenetTypeId same Check
 
                     } //End empty QUAVOVEX Comp Type Id
 
                 } //End If QUAVOVEX instance Id
                   //if type id is comming from a empty QUAVOVEX comp type
-                if (ValId == false)
+                if (isLinkedType == false)
                 {
                     // For instance-only resets, the instances are gathered again with an empty
                     // type id, and each one is filtered by its own instance id.
-                    CommandApplicationQuantityTakeoff.GetInstanceQuantities(valuetofinde, "");
+                    CommandApplicationQuantityTakeoff.GetInstanceQuantities(valueToFind, "");
                     foreach (Autodesk.Revit.DB.Element ie in CommandApplicationQuantityTakeoff.InstanceElements)
                     {
                         string instanceid = null;
@@ -326,12 +316,12 @@ namespace DraveRio.RevitTools
                         {
                             instanceid = ie.LookupParameter("QUAVOVEX Component Instance Id").AsString();
                         }
-                        if (!string.IsNullOrEmpty(instanceid) && valuetofinde.Length >= 1 && instanceid.Length >= 1)
+                        if (!string.IsNullOrEmpty(instanceid) && valueToFind.Length >= 1 && instanceid.Length >= 1)
                         {
-                            if (instanceid == valuetofinde)
+                            if (instanceid == valueToFind)
                             {
                                 //Doen't reset if the type has been reseted before
-                                if (!DoneReseted.Contains(ie.Id.Value.ToString()))
+                                if (!resetElementIds.Contains(ie.Id.Value.ToString()))
                                 {
                                     ResetParam("QUAVOVEX Component Instance Id", ie, "");
                                     ResetParam("QUAVOVEX Instance Tag", ie, "");
@@ -347,7 +337,7 @@ namespace DraveRio.RevitTools
                                     ResetParam("QUAVOVEX Instance Doc Link", ie, "");
                                     ResetParam("QUAVOVEX Instance Contract", ie, "");
                                     ResetParam("QUAVOVEX Instance GWP", ie, "");
-                                    if (nbsifcxml == "1")
+                                    if (nbsifc == "1")
                                     {
                                         ResetParam("IfcExportAs", ie, "");
                                     }
@@ -372,19 +362,19 @@ namespace DraveRio.RevitTools
                                     } //End foreach
                                       //CCS parameters to clear
 
-                                    if (nbsoverwritexml == "2" || nbsoverwritexml == "3")
+                                    if (nbsoverwrite == "2" || nbsoverwrite == "3")
                                     {
                                         Utilities.SetCCSInstanceClear(ie);
                                     }
                                     //CCI parameters to clear
-                                    if (nbsoverwritexml == "6" || nbsoverwritexml == "7")
+                                    if (nbsoverwrite == "6" || nbsoverwrite == "7")
                                     {
                                         Utilities.SetCCIInstanceClear(ie);
                                     }
 
-                                    DoneReseted.Add(ie.Id.Value.ToString());
+                                    resetElementIds.Add(ie.Id.Value.ToString());
 
-                                } //End DoneReseted check
+                                } //End resetElementIds check
                             } //End if id is same		
                         } //End empty instance id check
                     }//End foreach								
@@ -392,7 +382,7 @@ namespace DraveRio.RevitTools
                     // empty transaction.
                     Run = true;
 
-                } // End if(ValId = false)  ny type - unknow
+                } // End if(isLinkedType = false)  ny type - unknow
 
 
                 if (Run)
@@ -410,20 +400,17 @@ namespace DraveRio.RevitTools
         internal static void ResetInstanceComponent(string elId, IEnumerable<Component> restcomponents, Rest rest, string NBSPID)
         {
 
-            string nbsoverwritexml = Application.m_revit_nbsoverwrite;
-            string nbsifcxml = Application.m_revit_nbsifc;
+            string nbsifc = Application.m_revit_nbsifc;
 
             List<string> usedcomponentids = new List<string>();
             // The component list is fetched before the transaction starts, so a failed request
             // leaves the document untouched.
             rest.GetComponents(NBSPID, Application.m_selected_classification, usedcomponentids);
-            _ = rest.components_v2;
 
             //Get Meta data from pid
             Meta meta = rest.components_v2.Meta;
 
-            List<string> DoneReseted = new List<string>();
-            DoneReseted.Clear();
+            List<string> resetElementIds = new List<string>();
 
             using (Transaction transaction = new Transaction(Application.m_UIApp.ActiveUIDocument.Document))
             {
@@ -444,7 +431,7 @@ namespace DraveRio.RevitTools
                 if (!string.IsNullOrEmpty(instanceid) && instanceid.Length >= 1)
                 {
                     //Doen't reset if the type has been reseted before
-                    if (!DoneReseted.Contains(ie.Id.Value.ToString()))
+                    if (!resetElementIds.Contains(ie.Id.Value.ToString()))
                     {
                         ResetParam("QUAVOVEX Component Instance Id", ie, "");
                         ResetParam("QUAVOVEX Instance Tag", ie, "");
@@ -460,7 +447,7 @@ namespace DraveRio.RevitTools
                         ResetParam("QUAVOVEX Instance Doc Link", ie, "");
                         ResetParam("QUAVOVEX Instance Contract", ie, "");
                         ResetParam("QUAVOVEX Instance GWP", ie, "");
-                        if (nbsifcxml == "1")
+                        if (nbsifc == "1")
                         {
                             ResetParam("IfcExportAs", ie, "");
                         }
@@ -486,9 +473,9 @@ namespace DraveRio.RevitTools
                             }//End if Count > 0
                         } //End foreach
 
-                        DoneReseted.Add(ie.Id.Value.ToString());
+                        resetElementIds.Add(ie.Id.Value.ToString());
 
-                    } //End DoneReseted check
+                    } //End resetElementIds check
                 } //End empty instance id check
 
                 // Run is always true here, so the transaction always commits, even when nothing

@@ -44,7 +44,7 @@ namespace DraveRio.RevitTools
         /// Component entries, each with its parent classification code. They are attached only
         /// after all classification folders exist, so that every parent can be found.
         /// </summary>
-        public static List<QUAVOVEXComponentsHierarchical> m_subBSComponentsComponentsHierarchicallist = new List<QUAVOVEXComponentsHierarchical>();
+        public static List<QUAVOVEXComponentsHierarchical> m_subBSComponentsHierarchicallist = new List<QUAVOVEXComponentsHierarchical>();
 
         private static string apiKey = string.Empty;
         private static Rest rest;
@@ -95,15 +95,15 @@ namespace DraveRio.RevitTools
                 // limits what the service returns.
                 rest.GetComponentsHierarchical(nbspid, fields);
 
-                // Cleared here because GenerateTreeNode and CreateSubnodesForRoot only append to
+                // Cleared here because FillTreeView and CreateSubnodesForRoot only append to
                 // these static lists, so a second run would otherwise add every entry twice.
                 m_subBSHierarchicalNodeslist.Clear();
-                m_subBSComponentsComponentsHierarchicallist.Clear();
+                m_subBSComponentsHierarchicallist.Clear();
 
                 List<RootComponentHierarchical_v2> components = rest.componentshierarchical_v2.Components;
 
                 TreeView mytreeview = new TreeView();
-                GenerateTreeNode(components, mytreeview);
+                FillTreeView(components, mytreeview);
                 // Image indexes are the node kinds used throughout: 0 root, 1 classification
                 // folder, 2 component. Pruning and search rely on index 2 meaning component.
                 CreateTreenodeImageList(mytreeview);
@@ -156,21 +156,21 @@ namespace DraveRio.RevitTools
         /// Depth counts nodes, not edges: a leaf returns 1 and a node whose children are all leaves
         /// returns 2.
         /// </summary>
-        static int GetDeepestChildNodeLevel(TreeNode treeode)
+        static int GetDeepestChildNodeLevel(TreeNode treeNode)
         {
-            var childDepths = from TreeNode childNode in treeode.Nodes
+            var childDepths = from TreeNode childNode in treeNode.Nodes
                               select GetDeepestChildNodeLevel(childNode);
             return !childDepths.Any() ? 1 : childDepths.Max() + 1;
         }
-        static void RemoveNodesRecursive(TreeNode treeode, List<TreeNode> treenodestoremove)
+        static void RemoveNodesRecursive(TreeNode treeNode, List<TreeNode> treenodestoremove)
         {
             // Components (image 2) are kept even though they are leaves. The root (image 0) would
             // be collected too if it had no children left.
-            if (treeode.Nodes.Count == 0 && treeode.ImageIndex != 2)
+            if (treeNode.Nodes.Count == 0 && treeNode.ImageIndex != 2)
             {
-                treenodestoremove.Add(treeode);
+                treenodestoremove.Add(treeNode);
             }
-            foreach (TreeNode childnode in treeode.Nodes)
+            foreach (TreeNode childnode in treeNode.Nodes)
             {
                 RemoveNodesRecursive(childnode, treenodestoremove);
             }
@@ -204,7 +204,7 @@ namespace DraveRio.RevitTools
                 {
                     CurrentNodeMatches.Clear();
                     LastSearchText = TextToSearch;
-                    LastNodeIndex = -0;
+                    LastNodeIndex = 0;
                     SearchNodes(TextToSearch, treeview.Nodes[0]);
                     // With a single match, the index is not used for selection; every press
                     // reselects match 0.
@@ -325,7 +325,7 @@ namespace DraveRio.RevitTools
         /// already in the tree.
         /// </summary>
         private static void
-            GenerateTreeNode(List<RootComponentHierarchical_v2> Components, TreeView treeView)
+            FillTreeView(List<RootComponentHierarchical_v2> Components, TreeView treeView)
         {
             try
             {
@@ -346,9 +346,8 @@ namespace DraveRio.RevitTools
 
                 for (int i = 0; i < componentCount; i++)
                 {
-                    string key = string.Empty;
-                    string text = string.Empty;
-                    string textcombined = string.Empty;
+                    string key;
+                    string textcombined;
 
 
 
@@ -363,10 +362,8 @@ namespace DraveRio.RevitTools
                                                      Components[i].Headline);
                     }
 
-                    text = textcombined;
-
-                    TreeNode rootchildnode = new TreeNode(text);
-                    rootchildnode.Text = text;
+                    TreeNode rootchildnode = new TreeNode(textcombined);
+                    rootchildnode.Text = textcombined;
                     rootchildnode.Tag = key;
                     rootchildnode.SelectedImageIndex = rootchildnode.ImageIndex = 1;
                     treeView.Nodes[0].Nodes.Add(rootchildnode);
@@ -380,8 +377,6 @@ namespace DraveRio.RevitTools
 
                     //components-----------------------------------
                     List<string> keylist = new List<string>();
-
-                    keylist.Clear();
 
                     foreach (var component in (Components[i].Components))
                     {
@@ -409,7 +404,7 @@ namespace DraveRio.RevitTools
 
                         if (!keylist.Contains(c.Classificationcode))
                         {
-                            m_subBSComponentsComponentsHierarchicallist.Add(c);
+                            m_subBSComponentsHierarchicallist.Add(c);
                             keylist.Add(c.Classificationcode);
                         }
 
@@ -419,21 +414,20 @@ namespace DraveRio.RevitTools
                 }
 
 
-                int count1 = 0;
+                int componentIndex = 0;
                 List<ComponentChild_v2> Childnodes = new List<ComponentChild_v2>();
-                // Indexes Components through count1 in step with the loop, so count1 always
-                // matches the position of node.
+                // Indexes Components through componentIndex in step with the loop, so
+                // componentIndex always matches the position of node.
                 foreach (var node in Components.ToList())
                 {
                     Childnodes.Clear();
                     // A copy, so the Clear above leaves the service's result whole
-                    Childnodes = Components[count1].Childs.ToList();
-                    string parentcode__ = Components[count1].Classificationcode;
+                    Childnodes = Components[componentIndex].Childs.ToList();
                     // CreateSubnodesForRoot adds each classification before its own children, so
                     // in this list a parent always comes before its child. The loop below relies
                     // on that order to find parents.
-                    CreateSubnodesForRoot(Childnodes, parentcode__);
-                    count1++;
+                    CreateSubnodesForRoot(Childnodes, Components[componentIndex].Classificationcode);
+                    componentIndex++;
 
                 }
 
@@ -489,10 +483,9 @@ namespace DraveRio.RevitTools
             }
 
             List<string> keylist_ = new List<string>();
-            keylist_.Clear();
             // Tags already placed are skipped, so a component id appears in the tree only once,
             // under the first parent in list order, even when several classifications list it.
-            foreach (QUAVOVEXComponentsHierarchical node in m_subBSComponentsComponentsHierarchicallist.Distinct().ToList())
+            foreach (QUAVOVEXComponentsHierarchical node in m_subBSComponentsHierarchicallist.Distinct().ToList())
             {
                 TreeNode ParentNode = treeView.Nodes[0];
                 TreeNode tn = new TreeNode(node.Headline);
@@ -515,19 +508,19 @@ namespace DraveRio.RevitTools
         /// </summary>
         /// <param name="oParentNode"></param>
         /// <param name="node"></param>
-        /// <param name="nodeKey"></param>
+        /// <param name="parentKey"></param>
         static void
-            CreateTreeNodesRecursive(TreeNode oParentNode, TreeNode node, string nodeKey)
+            CreateTreeNodesRecursive(TreeNode oParentNode, TreeNode node, string parentKey)
         {
-            // Attaches under every node at any depth whose Tag equals nodeKey. When no Tag
+            // Attaches under every node at any depth whose Tag equals parentKey. When no Tag
             // matches, the node is silently not added.
             foreach (TreeNode tn in oParentNode.Nodes)
             {
-                if (tn.Tag.ToString() == nodeKey)
+                if (tn.Tag.ToString() == parentKey)
                 {
                     tn.Nodes.Add(node);
                 }
-                CreateTreeNodesRecursive(tn, node, nodeKey);
+                CreateTreeNodesRecursive(tn, node, parentKey);
             }
         }
 
@@ -558,22 +551,20 @@ namespace DraveRio.RevitTools
                 text = textcombined;
                 parentcode = parentkey;
 
-                QUAVOVEXComponentsHierarchical BSHierarchicalNodeslist_ = new QUAVOVEXComponentsHierarchical()
+                QUAVOVEXComponentsHierarchical childEntry = new QUAVOVEXComponentsHierarchical()
                 {
                     Classificationcode = key,
                     Headline = text,
                     Parentclassificationcode = parentcode
                 };
 
-                m_subBSHierarchicalNodeslist.Add(BSHierarchicalNodeslist_);
+                m_subBSHierarchicalNodeslist.Add(childEntry);
 
 
                 if (Childnodes[i].Components.Count >= 1)
                 {
                     //components-----------------------------------
                     List<string> keylist_ = new List<string>();
-
-                    keylist_.Clear();
 
                     foreach (var component in (Childnodes[i].Components))
                     {
@@ -591,7 +582,7 @@ namespace DraveRio.RevitTools
 
                         if (!keylist_.Contains(c.Classificationcode))
                         {
-                            m_subBSComponentsComponentsHierarchicallist.Add(c);
+                            m_subBSComponentsHierarchicallist.Add(c);
                             keylist_.Add(c.Classificationcode);
                         }
                     }
@@ -616,13 +607,6 @@ namespace DraveRio.RevitTools
                 {
                     for (int j = 0; j < components_subsubchilds.Count; j++)
                     {
-                        string key___ = (string.Empty);
-                        string text___ = string.Empty;
-                        string parentcode__ = string.Empty;
-
-                        key___ = components_subsubchilds[j].Classificationcode;
-
-
                         string textcombined___ = components_subsubchilds[j].Classificationcode;
 
                         if (components_subsubchilds[j]?.Headline.Length > 0)
@@ -630,31 +614,24 @@ namespace DraveRio.RevitTools
                             textcombined___ = string.Format("{0} - {1}", components_subsubchilds[j]?.Classificationcode,
                                                      components_subsubchilds[j]?.Headline);
                         }
-                        text___ = textcombined___;
 
                         // The grandchild's parent is the child being processed, not parentkey.
-                        parentcode__ = Childnodes[i].Classificationcode;
-
-
-                        QUAVOVEXComponentsHierarchical BSHierarchicalNodeslist_chid = new QUAVOVEXComponentsHierarchical()
+                        QUAVOVEXComponentsHierarchical grandchildEntry = new QUAVOVEXComponentsHierarchical()
                         {
-                            Classificationcode = key___,
-                            Headline = text___,
-                            Parentclassificationcode = parentcode__
+                            Classificationcode = components_subsubchilds[j].Classificationcode,
+                            Headline = textcombined___,
+                            Parentclassificationcode = Childnodes[i].Classificationcode
                         };
 
-                        m_subBSHierarchicalNodeslist.Add(BSHierarchicalNodeslist_chid);
+                        m_subBSHierarchicalNodeslist.Add(grandchildEntry);
 
-
-                        List<ComponentChild_v2> components_subsubchilds_ = new List<ComponentChild_v2>();
 
                         if (components_subsubchilds[j].Childs.Count >= 1)
                         {
 
-                            components_subsubchilds_.Clear();
                             try
                             {
-                                components_subsubchilds_ = components_subsubchilds[j].Childs;
+                                List<ComponentChild_v2> components_subsubchilds_ = components_subsubchilds[j].Childs;
                                 // Recursion covers levels below the grandchild, with the
                                 // grandchild's code as parent. Exceptions are swallowed, so a
                                 // failing subtree is just left out.
@@ -673,8 +650,6 @@ namespace DraveRio.RevitTools
                         {
                             List<string> keylist_s_ = new List<string>();
 
-                            keylist_s_.Clear();
-
                             foreach (var component in (components_subsubchilds[j].Components))
                             {
 
@@ -690,7 +665,7 @@ namespace DraveRio.RevitTools
 
                                 if (!keylist_s_.Contains(c.Classificationcode))
                                 {
-                                    m_subBSComponentsComponentsHierarchicallist.Add(c);
+                                    m_subBSComponentsHierarchicallist.Add(c);
                                     keylist_s_.Add(c.Classificationcode);
                                 }
 
