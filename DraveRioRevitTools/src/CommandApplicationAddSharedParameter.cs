@@ -84,12 +84,12 @@ namespace DraveRio.RevitTools {
             app.SharedParametersFilename = spf_location;
 
             var _assembly = AssembliesTools.GetAssembly_DraveRioRevitTools();
-            string text = String.Empty;
-            string str_path = @"DraveRio.RevitTools.Resources." + _shared_parameters_filename;
+            string text;
+            string resourceName = @"DraveRio.RevitTools.Resources." + _shared_parameters_filename;
             // The manifest resource name is the default namespace, then the Resources folder, then
             // the file name. If the name no longer matches the embedded resource, the stream will
             // be null and the reader cannot be built.
-            using(Stream stream = _assembly.GetManifestResourceStream(str_path)) {
+            using(Stream stream = _assembly.GetManifestResourceStream(resourceName)) {
                 using(StreamReader reader = new StreamReader(stream)) {
                     //Read the file and get the text
                     //Get text
@@ -111,8 +111,6 @@ namespace DraveRio.RevitTools {
             File.WriteAllText(spf_location, text);
 
             //Update binding
-            string sp_file = app.SharedParametersFilename;
-
             // The file is opened only after the bundled text has been written, so groups and
             // definitions come from that text. A null group means the file could not be opened or
             // the group could not be created, and nothing has been bound yet.
@@ -129,8 +127,7 @@ namespace DraveRio.RevitTools {
 
             // Project-level parameters are bound only to Project Information, so they appear once
             // per model instead of on every element.
-            Category insert_cat = doc.Settings.Categories.get_Item(BuiltInCategory.OST_ProjectInformation);
-            cat_set_proj.Insert(insert_cat);
+            cat_set_proj.Insert(doc.Settings.Categories.get_Item(BuiltInCategory.OST_ProjectInformation));
 
 
             //QUAVOVEX Parameters
@@ -463,17 +460,15 @@ namespace DraveRio.RevitTools {
                         app.SharedParametersFilename = spTemp;
 
                         //Allow instance parameters to vary between groups
-                        Definition definition = null;
+                        Definition definition;
                         // Failures while allowing variation are swallowed on purpose, so the
                         // bindings above are still committed even if one definition rejects the
                         // change.
                         try {
-                            BindingMap bindingMap = doc.ParameterBindings;
-
-                            DefinitionBindingMapIterator iterator = bindingMap.ForwardIterator();
+                            DefinitionBindingMapIterator iterator = doc.ParameterBindings.ForwardIterator();
                             iterator.Reset();
                             while (iterator.MoveNext()) {
-                                definition = iterator.Key as Definition;
+                                definition = iterator.Key;
 
                                 //Only for instance parameters (name starts with QUAVOVEX Instance)
                                 if (definition.Name.Contains(kSharedParamsDefComponentInstanceId) || definition.Name.Contains("QUAVOVEX Instance")) {
@@ -520,7 +515,6 @@ namespace DraveRio.RevitTools {
                     //Create
                     defGroup = sharedParametersFile.Groups.Create(groupName);
                 } catch (Exception) {
-                    defGroup = null;
                 }
             }
 
@@ -549,7 +543,6 @@ namespace DraveRio.RevitTools {
                     def = defGroup.Definitions.Create(option);
 
                 }  catch (Exception) {
-                    def = null;
                 }
             }
             return def;

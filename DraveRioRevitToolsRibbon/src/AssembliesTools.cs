@@ -18,9 +18,7 @@ namespace DraveRio.RevitTools
         {
             // Resolved through reflection into DraveRioRevitToolsRibbon, so the result is the same
             // whichever assembly calls it.
-            string NBSassemblyFolder = Impl_GetFolderOfDll_DraveRioRevitToolsRibbon();
-
-            return NBSassemblyFolder;
+            return Impl_GetFolderOfDll_DraveRioRevitToolsRibbon();
         }
         /// <summary>
         /// Builds "&lt;ribbon folder&gt;\&lt;executing assembly name&gt;.dll". The folder comes
@@ -40,66 +38,37 @@ namespace DraveRio.RevitTools
             if (uriBuilderFormat == true)
             {
                 UriBuilder uri = new UriBuilder(AssemblyPath);
-                string path = Uri.UnescapeDataString(uri.Path);
-
-                return path;
+                return Uri.UnescapeDataString(uri.Path);
                 
             }
             else
             {
                 var uri = new Uri(AssemblyPath);
-                string path = Uri.UnescapeDataString(uri.LocalPath);
-
-                return path;
+                return Uri.UnescapeDataString(uri.LocalPath);
             }
         }
         public static Assembly GetAssembly_DraveRioRevitTools()
         {
-            //Path
-            string folder;
-            string dll;
-
             // The folder and dll outputs are thrown away here. Use the overload with out
             // parameters when the caller needs them.
-            Assembly assembly = GetQUAVOVEXAssembly($@"{"DraveRioRevitTools"}.{"dll"}", out folder, out dll);
-
-            return assembly;
+            return GetQUAVOVEXAssembly($@"{"DraveRioRevitTools"}.{"dll"}", out _, out _);
         }
         public static Assembly GetAssembly_DraveRioRevitTools(out string folder, out string dll)
         {
-            Assembly assembly = GetQUAVOVEXAssembly($@"{"DraveRioRevitTools"}.{"dll"}", out folder, out dll);
-            return assembly;
+            return GetQUAVOVEXAssembly($@"{"DraveRioRevitTools"}.{"dll"}", out folder, out dll);
         }
         public static Assembly GetAssembly_BSToDraveRio()
         {
-            //Path
-            string folder;
-            string dll;
-
-            Assembly assembly = GetQUAVOVEXAssembly($@"{"BSToDraveRio"}.{"dll"}", out folder, out dll);
-
-            return assembly;
+            return GetQUAVOVEXAssembly($@"{"BSToDraveRio"}.{"dll"}", out _, out _);
         }
         public static Assembly GetAssembly_DraveRioRevitToolsRibbonCommands()
         {
-            //Path
-            string folder;
-            string dll;
-
-            Assembly assembly = GetQUAVOVEXAssembly($@"{"DraveRioRevitToolsRibbonCommands"}.{"dll"}", out folder, out dll);
-
-            return assembly;
+            return GetQUAVOVEXAssembly($@"{"DraveRioRevitToolsRibbonCommands"}.{"dll"}", out _, out _);
         }
 
         public static Assembly GetAssembly_DraveRioRevitToolsRibbon()
         {
-            //Path
-            string folder;
-            string dll;
-
-            Assembly assembly = GetQUAVOVEXAssembly($@"{"DraveRioRevitToolsRibbon"}.{"dll"}", out folder, out dll);
-
-            return assembly;
+            return GetQUAVOVEXAssembly($@"{"DraveRioRevitToolsRibbon"}.{"dll"}", out _, out _);
         }
 
         #endregion
@@ -122,16 +91,16 @@ namespace DraveRio.RevitTools
                 return null;
             }
 
-            var assemblyName2 = new AssemblyName(assemblyName);
+            var requestedAssemblyName = new AssemblyName(assemblyName);
 
-            string name = assemblyName2.Name + ".dll";
+            string name = requestedAssemblyName.Name + ".dll";
 
-            string[] whitelistdlls = new string[] { "DraveRioRevitTools", "BSRestSharp", "RestService", "BSNewtonsoft.Json", "ColorSplasher" };
-            string[] blacklistdlls = new string[] { "BouncyCastle.Crypto", "ColorSplasher", "DraveRioRevitTools", "DraveRioRevitToolsRibbon", "DraveRioRevitToolsRibbonCommands", "Newtonsoft.Json", "RestService", "RestSharp" };
+            string[] allowedRequesters = new string[] { "DraveRioRevitTools", "BSRestSharp", "RestService", "BSNewtonsoft.Json", "ColorSplasher" };
+            string[] otherAllowedRequesters = new string[] { "BouncyCastle.Crypto", "ColorSplasher", "DraveRioRevitTools", "DraveRioRevitToolsRibbon", "DraveRioRevitToolsRibbonCommands", "Newtonsoft.Json", "RestService", "RestSharp" };
 
             // The requester name is compared without regard to case and may appear in either list.
             // Any requester found in neither list gets null.
-            if (Array.Find(whitelistdlls, x => x.ToLower() == requestingAssemblyName.ToLower()) != null || Array.Find(blacklistdlls, x => x.ToLower() == requestingAssemblyName.ToLower()) != null)
+            if (Array.Find(allowedRequesters, x => x.ToLower() == requestingAssemblyName.ToLower()) != null || Array.Find(otherAllowedRequesters, x => x.ToLower() == requestingAssemblyName.ToLower()) != null)
             {
                 // Matches on the end of the name because embedded resource names carry a namespace
                 // prefix before the file name. The first match wins.
@@ -139,16 +108,16 @@ namespace DraveRio.RevitTools
 
                 if (resourceName != null)
                 {
-                    var compressedAssembly = currentclass.GetType().Assembly.GetManifestResourceStream(resourceName);
+                    var resourceStream = currentclass.GetType().Assembly.GetManifestResourceStream(resourceName);
 
-                    using (compressedAssembly)
+                    using (resourceStream)
                     {
-                        var decompressedAssemblyBytes = new byte[compressedAssembly.Length];
-                        compressedAssembly.Read(decompressedAssemblyBytes, 0, decompressedAssemblyBytes.Length);
+                        var assemblyBytes = new byte[resourceStream.Length];
+                        resourceStream.Read(assemblyBytes, 0, assemblyBytes.Length);
 
                         // Each call loads a new copy of the assembly from the bytes, so repeated
                         // calls give separate Assembly instances.
-                        return Assembly.Load(decompressedAssemblyBytes);
+                        return Assembly.Load(assemblyBytes);
                     }
                 }
                 else
@@ -168,11 +137,11 @@ namespace DraveRio.RevitTools
         //-----------------------------------------------------------------------
 
         #region Tools
-        private static Assembly GetQUAVOVEXAssembly(string assembyName, out string folder, out string dll)
+        private static Assembly GetQUAVOVEXAssembly(string dllFileName, out string folder, out string dll)
         {
             folder = GetAssemblyFolder();
 
-            dll = $@"{folder}\{assembyName}"; 
+            dll = $@"{folder}\{dllFileName}"; 
 
             UriBuilder uri = new UriBuilder(dll);
             string path = Uri.UnescapeDataString(uri.Path);
@@ -189,9 +158,7 @@ namespace DraveRio.RevitTools
             // location, so its Location is empty.
             byte[] AssemblyBytes = File.ReadAllBytes(path);
 
-            var assembly = Assembly.Load(AssemblyBytes);
-
-            return assembly;
+            return Assembly.Load(AssemblyBytes);
         }
 
 
@@ -199,12 +166,11 @@ namespace DraveRio.RevitTools
         {
             // Loads by simple name, so this throws if DraveRioRevitToolsRibbon cannot be resolved.
             var DraveRioRevitToolsRibbon = Assembly.Load("DraveRioRevitToolsRibbon");
-            var assemblies = DraveRioRevitToolsRibbon.GetType("DraveRio.RevitTools.AssembliesTools");
+            var assembliesToolsType = DraveRioRevitToolsRibbon.GetType("DraveRio.RevitTools.AssembliesTools");
             // Found by name with Public | Static, so renaming the method or making it private
             // breaks every folder lookup.
-            var getFoldermethod = assemblies.GetMethod("Impl_GetExecutingAssemblyFolder", BindingFlags.Static | BindingFlags.Public);
-            var folderToMyAssemblyDll_ImplementedIn_DraveRioRevitToolsRibbon = getFoldermethod.Invoke(null, null);
-            return folderToMyAssemblyDll_ImplementedIn_DraveRioRevitToolsRibbon.ToString();
+            var getFoldermethod = assembliesToolsType.GetMethod("Impl_GetExecutingAssemblyFolder", BindingFlags.Static | BindingFlags.Public);
+            return getFoldermethod.Invoke(null, null).ToString();
         }
 
 
@@ -215,11 +181,9 @@ namespace DraveRio.RevitTools
         /// </summary>
         public static string Impl_GetExecutingAssemblyFolder()
         {
-            var assembly = System.Reflection.Assembly.GetExecutingAssembly();
             var codeBase = System.Reflection.Assembly.GetExecutingAssembly().CodeBase;
             var uri = new UriBuilder(codeBase);
-            var folderToMyAssemblyDll = System.IO.Path.GetDirectoryName(Uri.UnescapeDataString(uri.Path));
-            return folderToMyAssemblyDll;
+            return System.IO.Path.GetDirectoryName(Uri.UnescapeDataString(uri.Path));
         }
         #endregion
         //******************************************************************

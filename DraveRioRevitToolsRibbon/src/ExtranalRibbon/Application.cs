@@ -43,7 +43,7 @@ namespace DraveRio.RevitTools.ExtranalRibbon
 
                 Utilities.SaveToLog("Assembly.Load");
 
-                var types = asm.GetTypes();
+                asm.GetTypes();
 
                 Utilities.SaveToLog("Assembly.GetTypes");
 
@@ -55,15 +55,14 @@ namespace DraveRio.RevitTools.ExtranalRibbon
 
                 // If the type is missing or does not implement IExternalApplication this is null,
                 // and the call below throws into the catch.
-                IExternalApplication application2 = Activator.CreateInstance(applicationType)
+                IExternalApplication toolsApplication = Activator.CreateInstance(applicationType)
                     as IExternalApplication;
 
-                var executingAssembly = Assembly.GetExecutingAssembly();
-                var otherTypes = executingAssembly.GetTypes();
+                Assembly.GetExecutingAssembly().GetTypes();
 
                 Utilities.SaveToLog("RibType");
 
-                application2.OnStartup(application);
+                toolsApplication.OnStartup(application);
 
                 Utilities.SaveToLog("OnStartup");
             }
@@ -99,8 +98,8 @@ namespace DraveRio.RevitTools.ExtranalRibbon
                 var dllFile = @Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\DraveRioRevitTools.dll";
                 var dllBytes = File.ReadAllBytes(dllFile);
                 var applicationType = (Assembly.Load(dllBytes)).GetType("DraveRio.RevitTools.Application");
-                IExternalApplication application2 = Activator.CreateInstance(applicationType) as IExternalApplication;
-                application2.OnShutdown(application);
+                IExternalApplication toolsApplication = Activator.CreateInstance(applicationType) as IExternalApplication;
+                toolsApplication.OnShutdown(application);
             }
             catch (Exception ex)
             {

@@ -64,20 +64,18 @@ namespace DraveRio.RevitTools.ExtranalRibbon
         internal static Result Invoke(ExternalCommandData commandData,
           ElementSet elements, string strCommandName)
         {
-            var dllFile3 = System.Reflection.Assembly.GetExecutingAssembly();
             var location = System.Reflection.Assembly.GetExecutingAssembly().CodeBase;
             UriBuilder uri = new UriBuilder(location);
-            string path2 = Path.GetDirectoryName(Uri.UnescapeDataString(uri.Path));
+            string addinFolder = Path.GetDirectoryName(Uri.UnescapeDataString(uri.Path));
 
-            string path = String.Format("{0}\\{1}", path2, "DraveRioRevitTools.dll");
+            string path = String.Format("{0}\\{1}", addinFolder, "DraveRioRevitTools.dll");
             var uriBuilder = new UriBuilder(path);
             string dllPath = Uri.UnescapeDataString(uriBuilder.Path);
 
             // Check the dll type
-            var dllFile = dllPath;
             // Reads and loads the library again on every command run, so each call gets a new
             // assembly instance.
-            var dllBytes = File.ReadAllBytes(dllFile);
+            var dllBytes = File.ReadAllBytes(dllPath);
             var asm = Assembly.Load(dllBytes);
 
             var availableTypes = GetTypesSafely(asm);
@@ -89,12 +87,12 @@ namespace DraveRio.RevitTools.ExtranalRibbon
             if (commandType != null && commandType.IsClass && string.Equals(commandType.Name, strCommandName, StringComparison.OrdinalIgnoreCase))
             {
 
-                Object revitObj = Activator.CreateInstance(commandType);
+                Object commandInstance = Activator.CreateInstance(commandType);
                 // The target Execute must take the command data, the add-in folder and the element
                 // set, in this order.
-                object[] args = {commandData, path2,elements };
+                object[] args = {commandData, addinFolder,elements };
                 return (Result)commandType.InvokeMember("Execute",
-                  BindingFlags.InvokeMethod, null, revitObj, args);
+                  BindingFlags.InvokeMethod, null, commandInstance, args);
             }
             return Result.Failed;
         }
@@ -117,18 +115,16 @@ namespace DraveRio.RevitTools.ExtranalRibbon
           ElementSet elements, string strCommandName)
         {
 
-            var dllFile3 = System.Reflection.Assembly.GetExecutingAssembly();
             var location = System.Reflection.Assembly.GetExecutingAssembly().CodeBase;
             UriBuilder uri = new UriBuilder(location);
-            string path2 = Path.GetDirectoryName(Uri.UnescapeDataString(uri.Path));
+            string addinFolder = Path.GetDirectoryName(Uri.UnescapeDataString(uri.Path));
 
-            string path = String.Format("{0}\\{1}", path2, "DraveRioRevitTools.dll");
+            string path = String.Format("{0}\\{1}", addinFolder, "DraveRioRevitTools.dll");
             var uriBuilder = new UriBuilder(path);
             string dllPath = Uri.UnescapeDataString(uriBuilder.Path);
 
             // Check the dll type
-            var dllFile = dllPath;
-            var dllBytes = File.ReadAllBytes(dllFile);
+            var dllBytes = File.ReadAllBytes(dllPath);
             var asm = Assembly.Load(dllBytes);
 
             var availableTypes = GetTypesSafely(asm);
@@ -142,10 +138,10 @@ namespace DraveRio.RevitTools.ExtranalRibbon
             if (commandType != null && commandType.IsClass && string.Equals(commandType.FullName, strCommandFullName, StringComparison.OrdinalIgnoreCase))
             {
 
-                Object revitObj = Activator.CreateInstance(commandType);
-                object[] args = { commandData, path2, elements };
+                Object commandInstance = Activator.CreateInstance(commandType);
+                object[] args = { commandData, addinFolder, elements };
                 commandType.InvokeMember("Execute",
-                  BindingFlags.InvokeMethod, null, revitObj, args);
+                  BindingFlags.InvokeMethod, null, commandInstance, args);
             }
         }
 
@@ -159,10 +155,9 @@ namespace DraveRio.RevitTools.ExtranalRibbon
             string strUserName = System.Environment.UserName;
 
             // The current Path from the dll Resources folder
-            var appPath = AppPath;
             // Each Windows user gets a separate log named after the user, kept in a Resources
             // folder next to this assembly.
-            string filePath = Path.GetDirectoryName(appPath) + @"\Resources\";
+            string filePath = Path.GetDirectoryName(AppPath) + @"\Resources\";
             string logFileName = strUserName + ".log";
             try
             {

@@ -116,10 +116,10 @@ namespace RestService
             components_v2 = restCall.GetComponents_v2(ProjectID);
         }
 
-        public void GetComponents(string ProjectID, string ComponentsID, List<string> Columns)
+        public void GetComponents(string ProjectID, string Classification, List<string> Columns)
         {
             components_v2 = new Components_v2();
-            components_v2 = restCall.GetComponents_v2(ProjectID, ComponentsID, Columns);
+            components_v2 = restCall.GetComponents_v2(ProjectID, Classification, Columns);
         }
 
         public void GetComponentsHierarchical(string DocID)
@@ -132,10 +132,10 @@ namespace RestService
         /// This overload writes componentshierarchical_v2, not componentshierarchical, so the two
         /// overloads never overwrite each other.
         /// </summary>
-        public void GetComponentsHierarchical(string DocID, List<string> Columns)
+        public void GetComponentsHierarchical(string ProjectID, List<string> Columns)
         {
             componentshierarchical_v2 = new ComponentsHierarchical_v2();
-            componentshierarchical_v2 = restCall.GetComponentsHierarchical_v2(DocID, Columns);
+            componentshierarchical_v2 = restCall.GetComponentsHierarchical_v2(ProjectID, Columns);
         }
 
         //------------------------------------------------------------------------------

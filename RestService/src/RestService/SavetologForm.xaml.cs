@@ -25,22 +25,22 @@ namespace RestService
 
             string asm_location = Assembly.GetExecutingAssembly().Location; 
 
-            string filename_path = $@"{Path.GetDirectoryName(asm_location)}\{"Resources\\"}";
+            string logFolder = $@"{Path.GetDirectoryName(asm_location)}\{"Resources\\"}";
             string filename = $@"{UserName}{".log"}";
 
-            string path = $@"{filename_path}{filename}";
+            string path = $@"{logFolder}{filename}";
 
             // UseShellExecute must be true, or the log file or folder cannot be opened with its
             // associated program.
-            var process = new ProcessStartInfo
+            var startInfo = new ProcessStartInfo
             {
-                FileName = File.Exists(path) ? path : filename_path,
+                FileName = File.Exists(path) ? path : logFolder,
                 UseShellExecute = true
             };
 
             //Launching it
 
-            Process.Start(process);
+            Process.Start(startInfo);
 
             // False tells the caller the user chose to open the log rather than press OK. Setting
             // DialogResult only works when the window was shown with ShowDialog.
